@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace LORNEREX {
+    /// <summary>
+    /// Data for a rank view: rows by index and a count, plus the player's own row and badge.
+    /// </summary>
+    public interface ITournamentRankViewDataSource {
+        TournamentRankRecordItem GetItem(int index);
+        TournamentRankRecordItem GetMyItem();
+        int GetMyBadgeIndex();
+        int GetCount();
+    }
+}
