@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
-using EVVONEX;
-namespace EVVONEX
+using BaseFrame;
+namespace BaseFrame
 {	
 	/// <summary>
 	/// 게임 규격, 텍스트 경로 정의

@@ -1,6 +1,6 @@
 using System;
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	/// <summary>
 	/// Explicit values fix each number, so reordering or inserting members never changes what a

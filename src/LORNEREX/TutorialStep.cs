@@ -1,4 +1,4 @@
-namespace LORNEREX {
+namespace SYSAFEN {
     /// <summary>
     /// Values are implicit and follow declaration order, so inserting a step renumbers every step
     /// after it.

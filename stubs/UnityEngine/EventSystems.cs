@@ -1,0 +1,76 @@
+// Headless engine stand-in (not Unity): pointer events. The host's `click` delivers them (Engine.Click).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { public virtual bool IsActive() => isActiveAndEnabled; }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject go) => currentSelectedGameObject = go;
+        public bool IsPointerOverGameObject() => false;
+        public bool IsPointerOverGameObject(int pointerId) => false;
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
+        public EventSystem currentInputModule { get; }
+        public bool used { get; private set; }
+        public void Use() => used = true;
+        public GameObject selectedObject { get; set; }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public GameObject pointerPress { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerDrag { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public Vector2 pressPosition { get; set; }
+        public int pointerId { get; set; }
+        public int clickCount { get; set; } = 1;
+        public InputButton button { get; set; }
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7, BeginDrag = 13, EndDrag = 14 }
+
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
+    {
+        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        [SerializeField] List<Entry> m_Delegates = new List<Entry>();
+        public List<Entry> triggers { get => m_Delegates; set => m_Delegates = value; }
+
+        void Execute(EventTriggerType id, BaseEventData data)
+        {
+            foreach (var e in m_Delegates.ToArray()) if (e.eventID == id) e.callback.Invoke(data);
+        }
+        public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
+        public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
+        public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+    }
+}
