@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BaseFrame;
 using UnityEngine;
 using System;
-using BaseFrame.BF_Extension;
 
 namespace SYSAFEN
 {

@@ -1,0 +1,100 @@
+using System.Collections;
+using GalaSoft.MvvmLight.Ioc;
+using SYSAFEN;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace BaseFrame
+{
+    /// <summary>
+    /// The app: loads the game's data at the title, keeps the login flags, and binds the view models of the
+    /// loaded save in its container (Ioc). Kept across scenes.
+    /// </summary>
+    public class BF_App : BF_Singleton_MonoBehaviour<BF_App>
+    {
+        /// <summary>The steps LoadDataAsync yields, 1 to LOAD_STEP_COUNT.</summary>
+        public const int LOAD_STEP_COUNT = 11;
+
+        public static ISimpleIoc Ioc
+        {
+            get { return SimpleIoc.Default; }
+        }
+
+        public int language;
+        public string isCrossPromotion = "false";
+        public string isOnceAppQuit = "false";
+
+        public static void DebugLog(string message)
+        {
+            Debug.Log("[BF_App] " + message);
+        }
+
+        public static bool IsKorean()
+        {
+            return BF_Singleton<BF_Localization>.Instance.GetCurrentLanguage() == BF_Define.aLanguage[0];
+        }
+
+        /// <summary>
+        /// Loads the texts and tables, one part a step; the yielded value is the step number.
+        /// </summary>
+        public IEnumerator LoadDataAsync()
+        {
+            int step = 0;
+            BF_Singleton<BF_Localization>.Instance.Load();
+            yield return ++step;
+
+            foreach (var _ in BF_Singleton<BF_Table>.Instance.LoadStep(LOAD_STEP_COUNT - 1))
+                yield return ++step;
+        }
+
+        /// <summary>Binds the view models of the loaded save (BF_DataManager.playerData).</summary>
+        public void InstallBindings()
+        {
+            var bundle = BF_DataManager.Instance.playerData;
+            SimpleIoc.Default.Reset();
+            SimpleIoc.Default.Register(() => bundle);
+            SimpleIoc.Default.Register(() => new PlayerViewModel(bundle));
+            SimpleIoc.Default.Register(() => new InventoryViewModel(bundle));
+            SimpleIoc.Default.Register(() => new PlayStateViewModel(bundle));
+            SimpleIoc.Default.Register(() => new AquariumViewModel(bundle));
+            SimpleIoc.Default.Register(() => new FishArchiveViewModel(bundle));
+            SimpleIoc.Default.Register(() => new NotificationIconViewModel(bundle));
+            SimpleIoc.Default.Register(() => new LevelUpEventViewModel(bundle));
+            SimpleIoc.Default.Register(() => new ManagementViewModel());
+        }
+
+        public void SaveGuestLogin(bool isGuest)
+        {
+            PlayerPrefs.SetInt(BF_Define.KEY_CHECK_GUEST_LOGIN, isGuest ? 1 : 0);
+        }
+
+        public bool LoadGuestLogin()
+        {
+            return PlayerPrefs.GetInt(BF_Define.KEY_CHECK_GUEST_LOGIN, 0) == 1;
+        }
+
+        public void AddPlatformLoginTryCount()
+        {
+            PlayerPrefs.SetInt(BF_Define.KEY_CHECK_LOGIN_TRY_COUNT, LoadPlatformLoginTryCount() + 1);
+        }
+
+        public int LoadPlatformLoginTryCount()
+        {
+            return PlayerPrefs.GetInt(BF_Define.KEY_CHECK_LOGIN_TRY_COUNT, 0);
+        }
+
+        /// <summary>Keeps the chosen language (an index of BF_Define.aLanguage).</summary>
+        public void SaveLanguage(int index)
+        {
+            language = index;
+            PlayerPrefs.SetInt(BF_Define.KEY_SETTING_LANGUAGE, index);
+        }
+
+        /// <summary>Tells the player why, then starts the app again from the title.</summary>
+        public void PopupRestartApp(string message)
+        {
+            Debug.Log("[BF_App] restart: " + message);
+            SceneManager.LoadScene(BF_Enum.eGameScene.Title.ToString());
+        }
+    }
+}
