@@ -40,7 +40,7 @@ namespace BaseFrame
         public IEnumerator LoadDataAsync()
         {
             int step = 0;
-            BF_Singleton<BF_Localization>.Instance.Load();
+            BF_Singleton<BF_Localization>.Instance.LoadData();
             yield return ++step;
 
             foreach (var _ in BF_Singleton<BF_Table>.Instance.LoadStep(LOAD_STEP_COUNT - 1))
@@ -56,11 +56,9 @@ namespace BaseFrame
             SimpleIoc.Default.Register(() => new PlayerViewModel(bundle));
             SimpleIoc.Default.Register(() => new InventoryViewModel(bundle));
             SimpleIoc.Default.Register(() => new PlayStateViewModel(bundle));
-            SimpleIoc.Default.Register(() => new AquariumViewModel(bundle));
             SimpleIoc.Default.Register(() => new FishArchiveViewModel(bundle));
             SimpleIoc.Default.Register(() => new NotificationIconViewModel(bundle));
             SimpleIoc.Default.Register(() => new LevelUpEventViewModel(bundle));
-            SimpleIoc.Default.Register(() => new ManagementViewModel());
         }
 
         public void SaveGuestLogin(bool isGuest)

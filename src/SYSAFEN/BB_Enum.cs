@@ -55,3 +55,43 @@ namespace SYSAFEN
         LevelUpEvent60_1,
     }
 }
+
+namespace SYSAFEN
+{
+    /// <summary>
+    /// Where an item was got (kept for analytics).
+    /// </summary>
+    public enum ItemLearningLocation
+    {
+        PuchaseShop,
+        QuestReward,
+        LuckyFishReward,
+        Package,
+        Archive,
+    }
+
+    /// <summary>
+    /// The menus that show a red mark for something new.
+    /// </summary>
+    public enum RedMarkNotification
+    {
+        Management,
+        Taklebox,
+        RewardBox,
+        License,
+    }
+
+    /// <summary>
+    /// A caught fish's grade by weight, best first.
+    /// </summary>
+    public enum FishGradeType
+    {
+        SSS,
+        SS,
+        S,
+        A,
+        B,
+        C,
+        D,
+    }
+}

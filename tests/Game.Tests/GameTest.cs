@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Player;
 using UnityEngine.Headless;
 using Xunit;
@@ -28,7 +29,19 @@ namespace Game.Tests
         public virtual void Dispose()
         {
             Engine.Reset();
+            ResetSingletons();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        }
+
+        /// <summary>Plain-class singletons outlive the stand-in world: drop each one made, as a new start would.</summary>
+        static void ResetSingletons()
+        {
+            foreach (var type in typeof(BaseFrame.BF_Singleton<>).Assembly.GetTypes())
+            {
+                if (!type.IsClass || type.IsAbstract || type.IsGenericTypeDefinition || type.GetConstructor(Type.EmptyTypes) == null) continue;
+                var field = typeof(BaseFrame.BF_Singleton<>).MakeGenericType(type).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+                field.SetValue(null, null);
+            }
         }
     }
 }
