@@ -224,6 +224,21 @@ namespace BaseFrame
 		public float scaleFailUI;
 		public float scaleQuestUI;
 		public float scaleFighting;
+		public float gradeSSS;
+		public float gradeSS;
+		public float gradeS;
+		public float gradeA;
+		public float gradeB;
+		public float gradeC;
+		public float gradeD;
+		public float statusWeight;
+		public float expLvValueMin;
+		public float expLvValueMax;
+		public float expFishLvWeight;
+		public float goldLvValueMin;
+		public float goldLvValueMax;
+		public float goldFishLvWeight;
+		public Int32[] recommendLure;
 	}
 
 	/// <summary>
@@ -241,6 +256,7 @@ namespace BaseFrame
 		public Int32 rewardExp;
 		public Int32 rewardGold;
 		public Int32 continueCost;
+		public Int32 retryCost;
 	}
 
 	public struct tbl_item
@@ -271,6 +287,9 @@ namespace BaseFrame
 		public Int32 priceGold;
 		public Int32 priceDiamond;
 		public Int32 sizeType;
+		public Int32[] fishList1;
+		public Int32[] fishList2;
+		public Int32[] fishList3;
 	}
 
 	public struct tbl_pool
@@ -300,6 +319,7 @@ namespace BaseFrame
 		public Int32 itemCount;
 		public Int32[] fishIdList;
 		public Int32[] fishCountsList;
+		public Int32 fishCount;
 		public float fishWeight;
 		public float fishSumWeight;
 		public float fishLength;
@@ -364,6 +384,8 @@ namespace BaseFrame
 		public Int32 goldIncrease;
 		public Int32 escapeRateDown;
 		public Int32 duraction;
+		public Int32 extraBuyType;
+		public Int32 extraBuyAmount;
 	}
 
 	public struct tbl_stage
@@ -442,6 +464,47 @@ namespace BaseFrame
 		public Int32 strength;
 		public float dexterity;
 		public Int32 attack;
+		public Int32[] itemLists;
+		public Int32[] itemAmounts;
+	}
+
+	public struct tbl_adShop
+	{
+		public bool hasValue;
+		public Int32 index;
+		public Int32 itemType;
+		public Int32 itemIndex;
+		public Int32 itemAmounts;
+		public Int32 adViewMaxCnt;
+		public float adViewCoolTime;
+	}
+
+	public struct tbl_levelupEvent
+	{
+		public bool hasValue;
+		public Int32 index;
+		public Int32 requiredLevel;
+		public Int32[] typeGainReward;
+	}
+
+	public struct tbl_package
+	{
+		public bool hasValue;
+		public Int32 index;
+		public Int32[] itemList;
+		public Int32[] itemCount;
+		public Int32 amountGold;
+		public Int32 amountDiamond;
+		public Int32 maxBuyCounts;
+	}
+
+	public struct tbl_reward
+	{
+		public bool hasValue;
+		public Int32 index;
+		public Int32[] typeList;
+		public Int32[] indexList;
+		public Int32[] amountsList;
 	}
 
 	/// <summary>
