@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EVVONEX;
+using BaseFrame;
 
 public class ItemUnit : MonoBehaviour {
 

@@ -15,7 +15,7 @@ namespace BaseFrame
         /// <summary>The steps LoadDataAsync yields, 1 to LOAD_STEP_COUNT.</summary>
         public const int LOAD_STEP_COUNT = 11;
 
-        public static ISimpleIoc Ioc
+        public static SimpleIoc Ioc
         {
             get { return SimpleIoc.Default; }
         }
@@ -43,8 +43,17 @@ namespace BaseFrame
             BF_Singleton<BF_Localization>.Instance.LoadData();
             yield return ++step;
 
-            foreach (var _ in BF_Singleton<BF_Table>.Instance.LoadStep(LOAD_STEP_COUNT - 1))
-                yield return ++step;
+            // The tables fill the remaining steps, however many tables there are.
+            var table = BF_Singleton<BF_Table>.Instance;
+            var loading = table.LoadAll();
+            int done = 0;
+            while (loading.MoveNext())
+            {
+                done++;
+                int next = 1 + (done * (LOAD_STEP_COUNT - 1) + table.TableCount - 1) / table.TableCount;
+                while (step < next)
+                    yield return ++step;
+            }
         }
 
         /// <summary>Binds the view models of the loaded save (BF_DataManager.playerData).</summary>

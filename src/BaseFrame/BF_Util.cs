@@ -97,7 +97,7 @@ namespace BaseFrame
         {
             bool connected = Application.internetReachability != NetworkReachability.NotReachable;
             if (!connected && showPopup)
-                BF_App.DebugLog("network is not reachable");
+                Debug.Log("[BF_Util] network is not reachable");
             return connected;
         }
 

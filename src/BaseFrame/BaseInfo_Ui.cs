@@ -1,6 +1,6 @@
 using UnityEngine;
 using UniRx;
-using BF_Enum;
+using static BaseFrame.BF_Enum;
 using System;
 
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	public class CheatKey_Ui : IBaseUi
 	{

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	public class CheatManager : BF_Singleton_MonoBehaviour<CheatManager>
 	{

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	public class Item_Ui : IBaseUi
 	{

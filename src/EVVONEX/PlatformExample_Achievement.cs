@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	/// <summary>
 	/// 구글 도전과제 기능 테스트

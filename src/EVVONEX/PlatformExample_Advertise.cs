@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	/// <summary>
 	/// 광고 테스트 UI

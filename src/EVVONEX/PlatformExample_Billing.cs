@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	/// <summary>
 	/// 결제 기능 테스트

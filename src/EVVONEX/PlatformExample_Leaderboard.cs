@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-namespace EVVONEX
+namespace BaseFrame
 {
 	public class PlatformExample_Leaderboard : IBaseUi
 	{

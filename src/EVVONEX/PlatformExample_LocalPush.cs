@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	/// <summary>
 	/// 로컬 푸쉬 알림 기능 테스트

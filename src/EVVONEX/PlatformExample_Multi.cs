@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using SA.Common.Pattern;
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	public class PacketHead
 	{

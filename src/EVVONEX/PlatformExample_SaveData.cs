@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-namespace EVVONEX
+namespace BaseFrame
 {
 	public class MyObject
 	{

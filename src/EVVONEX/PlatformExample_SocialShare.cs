@@ -5,7 +5,7 @@ using SA.Android.Utilities;
 using SA.Foundation.Templates;
 using SA.Foundation.Networking;
 
-namespace EVVONEX
+namespace BaseFrame
 {
     /// <summary>
     /// Demo popup that posts text, a screenshot or a texture to social networks and shows the last

@@ -5,7 +5,7 @@ using SA_Common;
 using SA.Android.Utilities;
 using SA.Foundation.Templates;
 
-namespace EVVONEX
+namespace BaseFrame
 {
     /// <summary>
     /// Main demo menu: hides all sub-popups at start, toggles sign-in-dependent buttons and fills

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 
-namespace EVVONEX
+namespace BaseFrame
 {
     /// <summary>
     /// Demo of the object pool: players are spawned as a stack, and each fish is toggled between

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using LORNEREX;
+using SYSAFEN;
 
-namespace EVVONEX
+namespace BaseFrame
 {
     public class Setting_Ui : IBaseUi
     {

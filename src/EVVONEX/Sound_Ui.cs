@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace EVVONEX
+namespace BaseFrame
 {
     /// <summary>
     /// Demo of the sound system: play, stop, mute and two kinds of fade for the lobby BGM, plus

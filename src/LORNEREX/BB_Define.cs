@@ -1,7 +1,7 @@
-using EVVONEX;
+using BaseFrame;
 using System;
 
-namespace LORNEREX
+namespace SYSAFEN
 {
 	/// <summary>
 	/// 게임 규격, 텍스트 경로 정의

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace LORNEREX {
+namespace SYSAFEN {
 	/// <summary>
 	/// Gives other code the InGame_Fsm through an interface instead of a concrete holder type.
 	/// </summary>

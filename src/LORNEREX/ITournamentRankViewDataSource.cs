@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace LORNEREX {
+namespace SYSAFEN {
     /// <summary>
     /// Data for a rank view: rows by index and a count, plus the player's own row and badge.
     /// </summary>

@@ -1,12 +1,10 @@
 using UnityEngine;
-using BtsSharp.Game;
-using EVVONEX;
+using BaseFrame;
 using DG.Tweening;
-using UnityEngine.Profiling;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 
-namespace LORNEREX {
+namespace SYSAFEN {
     /// <summary>
     /// Declared in play order with implicit values, so inserting a member renumbers every later
     /// state.

@@ -1,11 +1,11 @@
 using System.Collections;
-using EVVONEX;
+using BaseFrame;
 using DG.Tweening;
 using GalaSoft.MvvmLight.Ioc;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace LORNEREX
+namespace SYSAFEN
 {
     /// <summary>
     /// In-game tournament overlay: shows a countdown while the tournament runs and a rank view that

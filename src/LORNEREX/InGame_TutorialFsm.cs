@@ -1,14 +1,14 @@
 using System.Collections;
 
-using LORNEREX;
-using EVVONEX;
+using SYSAFEN;
+using BaseFrame;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
 
 using GalaSoft.MvvmLight.Ioc;
 
-namespace LORNEREX
+namespace SYSAFEN
 {
     /// <summary>
     /// Tutorial flow run as a state machine: each FsmState name must match a coroutine method of

@@ -1,10 +1,10 @@
 using System.Collections;
-using EVVONEX;
+using BaseFrame;
 using SA.Common.Pattern;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace LORNEREX
+namespace SYSAFEN
 {
     /// <summary>
     /// Title screen: shows the version, drives the loading bar from the data load, then picks

@@ -1,12 +1,12 @@
 using System;
-using EVVONEX;
+using BaseFrame;
 using GalaSoft.MvvmLight.Ioc;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
 
-namespace LORNEREX
+namespace SYSAFEN
 {
     /// <summary>
     /// Past tournament result: shows the last ranking, the player's rank, and reward collection

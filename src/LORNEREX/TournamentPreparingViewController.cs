@@ -1,11 +1,11 @@
 using System;
 using System.Collections;
-using EVVONEX;
+using BaseFrame;
 using GalaSoft.MvvmLight.Ioc;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace LORNEREX
+namespace SYSAFEN
 {
     /// <summary>
     /// Shown before the tournament starts: a countdown to the start, the last ranking, a link to

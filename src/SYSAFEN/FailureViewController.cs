@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UniRx;
 using DG.Tweening;
 using BaseFrame;
-using BaseFrame.BF_Enum;
+using static BaseFrame.BF_Enum;
 using SYSAFEN;
 using SYSAFEN.BB_Enum;
 

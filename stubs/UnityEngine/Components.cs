@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
         [SerializeField] internal Material m_material;
         public bool enabled { get; set; } = true;
@@ -17,11 +17,11 @@ namespace UnityEngine
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
     }
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
-    public class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
-    public class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get; set; } }
-    public class LineRenderer : Renderer
+    public partial class MeshRenderer : Renderer { }
+    public partial class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
+    public partial class SpriteRenderer : Renderer { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; }
+    public partial class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get; set; } }
+    public partial class LineRenderer : Renderer
     {
         [SerializeField] internal Vector3[] m_positions = new Vector3[0];
         public int positionCount { get => m_positions.Length; set => Array.Resize(ref m_positions, value); }
@@ -37,14 +37,14 @@ namespace UnityEngine
         public void SetVertexCount(int n) => positionCount = n;
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
     }
-    public class TrailRenderer : Renderer { public float time { get; set; } public void Clear() { } }
+    public partial class TrailRenderer : Renderer { public float time { get; set; } public void Clear() { } }
 
-    public class Collider : Component { public bool enabled { get; set; } = true; public bool isTrigger { get; set; } }
-    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
-    public class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
-    public class CapsuleCollider : Collider { }
-    public class MeshCollider : Collider { }
-    public class Rigidbody : Component
+    public partial class Collider : Component { public bool enabled { get; set; } = true; public bool isTrigger { get; set; } }
+    public partial class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; public Vector3 center { get; set; } }
+    public partial class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
+    public partial class CapsuleCollider : Collider { }
+    public partial class MeshCollider : Collider { }
+    public partial class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
         public bool isKinematic { get; set; }
@@ -52,9 +52,9 @@ namespace UnityEngine
         public void AddForce(Vector3 f) => velocity += f;
     }
 
-    public class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1; }
+    public partial class Light : Behaviour { public Color color { get; set; } = Color.white; public float intensity { get; set; } = 1; }
 
-    public struct AnimatorStateInfo
+    public partial struct AnimatorStateInfo
     {
         internal string m_name; internal float m_time; internal float m_length;
         public bool IsName(string name) => m_name == name || m_name != null && m_name.EndsWith("." + name);
@@ -65,7 +65,7 @@ namespace UnityEngine
     }
 
     /// <summary>Keeps its parameters and current state; a state "plays" for one second of game time.</summary>
-    public class Animator : Behaviour
+    public partial class Animator : Behaviour
     {
         [NonSerialized] readonly Dictionary<string, object> m_params = new Dictionary<string, object>();
         [NonSerialized] readonly List<string> m_triggers = new List<string>();
@@ -97,7 +97,7 @@ namespace UnityEngine
         public void Rebind() { m_params.Clear(); m_state = "Idle"; }
     }
 
-    public class AnimationState
+    public partial class AnimationState
     {
         public string name { get; set; }
         public float length { get; set; } = 1;
@@ -109,7 +109,7 @@ namespace UnityEngine
     }
 
     /// <summary>Legacy animation: remembers the clip playing and for how long.</summary>
-    public class Animation : Behaviour, IEnumerable
+    public partial class Animation : Behaviour, IEnumerable
     {
         [NonSerialized] readonly Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
         [NonSerialized] string m_playing;
@@ -139,7 +139,7 @@ namespace UnityEngine
     }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
-    public class Camera : Behaviour
+    public partial class Camera : Behaviour
     {
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")) ?? Object.FindObjectOfType<Camera>();
         public RenderTexture targetTexture { get; set; }
@@ -169,7 +169,7 @@ namespace UnityEngine
         public void Render() { }
     }
 
-    public class ParticleSystem : Component
+    public partial class ParticleSystem : Component
     {
         [NonSerialized] bool m_playing, m_paused;
         public bool isPlaying => m_playing && !m_paused;
@@ -183,7 +183,7 @@ namespace UnityEngine
     }
 
     /// <summary>Plays nothing; keeps the clip, volume and whether it is playing (a clip ends after its length).</summary>
-    public class AudioSource : Behaviour
+    public partial class AudioSource : Behaviour
     {
         [NonSerialized] float m_startedAt = -1;
         public AudioClip clip { get; set; }
@@ -202,7 +202,7 @@ namespace UnityEngine
         public void UnPause() => m_startedAt = Time.time;
         public void PlayOneShot(AudioClip c, float volumeScale = 1) { if (c != null) Played.Add(c.name); }
     }
-    public class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
+    public partial class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
 
     public enum KeyCode
     {

@@ -9,7 +9,7 @@ using System.Text;
 
 namespace UnityEngine.Headless
 {
-    public static class Engine
+    public static partial class Engine
     {
         public const float FrameTime = 1f / 30f;
 
@@ -84,7 +84,7 @@ namespace UnityEngine.Headless
             }
         }
 
-        public class PendingInvoke { public string method; public float at; public float repeat; }
+        public partial class PendingInvoke { public string method; public float at; public float repeat; }
 
         internal static void Report(Exception e)
         {
@@ -419,5 +419,5 @@ namespace UnityEngine.Headless
     }
 
     /// <summary>A component that can say its state for the host's `show`.</summary>
-    public interface IDescribe { string Describe(); }
+    public partial interface IDescribe { string Describe(); }
 }

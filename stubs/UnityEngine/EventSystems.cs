@@ -5,9 +5,9 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public class UIBehaviour : MonoBehaviour { public virtual bool IsActive() => isActiveAndEnabled; }
+    public partial class UIBehaviour : MonoBehaviour { public virtual bool IsActive() => isActiveAndEnabled; }
 
-    public class EventSystem : UIBehaviour
+    public partial class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
         public GameObject currentSelectedGameObject { get; private set; }
@@ -16,7 +16,7 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 
-    public class BaseEventData
+    public partial class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
         public EventSystem currentInputModule { get; }
@@ -25,7 +25,7 @@ namespace UnityEngine.EventSystems
         public GameObject selectedObject { get; set; }
     }
 
-    public class PointerEventData : BaseEventData
+    public partial class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
@@ -40,23 +40,23 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public partial interface IEventSystemHandler { }
+    public partial interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public partial interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public partial interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public partial interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public partial interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public partial interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public partial interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public partial interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7, BeginDrag = 13, EndDrag = 14 }
 
-    public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
+    public partial class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
         [Serializable]
-        public class Entry
+        public partial class Entry
         {
             public EventTriggerType eventID = EventTriggerType.PointerClick;
             public TriggerEvent callback = new TriggerEvent();

@@ -12,7 +12,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
-    public abstract class UnityEventBase
+    public abstract partial class UnityEventBase
     {
         internal class PersistentCall { public Object target; public string method; public object arg; }
         internal List<PersistentCall> m_persistent = new List<PersistentCall>();
@@ -45,7 +45,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent : UnityEventBase
+    public partial class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => m_listeners.Add(call);
         public void RemoveListener(UnityAction call) => m_listeners.Remove(call);
@@ -53,7 +53,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public partial class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => m_listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => m_listeners.Remove(call);
@@ -61,7 +61,7 @@ namespace UnityEngine.Events
     }
 
     [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
+    public partial class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => m_listeners.Add(call);
         public void RemoveListener(UnityAction<T0, T1> call) => m_listeners.Remove(call);

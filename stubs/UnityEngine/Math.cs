@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Vector2
+    public partial struct Vector2
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
@@ -34,7 +34,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Vector3
+    public partial struct Vector3
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
@@ -72,14 +72,14 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Vector4
+    public partial struct Vector4
     {
         public float x, y, z, w;
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
     }
 
     [Serializable]
-    public struct Quaternion
+    public partial struct Quaternion
     {
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
@@ -136,7 +136,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Color
+    public partial struct Color
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -160,7 +160,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Color32
+    public partial struct Color32
     {
         public byte r, g, b, a;
         public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
@@ -168,7 +168,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Rect
+    public partial struct Rect
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
@@ -176,7 +176,7 @@ namespace UnityEngine
         public Vector2 center => new Vector2(x + width / 2, y + height / 2);
     }
 
-    public static class Mathf
+    public static partial class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
@@ -240,7 +240,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Random
+    public static partial class Random
     {
         static System.Random s_random = new System.Random();
         public static void InitState(int seed) { s_random = new System.Random(seed); }
@@ -253,7 +253,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public class AnimationCurve
+    public partial class AnimationCurve
     {
         public Keyframe[] keys = new Keyframe[0];
         public AnimationCurve() { }
@@ -273,7 +273,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Keyframe
+    public partial struct Keyframe
     {
         public float time, value;
         public Keyframe(float time, float value) { this.time = time; this.value = value; }

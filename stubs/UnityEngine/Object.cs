@@ -7,7 +7,7 @@ using UnityEngine.Headless;
 
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         static int s_nextId = 1;
         internal readonly int m_id = s_nextId++;
@@ -62,7 +62,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
-    public sealed class GameObject : Object
+    public sealed partial class GameObject : Object
     {
         internal readonly List<Component> m_components = new List<Component>();
         internal bool m_activeSelf = true;
@@ -159,7 +159,7 @@ namespace UnityEngine
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public class Component : Object
+    public partial class Component : Object
     {
         internal GameObject m_gameObject;
         public GameObject gameObject => m_gameObject;
@@ -179,7 +179,7 @@ namespace UnityEngine
         public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => m_gameObject.BroadcastMessage(method, value, options);
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         [SerializeField] internal bool m_Enabled = true;
         public bool enabled
@@ -196,7 +196,7 @@ namespace UnityEngine
         public bool isActiveAndEnabled => m_Enabled && m_gameObject != null && m_gameObject.activeInHierarchy;
     }
 
-    public class MonoBehaviour : Behaviour
+    public partial class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool m_awoken, m_started, m_onEnabled;
         [NonSerialized] internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
@@ -241,7 +241,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class ScriptableObject : Object
+    public partial class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type)

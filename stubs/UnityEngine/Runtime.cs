@@ -9,18 +9,18 @@ using UnityEngine.Headless;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
+    public partial class YieldInstruction { }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed partial class WaitForSeconds : YieldInstruction
     {
         internal readonly float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed partial class WaitForEndOfFrame : YieldInstruction { }
+    public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract partial class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
         public object Current => null;
@@ -28,7 +28,7 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    public sealed partial class WaitForSecondsRealtime : CustomYieldInstruction
     {
         float m_until = -1;
         public float waitTime { get; set; }
@@ -45,21 +45,21 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
+    public sealed partial class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> m_predicate;
         public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
         public override bool keepWaiting => !m_predicate();
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
+    public sealed partial class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> m_predicate;
         public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
         public override bool keepWaiting => m_predicate();
     }
 
-    public class AsyncOperation : YieldInstruction
+    public partial class AsyncOperation : YieldInstruction
     {
         internal Func<bool> m_done = () => true;
         public bool isDone => m_done();
@@ -69,7 +69,7 @@ namespace UnityEngine
         internal void Complete() => completed?.Invoke(this);
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed partial class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_owner;
         internal readonly IEnumerator m_root;
@@ -125,7 +125,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Time
+    public static partial class Time
     {
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
@@ -153,7 +153,7 @@ namespace UnityEngine
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
-    public static class Debug
+    public static partial class Debug
     {
         /// <summary>Every line logged, for tests to read.</summary>
         public static readonly List<string> Lines = new List<string>();
@@ -186,7 +186,7 @@ namespace UnityEngine
 
     /// <summary>Settings of the stand-in come from environment variables: UNITY_PERSISTENT_DATA_PATH, UNITY_PLATFORM,
     /// UNITY_NETWORK (none = no network), UNITY_LANGUAGE.</summary>
-    public static class Application
+    public static partial class Application
     {
         internal static string s_persistentDataPath;
         public static string persistentDataPath
@@ -221,7 +221,7 @@ namespace UnityEngine
     }
 
     /// <summary>Kept in PlayerPrefs.json under Application.persistentDataPath.</summary>
-    public static class PlayerPrefs
+    public static partial class PlayerPrefs
     {
         static Dictionary<string, object> s_values;
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
@@ -249,7 +249,7 @@ namespace UnityEngine
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch
+    public partial struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
@@ -258,7 +258,7 @@ namespace UnityEngine
     }
 
     /// <summary>The host sets keys, the pointer and touches for the next frame.</summary>
-    public static class Input
+    public static partial class Input
     {
         static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_nextDown = new HashSet<KeyCode>(), s_nextUp = new HashSet<KeyCode>();
@@ -304,7 +304,7 @@ namespace UnityEngine
         public static bool anyKeyDown => s_down.Count > 0 || s_phase == TouchPhase.Began;
     }
 
-    public static class Screen
+    public static partial class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
@@ -314,11 +314,11 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static partial class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public enum DeviceType { Unknown, Handheld, Console, Desktop }
 
-    public static class SystemInfo
+    public static partial class SystemInfo
     {
         public static string deviceUniqueIdentifier => Environment.GetEnvironmentVariable("UNITY_DEVICE_ID") ?? ("device-" + Environment.MachineName);
         public static string deviceModel => "Headless";
@@ -342,7 +342,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
     [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
+    public sealed partial class RequireComponent : Attribute
     {
         public Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type t) { m_Type0 = t; }
@@ -351,7 +351,7 @@ namespace UnityEngine
     }
     [AttributeUsage(AttributeTargets.Method)] public class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
-    public static class JsonUtility
+    public static partial class JsonUtility
     {
         static readonly JsonSerializerSettings s_settings = new JsonSerializerSettings { ContractResolver = new Headless.UnityContractResolver() };
         public static string ToJson(object obj, bool prettyPrint = false) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_settings);
@@ -368,7 +368,7 @@ namespace UnityEngine.Headless
     using Newtonsoft.Json.Serialization;
 
     /// <summary>Serializes what Unity's JsonUtility does: public and [SerializeField] fields, not properties.</summary>
-    public class UnityContractResolver : DefaultContractResolver
+    public partial class UnityContractResolver : DefaultContractResolver
     {
         protected override List<MemberInfo> GetSerializableMembers(Type objectType) =>
             objectType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)

@@ -9,7 +9,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
 
-    public struct Scene
+    public partial struct Scene
     {
         internal string m_name; internal int m_index;
         public string name => m_name;
@@ -19,7 +19,7 @@ namespace UnityEngine.SceneManagement
         public GameObject[] GetRootGameObjects() => Engine.Roots().Where(g => !g.m_dontDestroy).ToArray();
     }
 
-    public static class SceneManager
+    public static partial class SceneManager
     {
         /// <summary>Scene names in build order (set by the host).</summary>
         public static readonly List<string> BuildOrder = new List<string>();

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public partial class Transform : Component, IEnumerable
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -128,7 +128,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() => m_children.ToList().GetEnumerator();
     }
 
-    public sealed class RectTransform : Transform
+    public sealed partial class RectTransform : Transform
     {
         [SerializeField] internal Vector2 m_anchoredPosition, m_sizeDelta = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);

@@ -13,7 +13,7 @@ namespace UnityEngine
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-    public class Canvas : Behaviour
+    public partial class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
@@ -24,7 +24,7 @@ namespace UnityEngine
         public static void ForceUpdateCanvases() { }
     }
 
-    public class CanvasGroup : Behaviour, IDescribe
+    public partial class CanvasGroup : Behaviour, IDescribe
     {
         [SerializeField] internal float m_Alpha = 1;
         public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
@@ -34,7 +34,7 @@ namespace UnityEngine
         public string Describe() => $"alpha={m_Alpha:0.##}";
     }
 
-    public static class RectTransformUtility
+    public static partial class RectTransformUtility
     {
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
@@ -48,7 +48,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
+    public abstract partial class Graphic : UIBehaviour
     {
         [SerializeField] internal Color m_Color = Color.white;
         [SerializeField] internal Material m_Material;
@@ -64,9 +64,9 @@ namespace UnityEngine.UI
         public virtual void SetVerticesDirty() { }
     }
 
-    public abstract class MaskableGraphic : Graphic { public bool maskable { get; set; } = true; }
+    public abstract partial class MaskableGraphic : Graphic { public bool maskable { get; set; } = true; }
 
-    public class Text : MaskableGraphic, IDescribe
+    public partial class Text : MaskableGraphic, IDescribe
     {
         [SerializeField] internal string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
@@ -82,7 +82,7 @@ namespace UnityEngine.UI
         public string Describe() => "\"" + m_Text.Replace("\n", "\\n") + "\"";
     }
 
-    public class Image : MaskableGraphic, IDescribe
+    public partial class Image : MaskableGraphic, IDescribe
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
@@ -99,7 +99,7 @@ namespace UnityEngine.UI
         public string Describe() => (m_Sprite ? "sprite=" + m_Sprite.name + " " : "") + (m_FillAmount < 1 ? $"fill={m_FillAmount:0.##}" : "").TrimEnd();
     }
 
-    public class RawImage : MaskableGraphic, IDescribe
+    public partial class RawImage : MaskableGraphic, IDescribe
     {
         [SerializeField] internal Texture m_Texture;
         public Texture texture { get => m_Texture; set => m_Texture = value; }
@@ -108,7 +108,7 @@ namespace UnityEngine.UI
         public string Describe() => m_Texture ? "texture=" + m_Texture.name : null;
     }
 
-    public class Selectable : UIBehaviour
+    public partial class Selectable : UIBehaviour
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         [SerializeField] internal bool m_Interactable = true;
@@ -120,7 +120,7 @@ namespace UnityEngine.UI
         public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
-    public class Button : Selectable, IPointerClickHandler, IDescribe
+    public partial class Button : Selectable, IPointerClickHandler, IDescribe
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
@@ -129,7 +129,7 @@ namespace UnityEngine.UI
         public string Describe() => m_Interactable ? null : "disabled";
     }
 
-    public class ToggleGroup : UIBehaviour
+    public partial class ToggleGroup : UIBehaviour
     {
         public bool allowSwitchOff { get; set; }
         internal readonly List<Toggle> m_Toggles = new List<Toggle>();
@@ -138,7 +138,7 @@ namespace UnityEngine.UI
         public void SetAllTogglesOff() { foreach (var t in m_Toggles) t.isOn = false; }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, IDescribe
+    public partial class Toggle : Selectable, IPointerClickHandler, IDescribe
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] internal bool m_IsOn;
@@ -172,7 +172,7 @@ namespace UnityEngine.UI
         public string Describe() => m_IsOn ? "on" : "off";
     }
 
-    public class Slider : Selectable, IDescribe
+    public partial class Slider : Selectable, IDescribe
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] internal float m_Value, m_MinValue, m_MaxValue = 1;
@@ -197,7 +197,7 @@ namespace UnityEngine.UI
         public string Describe() => $"value={m_Value:0.###}";
     }
 
-    public class Scrollbar : Selectable
+    public partial class Scrollbar : Selectable
     {
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
@@ -205,7 +205,7 @@ namespace UnityEngine.UI
         public float size { get; set; } = 1;
     }
 
-    public class ScrollRect : UIBehaviour
+    public partial class ScrollRect : UIBehaviour
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content;
@@ -219,7 +219,7 @@ namespace UnityEngine.UI
         public void StopMovement() => velocity = Vector2.zero;
     }
 
-    public class InputField : Selectable, IDescribe
+    public partial class InputField : Selectable, IDescribe
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
@@ -236,21 +236,21 @@ namespace UnityEngine.UI
         public string Describe() => "\"" + m_Text + "\"";
     }
 
-    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
-    public class RectMask2D : UIBehaviour { }
-    public class Shadow : UIBehaviour { public Color effectColor { get; set; } public Vector2 effectDistance { get; set; } }
-    public class Outline : Shadow { }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : UIBehaviour { }
-    public class LayoutElement : UIBehaviour { public float preferredWidth { get; set; } public float preferredHeight { get; set; } public bool ignoreLayout { get; set; } }
-    public class ContentSizeFitter : UIBehaviour { }
-    public abstract class LayoutGroup : UIBehaviour { public RectOffset padding { get; set; } = new RectOffset(); public TextAnchor childAlignment { get; set; } }
-    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize { get; set; } public Vector2 spacing { get; set; } }
+    public partial class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
+    public partial class RectMask2D : UIBehaviour { }
+    public partial class Shadow : UIBehaviour { public Color effectColor { get; set; } public Vector2 effectDistance { get; set; } }
+    public partial class Outline : Shadow { }
+    public partial class CanvasScaler : UIBehaviour { }
+    public partial class GraphicRaycaster : UIBehaviour { }
+    public partial class LayoutElement : UIBehaviour { public float preferredWidth { get; set; } public float preferredHeight { get; set; } public bool ignoreLayout { get; set; } }
+    public partial class ContentSizeFitter : UIBehaviour { }
+    public abstract partial class LayoutGroup : UIBehaviour { public RectOffset padding { get; set; } = new RectOffset(); public TextAnchor childAlignment { get; set; } }
+    public partial class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
+    public partial class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public partial class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public partial class GridLayoutGroup : LayoutGroup { public Vector2 cellSize { get; set; } public Vector2 spacing { get; set; } }
 
-    public static class LayoutRebuilder
+    public static partial class LayoutRebuilder
     {
         public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
         public static void MarkLayoutForRebuild(RectTransform rect) { }
@@ -260,5 +260,5 @@ namespace UnityEngine.UI
 namespace UnityEngine
 {
     [Serializable]
-    public class RectOffset { public int left, right, top, bottom; }
+    public partial class RectOffset { public int left, right, top, bottom; }
 }

@@ -9,20 +9,20 @@ using UnityEngine.Headless;
 
 namespace UniRx
 {
-    public interface IReadOnlyReactiveProperty<T> : IObservable<T>
+    public partial interface IReadOnlyReactiveProperty<T> : IObservable<T>
     {
         T Value { get; }
         bool HasValue { get; }
     }
 
-    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
+    public partial interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
     {
         new T Value { get; set; }
     }
 
     /// <summary>Holds a value; a subscriber gets the current value at once, then every change.</summary>
     [Serializable]
-    public class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable
+    public partial class ReactiveProperty<T> : IReactiveProperty<T>, IDisposable
     {
         [SerializeField] T value;
         [NonSerialized] readonly Subject<T> m_subject = new Subject<T>();
@@ -61,7 +61,7 @@ namespace UniRx
     [Serializable] public class BoolReactiveProperty : ReactiveProperty<bool> { public BoolReactiveProperty() { } public BoolReactiveProperty(bool v) : base(v) { } }
     [Serializable] public class StringReactiveProperty : ReactiveProperty<string> { public StringReactiveProperty() { } public StringReactiveProperty(string v) : base(v) { } }
 
-    public struct Unit : IEquatable<Unit>
+    public partial struct Unit : IEquatable<Unit>
     {
         public static readonly Unit Default = new Unit();
         public bool Equals(Unit other) => true;
@@ -102,7 +102,7 @@ namespace UniRx
         public static IObservable<T> Return<T>(T value) => System.Reactive.Linq.Observable.Return(value);
     }
 
-    public static class DisposableExtensions
+    public static partial class DisposableExtensions
     {
         /// <summary>Disposes when the component's object is destroyed.</summary>
         public static T AddTo<T>(this T disposable, Component component) where T : IDisposable => AddTo(disposable, component.gameObject);
@@ -121,13 +121,13 @@ namespace UniRx
         }
     }
 
-    public class ObservableDestroyTrigger : MonoBehaviour
+    public partial class ObservableDestroyTrigger : MonoBehaviour
     {
         internal readonly List<IDisposable> m_disposables = new List<IDisposable>();
         void OnDestroy() { foreach (var d in m_disposables) d.Dispose(); m_disposables.Clear(); }
     }
 
-    public class CompositeDisposable : System.Reactive.Disposables.ICancelable, ICollection<IDisposable>
+    public partial class CompositeDisposable : System.Reactive.Disposables.ICancelable, ICollection<IDisposable>
     {
         readonly System.Reactive.Disposables.CompositeDisposable m_inner = new System.Reactive.Disposables.CompositeDisposable();
         public bool IsDisposed => m_inner.IsDisposed;
