@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using BaseFrame;
 
 /// <summary>
 /// Copies a DOTween animation from a Resources prefab chosen by easeID onto this object at start.

@@ -3,8 +3,6 @@ using SYSAFEN;
 using UnityEngine.UI;
 using DG.Tweening;
 using PathologicalGames;
-using Remaster.Data;
-using Remaster;
 using BaseFrame;
 
 /// <summary>

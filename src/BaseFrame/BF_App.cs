@@ -68,6 +68,12 @@ namespace BaseFrame
             SimpleIoc.Default.Register(() => new FishArchiveViewModel(bundle));
             SimpleIoc.Default.Register(() => new NotificationIconViewModel(bundle));
             SimpleIoc.Default.Register(() => new LevelUpEventViewModel(bundle));
+            SimpleIoc.Default.Register(() => new StageViewModel(bundle));
+            SimpleIoc.Default.Register(() => new QuestViewModel(bundle));
+            SimpleIoc.Default.Register(() => new TournamentViewModel(bundle));
+            SimpleIoc.Default.Register(() => new FightingViewModel(bundle));
+            SimpleIoc.Default.Register(() => new FishViewModel(bundle));
+            SimpleIoc.Default.Register(() => new ReelViewModel());
         }
 
         public void SaveGuestLogin(bool isGuest)

@@ -111,5 +111,25 @@ namespace BaseFrame
         {
             return (eWeightUnit)PlayerPrefs.GetInt(KEY_UNIT_WEIGHT, (int)eWeightUnit.kg);
         }
+
+        /// <summary>
+        /// After an in-game platform login: a guest's save (kept under the device id) moves to the platform
+        /// account when that account has no save of its own. Either way the game no longer starts as a guest.
+        /// </summary>
+        public void CheckSaveDataFromGuestData()
+        {
+            string accountId = PlatformService.Game.PlayerId;
+            if (string.IsNullOrEmpty(accountId) || platformID != BF_SystemInfomation.USER_ID)
+                return;
+
+            if (playerData != null && string.IsNullOrEmpty(BF_Save.LoadStringLocalData(SaveKey(accountId))))
+            {
+                string guestKey = SaveKey(platformID);
+                platformID = accountId;
+                SavePlayerLocalData();
+                BF_PlayerPrefs.DeleteKey(guestKey);
+            }
+            BF_App.Instance.SaveGuestLogin(false);
+        }
     }
 }

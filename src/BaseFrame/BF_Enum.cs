@@ -49,10 +49,17 @@ namespace BaseFrame
         }
 
         /// <summary>
-        /// The popup kinds of BF_PopupManager.
+        /// The popup kinds of BF_PopupManager (one enum for the button layouts and the popup kinds).
+        /// Temp is 0, the value of any unset ePopupType.
         /// </summary>
         public enum ePopupType
         {
+            Temp = 0,
+            ButtonType0 = 1,
+            ButtonType1 = 2,
+            ButtonType2 = 3,
+            PurchaseButtonType1 = 4,
+            PurchaseButtonType2 = 5,
             Notice1,
             Notice2,
             ItemBuy,
@@ -66,6 +73,7 @@ namespace BaseFrame
             ItemReward3,
             LevelUp,
             TwoBtnLinkUrl,
+            ApuaBuy,
         }
 
         public enum ePriceType

@@ -22,6 +22,12 @@ namespace BaseFrame
         {
             return PlayerPrefs.GetString(key, string.Empty);
         }
+
+        /// <summary>Reads the player's cloud save: didLoad gets it (null when there is none), didFail runs when it cannot be read.</summary>
+        public static void LoadCloudData(System.Action<string> didLoad, System.Action didFail)
+        {
+            BF_Platform.Instance.LoadCloudData(didLoad, didFail);
+        }
     }
 
     /// <summary>

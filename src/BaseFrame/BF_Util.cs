@@ -75,6 +75,24 @@ namespace BaseFrame
             return probs.Length - 1;
         }
 
+        /// <summary>True with the given chance (0 to 1).</summary>
+        public static bool ProbabilityRandom(float probability)
+        {
+            return UnityEngine.Random.value < probability;
+        }
+
+        /// <summary>Copies a component's serialized values onto a new one of the same type on the target.</summary>
+        public static T CopyComponent<T>(T original, GameObject destination) where T : Component
+        {
+            var copy = destination.AddComponent(original.GetType());
+            foreach (var field in original.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (field.IsPublic || field.IsDefined(typeof(SerializeField), true))
+                    field.SetValue(copy, field.GetValue(original));
+            }
+            return (T)copy;
+        }
+
         /// <summary>min ≤ result ≤ max.</summary>
         public static int RandomRangeInclusive(int min, int max)
         {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SYSAFEN;
 using UnityEngine;
 using UnityEngine.UI;
+using static BaseFrame.BF_Enum;
 
 namespace BaseFrame
 {

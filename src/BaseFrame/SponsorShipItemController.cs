@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using SYSAFEN;
-using Coffee.UIExtensions;
+using static BaseFrame.BF_Enum;
 
 namespace BaseFrame
 {

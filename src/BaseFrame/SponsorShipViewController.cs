@@ -2,6 +2,7 @@ using SYSAFEN;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using PathologicalGames;
 
 /// <summary>
 /// 게임 재화인 다이아, 골드로만 구매가 가능한 스폰서쉽 씨스템을 우리식으로 변경.

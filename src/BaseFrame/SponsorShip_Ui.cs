@@ -2356,7 +2356,7 @@ namespace BaseFrame
 		bool IsCheckHaveItem(int _index, BF_Enum.eSponsorType _type)
 		{
 			var inventoryvm = BF_App.Ioc.GetInstance<InventoryViewModel>();
-			InventoryViewModel.InventorySlotViewModel slotVm;
+			ItemInfo slotVm;
 			slotVm = inventoryvm.GetSponsorItem(_type, _index);
 			// A missing slot means not owned, and the slot's owned marker is switched off.
 			if (slotVm == null)

@@ -162,6 +162,11 @@ namespace BaseFrame
 
 		// 로딩중에 어드몹 최대생성 횟수
 		public static readonly int MAX_ADMOB_LANDING_COUNT = 3;
+
+		// From this level on, an interstitial comes after fewer landings (MIN_ADMOB_LANDING_COUNT).
+		public static readonly int CHANGE_ADMOB_PLAYER_LEVEL = 15;
+
+		public static readonly int MIN_ADMOB_LANDING_COUNT = 2;
 		
 		// 광고 닫혀도 일정시간 어드몹 안나오게
 		public static readonly float ADMOB_CLOSE_DELAY_TIME = 0;

@@ -121,7 +121,7 @@ namespace BaseFrame
 				// gives 499.
 				setExp = BF_Singleton<BF_Table>.Instance.GetTblUser(level).exp_total - 1;
 
-				BF_Singleton<BF_DataManager>.Instance.playerData.SetCheatUserLevelAndExp(level, setExp);
+				{ var playerVm = BF_App.Ioc.GetInstance<SYSAFEN.PlayerViewModel>(); playerVm.Level.Value = level; playerVm.Exp.Value = setExp; }
 				BF_Singleton<BF_DataManager>.Instance.SavePlayerLocalData();
 			}
 		}

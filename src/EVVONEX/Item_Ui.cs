@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
+using static BaseFrame.BF_Enum;
 
 namespace BaseFrame
 {

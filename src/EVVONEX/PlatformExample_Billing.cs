@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using static BaseFrame.BF_Enum;
 
 
 namespace BaseFrame

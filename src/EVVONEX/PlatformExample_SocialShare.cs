@@ -1,9 +1,4 @@
 using UnityEngine;
-using SA_Common;
-using SA.Android.Sharing;
-using SA.Android.Utilities;
-using SA.Foundation.Templates;
-using SA.Foundation.Networking;
 
 namespace BaseFrame
 {

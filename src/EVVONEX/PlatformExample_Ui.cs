@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using SA_Common;
-using SA.Android.Utilities;
-using SA.Foundation.Templates;
 
 namespace BaseFrame
 {

@@ -57,7 +57,7 @@ namespace BaseFrame
         /// </summary>
         public void DespawnPlayer ()
         {
-            BF_PoolManager.Instance.DeSpawnPlayer(goPlayer[goPlayer.Count - 1]);
+            BF_PoolManager.Instance.DespawnPlayer(goPlayer[goPlayer.Count - 1]);
             goPlayer.RemoveAt(goPlayer.Count - 1);
 
             if (goPlayer.Count == 0)
@@ -73,7 +73,7 @@ namespace BaseFrame
             //----
             if (bSpawnFish1 == true)
             {
-                BF_PoolManager.Instance.DeSpawnFish (goFish1.transform);
+                BF_PoolManager.Instance.DespawnFish (goFish1.transform);
                 status = "Spawn Fish1";
             }
             else
@@ -96,7 +96,7 @@ namespace BaseFrame
             //----
             if (bSpawnFish2 == true)
             {
-                BF_PoolManager.Instance.DeSpawnFish(goFish2.transform);
+                BF_PoolManager.Instance.DespawnFish(goFish2.transform);
                 status = "Spawn Fish2";
             }
             else

@@ -471,7 +471,7 @@ namespace BaseFrame
 						BF_Singleton_MonoBehaviour<BF_PopupManager>.Instance.OpenNotice (BF_Enum.ePopupType.Notice1, _title, _desc);
 					} else {
 
-						BF_Singleton<BF_DataManager>.Instance.playerData.AddDiamond (_value);
+						BF_App.Ioc.GetInstance<PlayerViewModel>().AddDiamond (_value);
 
 						string _title = BF_Singleton<BF_Localization>.Instance.GetTextCommon ("Common_Title_Reward_L"); 
 						string _desc = BF_Singleton<BF_Localization>.Instance.GetTextPopup ("Popup_CustomerSupport_Reward"); 

@@ -85,19 +85,6 @@ namespace BaseFrame
 	}
 
 	/// <summary>
-	/// Temp is 0, the value of any unset ePopupType.
-	/// </summary>
-	public enum ePopupType
-	{
-		Temp						= 0,
-		ButtonType0				= 1,
-		ButtonType1				= 2,
-		ButtonType2				= 3,
-		PurchaseButtonType1		= 4,
-		PurchaseButtonType2		= 5,
-	}
-
-	/// <summary>
 	/// Null is 0, so an unset category reads as Null. Values 18 to 27 are named after tbl_ tables.
 	/// A new category needs an unused number, and 30 is the next free one.
 	/// </summary>

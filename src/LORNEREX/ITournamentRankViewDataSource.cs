@@ -3,12 +3,11 @@ using UnityEngine.UI;
 
 namespace SYSAFEN {
     /// <summary>
-    /// Data for a rank view: rows by index and a count, plus the player's own row and badge.
+    /// Data for a rank view: rows by index and a count, plus the player's own row.
     /// </summary>
     public interface ITournamentRankViewDataSource {
         TournamentRankRecordItem GetItem(int index);
         TournamentRankRecordItem GetMyItem();
-        int GetMyBadgeIndex();
         int GetCount();
     }
 }

@@ -11,7 +11,7 @@ namespace SYSAFEN
     /// In-game tournament overlay: shows a countdown while the tournament runs and a rank view that
     /// can be opened, and reports when the tournament ends.
     /// </summary>
-    public class InGame_TournamentViewController : BF_ViewController, ITournamentRankViewDataSource
+    public class InGame_TournamentViewController : ViewController, ITournamentRankViewDataSource
     {
         [Header("Default")]
         [SerializeField] private Button _rankOpenButton;
@@ -192,7 +192,7 @@ namespace SYSAFEN
         public int GetMyBadgeIndex()
         {
             PlayerViewModel playerVm = SimpleIoc.Default.GetInstance<PlayerViewModel>();
-            return playerVm.GetUseBadge();
+            return SimpleIoc.Default.GetInstance<InventoryViewModel>().BadgeIndex.Value;
         }
 
         public int GetCount()

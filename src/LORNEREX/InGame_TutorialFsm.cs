@@ -143,16 +143,16 @@ namespace SYSAFEN
 
             FightingVc.Show();
 
-            var reelVm = SimpleIoc.Default.GetInstance<InGame_ReelViewModel>();
+            var reelVm = BF_App.Ioc.GetInstance<ReelViewModel>();
             var commandEventVc = FightingVc.GetCommandEventViewController();
             var distanceVc = FightingVc.GetDistanceViewController();
-            var tensionGaugeBarVc = FightingVc.GetGaugeBarViewController().GetTensionGaugeBarViewCotnroller();
+            var tensionGaugeBarVc = FightingVc.GetGaugeBarViewController().TentionBarVc;
             var bigChanceVm = FightingVc.GetBigChanceViewModel();
-            var eventSystem = SimpleIoc.Default.GetInstance<InGame_EventSystem>();
+            var eventSystem = InGameSceneController.Ioc.GetInstance<InGame_EventSystem>();
 
             // Events and the big chance are put in manual mode so the tutorial alone decides when
             // they fire.
-            eventSystem.SetManual(true);
+            eventSystem.ScoreVm.SetManual(true);
             bigChanceVm.SetManual(true);
 
             // Landing stays locked on both the distance and the tension gauge until the scripted
@@ -178,7 +178,7 @@ namespace SYSAFEN
 
             BF_Analytics.Instance.AdbirxNewUserSession("TutoDleft");
             BB_GlobalData.moveDirection = Vector3.right;
-            eventSystem.SetArrowEvent();
+            eventSystem.StartEvent(FightingEvent.Arrow);
             yield return new WaitUntil(() => callDirectionEvent);
 
             // Reset so a second direction event is not mistaken for this one.
@@ -204,7 +204,7 @@ namespace SYSAFEN
 
             BF_Analytics.Instance.AdbirxNewUserSession("TutoDright");
             BB_GlobalData.moveDirection = Vector3.left;
-            eventSystem.SetArrowEvent();
+            eventSystem.StartEvent(FightingEvent.Arrow);
             // This waits on the completion flag, which is set again by the second arrow event
             // after the earlier reset.
             yield return new WaitUntil(() => callDirectionEventCompleted);
@@ -286,7 +286,7 @@ namespace SYSAFEN
             // left.
             distanceVc.UnlockLanding();
 
-            eventSystem.SetManual(false);
+            eventSystem.ScoreVm.SetManual(false);
             // Pulls the fish in by twice fishUiDistance so it lands at once; a distance of 10
             // becomes a change of -20.
             distanceVc.UpdateDistance(-BB_GlobalData.fishUiDistance * 2);
@@ -351,14 +351,14 @@ namespace SYSAFEN
             //! 튜토리얼 종료
             BF_Analytics.Instance.AdbirxNewUserSession("TutoEnd");
 
-            BF_PoolManager.Instance.DeSpawnUi(_tutorialVc.transform);
+            BF_PoolManager.Instance.DespawnUi(_tutorialVc.transform);
             // Clearing the reference makes IsPlaying() return false from here on.
             _tutorialVc = null;
 
             var mainVc = transform.GetComponent<InGame_MainViewController>();
             mainVc.SetDefault();
             // Resets the game so normal play begins after the tutorial.
-            mainVc.ingameSceneMainInstance.ResetGame();
+            mainVc.ResetGame();
 
             do
             {
@@ -374,14 +374,14 @@ namespace SYSAFEN
             var data = BF_DataManager.Instance;
             // The flag is written to local player data at once; IsCompleted() reads the same
             // field.
-            data.playerData.isCompletedTutorial = true;
+            data.playerData.PlayStateGroup.isCompletedTutorial = true;
 
             data.SavePlayerLocalData();
         }
 
         public static bool IsCompleted()
         {
-            return BF_DataManager.Instance.playerData.isCompletedTutorial;
+            return BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial;
         }
 
         public static bool IsPlaying()

@@ -10,7 +10,7 @@ namespace SYSAFEN
     /// Title screen: shows the version, drives the loading bar from the data load, then picks
     /// platform or guest login and enters the game.
     /// </summary>
-    public class TitleViewController : BF_ViewController
+    public class TitleViewController : ViewController
     {
         [SerializeField] private Text _version;
         [SerializeField] private Slider _loadingBar;
@@ -94,10 +94,10 @@ namespace SYSAFEN
             BF_DataManager.Instance.platformID = UM_GameServiceManager.Instance.Player.PlayerId;
             BF_DataManager.Instance.LoadPlayerLocalData();
 
-            BF_DataManager.Instance.playerData.SetNickName(UM_GameServiceManager.Instance.Player.Name);
+            BF_DataManager.Instance.playerData.PlayerGroup.nickName = UM_GameServiceManager.Instance.Player.Name;
             BF_DataManager.Instance.SavePlayerLocalData();
 
-            Debug.Log("[TitleViewController] CallBackLoginSuccess GetGold: " +BF_DataManager.Instance.playerData.GetGold());
+            Debug.Log("[TitleViewController] CallBackLoginSuccess GetGold: " +BF_DataManager.Instance.playerData.PlayerGroup.gold);
 
             this.GoInGame();
         }
@@ -121,7 +121,7 @@ namespace SYSAFEN
             BF_DataManager.Instance.platformID = BF_SystemInfomation.USER_ID;
             BF_DataManager.Instance.LoadPlayerLocalData();
 
-            BF_DataManager.Instance.playerData.SetNickName(BF_Define.GUEST_NICK_NAME);
+            BF_DataManager.Instance.playerData.PlayerGroup.nickName = BF_Define.GUEST_NICK_NAME;
             BF_DataManager.Instance.SavePlayerLocalData();
 
             this.GoInGame();

@@ -12,7 +12,7 @@ namespace SYSAFEN
     /// Past tournament result: shows the last ranking, the player's rank, and reward collection
     /// while a reward can still be claimed.
     /// </summary>
-    public class TournamentLastResultViewController : BF_ViewController, ITournamentRankViewDataSource
+    public class TournamentLastResultViewController : ViewController, ITournamentRankViewDataSource
     {
         [Serializable]
         class RewardItemGroup
@@ -131,7 +131,7 @@ namespace SYSAFEN
         public int GetMyBadgeIndex()
         {
             PlayerViewModel playerVm = SimpleIoc.Default.GetInstance<PlayerViewModel>();
-            return playerVm.GetUseBadge();
+            return SimpleIoc.Default.GetInstance<InventoryViewModel>().BadgeIndex.Value;
         }
 
         public int GetCount()

@@ -11,7 +11,7 @@ namespace SYSAFEN
     /// Shown before the tournament starts: a countdown to the start, the last ranking, a link to
     /// the last results, and remind toggles.
     /// </summary>
-    public class TournamentPreparingViewController : BF_ViewController, ITournamentRankViewDataSource
+    public class TournamentPreparingViewController : ViewController, ITournamentRankViewDataSource
     {
         [SerializeField] private Text _title;
         [SerializeField] private Text _explain;
@@ -149,7 +149,7 @@ namespace SYSAFEN
         public int GetMyBadgeIndex()
         {
             PlayerViewModel playerVm = SimpleIoc.Default.GetInstance<PlayerViewModel>();
-            return playerVm.GetUseBadge();
+            return SimpleIoc.Default.GetInstance<InventoryViewModel>().BadgeIndex.Value;
         }
 
         public int GetCount()

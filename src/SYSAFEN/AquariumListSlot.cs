@@ -4,6 +4,7 @@ namespace SYSAFEN
 	using UnityEngine.UI;
 	using BaseFrame;
 	using UniRx;
+	using static BaseFrame.BF_Enum;
 	
 	/// <summary>
 	/// One tank row in the aquarium list. Init must run before any button handler, since every

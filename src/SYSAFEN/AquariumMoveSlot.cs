@@ -5,6 +5,7 @@ namespace SYSAFEN
 	using UnityEngine.UI;
 	using BaseFrame;
 	using UniRx;
+	using static BaseFrame.BF_Enum;
 	
 	/// <summary>
 	/// One tank row in the move-fish popup. It works like AquariumListSlot but also moves the fish

@@ -118,8 +118,8 @@ namespace SYSAFEN
 			BF_Sound.Instance.PlayEffect("FX_UI_Tap");
 			Debug.Log("OnBtn Select m_Ui.selectSlotIndex: " + m_Ui.selectSlotIndex + " slotIndex: " + slotIndex);
 
-			// Selection is ignored while the screen is in NORMAL status.
-			if (m_Ui.aquariumSlotStatus == Aquarium_Ui.AQUARIUM_SLOT_STATUS.NORMAL)
+			// Selection is ignored while the slot list is closed.
+			if (m_Ui.aquariumSlotStatus == eAquariumSlotStatus.Close)
 				return;
 
 			if (m_Ui.selectSlotIndex == slotIndex)

@@ -8,7 +8,6 @@ using BaseFrame;
 using DG.Tweening;
 using JetBrains.Annotations;
 using Newtonsoft.Json;
-using Facebook.Unity;
 
 namespace SYSAFEN
 {

@@ -1,33 +1,34 @@
 namespace SYSAFEN
 {
     /// <summary>
-    /// What a reward gives.
+    /// What a reward gives. Rod to Uniform are the tbl_item and tbl_sponsor type codes (the code casts a row's
+    /// type to this enum); the reward tables use the same numbers.
     /// </summary>
     public enum RewardItemType
     {
-        None,
-        Nothing,
-        Gold,
-        Diamond,
-        Exp,
-        Lure,
-        Line,
-        Rod,
-        Reel,
-        Badge,
-        AttackCapsule,
-        SpeedCapsule,
-        ExpCapsule,
-        Cap,
-        Sunglasses,
-        Arm,
-        TshirtFront,
-        TshirtBack,
-        PantsFront,
-        PantsBack,
-        Boat,
-        Uniform,
-        AquariumSlot,
+        None = -1,
+        Gold = 0,
+        Rod = 1,
+        Reel = 2,
+        Lure = 3,
+        Line = 4,
+        AttackCapsule = 5,
+        SpeedCapsule = 6,
+        ExpCapsule = 7,
+        Cap = 8,
+        Sunglasses = 9,
+        TshirtFront = 10,
+        TshirtBack = 11,
+        Arm = 12,
+        PantsFront = 13,
+        PantsBack = 14,
+        Boat = 15,
+        Uniform = 16,
+        Badge = 17,
+        AquariumSlot = 18,
+        Diamond = 19,
+        Exp = 20,
+        Nothing = 21,
     }
 
     /// <summary>

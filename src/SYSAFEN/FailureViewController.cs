@@ -7,7 +7,6 @@ using DG.Tweening;
 using BaseFrame;
 using static BaseFrame.BF_Enum;
 using SYSAFEN;
-using SYSAFEN.BB_Enum;
 
 namespace SYSAFEN
 {

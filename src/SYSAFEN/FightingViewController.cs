@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BaseFrame;
 using DG.Tweening;
 
-using SYSAFEN.ServiceProvider;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using GalaSoft.MvvmLight.Ioc;
 using BaseFrame;
-using BaseFrame.PlatformService;
+using static BaseFrame.PlatformService;
 using UniRx;
 
 namespace SYSAFEN

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Linq;
-using SYSAFEN.InGame_Tutorial_Fsm;
 using BaseFrame;
 using DG.Tweening;
 using Newtonsoft.Json.Linq;

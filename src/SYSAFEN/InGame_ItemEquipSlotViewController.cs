@@ -5,7 +5,6 @@ using BaseFrame;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 namespace SYSAFEN
 {

@@ -1,5 +1,3 @@
-using SYSAFEN.Event;
-using SYSAFEN.UnitTest;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;

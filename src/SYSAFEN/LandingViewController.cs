@@ -3,7 +3,6 @@ using BaseFrame;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CodeStage.AdvancedFPSCounter;
 
 namespace SYSAFEN
 {

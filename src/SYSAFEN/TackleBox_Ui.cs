@@ -1,5 +1,5 @@
 using BaseFrame;
-using BaseFrame.PlatformService;
+using static BaseFrame.PlatformService;
 using DG.Tweening;
 using JetBrains.Annotations;
 using System;

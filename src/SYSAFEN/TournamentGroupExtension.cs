@@ -424,7 +424,7 @@ namespace SYSAFEN
 		/// With onlyRecord set, approximate rules show points instead of a unit because their
 		/// record is a score.
 		/// </summary>
-		public static string GetUnitByRule(BF_Enum.eTournamentRule rule, bool onlyRecord)
+		public static string GetUnitByRule(this BF_Enum.eTournamentRule rule, bool onlyRecord)
 		{
 			switch (rule)
 			{
