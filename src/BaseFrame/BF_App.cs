@@ -35,7 +35,8 @@ namespace BaseFrame
         }
 
         /// <summary>
-        /// Loads the texts and tables, one part a step; the yielded value is the step number.
+        /// Loads the texts, the tables, the sounds and the pools, one part a step; the yielded value is the
+        /// step number, 1 to LOAD_STEP_COUNT.
         /// </summary>
         public IEnumerator LoadDataAsync()
         {
@@ -43,17 +44,24 @@ namespace BaseFrame
             BF_Singleton<BF_Localization>.Instance.LoadData();
             yield return ++step;
 
-            // The tables fill the remaining steps, however many tables there are.
+            // The tables fill the steps up to the last two, however many tables there are.
+            const int tableSteps = LOAD_STEP_COUNT - 3;
             var table = BF_Singleton<BF_Table>.Instance;
             var loading = table.LoadAll();
             int done = 0;
             while (loading.MoveNext())
             {
                 done++;
-                int next = 1 + (done * (LOAD_STEP_COUNT - 1) + table.TableCount - 1) / table.TableCount;
+                int next = 1 + (done * tableSteps + table.TableCount - 1) / table.TableCount;
                 while (step < next)
                     yield return ++step;
             }
+
+            BF_Singleton<BF_Sound>.Instance.Init();
+            yield return ++step;
+
+            BF_Singleton<BF_PoolManager>.Instance.LoadPool();
+            yield return ++step;
         }
 
         /// <summary>Binds the view models of the loaded save (BF_DataManager.playerData).</summary>
@@ -74,6 +82,9 @@ namespace BaseFrame
             SimpleIoc.Default.Register(() => new FightingViewModel(bundle));
             SimpleIoc.Default.Register(() => new FishViewModel(bundle));
             SimpleIoc.Default.Register(() => new ReelViewModel());
+            SimpleIoc.Default.Register(() => new AquariumViewModel(bundle));
+            SimpleIoc.Default.Register(() => new ManagementViewModel());
+            SimpleIoc.Default.Register(() => new TensionViewModel());
         }
 
         public void SaveGuestLogin(bool isGuest)

@@ -48,6 +48,7 @@ namespace BaseFrame
 
         private CameraAnimationState m_state = CameraAnimationState.CastingIdle;
         private CameraAnimationState? m_next;
+        private bool m_hasPlayed;
         // True while the camera is turned off its base rotation by SetCamLookAt.
         private bool m_isLookAt;
         private Quaternion m_baseRotation = Quaternion.identity;
@@ -114,8 +115,16 @@ namespace BaseFrame
             Play(state, true);
         }
 
+        private void Start()
+        {
+            // The rig starts in its first state unless a state was asked for already.
+            if (!m_hasPlayed)
+                Play(m_state, false);
+        }
+
         private void Play(CameraAnimationState state, bool blend)
         {
+            m_hasPlayed = true;
             m_state = state;
             m_next = null;
             if (blend)

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using PathologicalGames;
 using UnityEngine;
@@ -33,38 +32,32 @@ namespace BaseFrame
         private GameObject m_root;
         private readonly Dictionary<string, SpawnPool> m_pools = new Dictionary<string, SpawnPool>();
         private readonly Dictionary<int, GameObject> m_prefabs = new Dictionary<int, GameObject>();
-        // Every instance out of the pool, with the row it came from (in spawn order per row, for FIFO limits).
-        private readonly Dictionary<Transform, int> m_spawned = new Dictionary<Transform, int>();
-        private readonly Dictionary<int, List<Transform>> m_spawnedByRow = new Dictionary<int, List<Transform>>();
+        // The tbl_pool row of each prefab (an instance's row is found through its pool's prefab).
+        private readonly Dictionary<Transform, int> m_rowOfPrefab = new Dictionary<Transform, int>();
 
         /// <summary>Number of instances now out of the pools.</summary>
-        public int SpawnedCount { get { return m_spawned.Count; } }
+        public int SpawnedCount
+        {
+            get
+            {
+                int count = 0;
+                foreach (var pool in m_pools.Values)
+                    if (pool != null)
+                        count += pool.Count;
+                return count;
+            }
+        }
 
         #region Load
         /// <summary>
-        /// Makes a pool for every tbl_pool row and preloads each row's preloadAmount (call after the tables
-        /// are loaded). Safe to call again: existing pools are kept.
+        /// Makes the pools and a prefab pool for every tbl_pool row, preloading each row's preloadAmount (call
+        /// after the tables are loaded). Safe to call again: what exists is kept.
         /// </summary>
         public void LoadPool()
         {
             EnsureRoot();
             foreach (var row in BF_Singleton<BF_Table>.Instance.GetTblPool().Values)
-            {
-                if (m_prefabs.ContainsKey(row.index))
-                    continue;
-                var pool = GetPool(row);
-                var prefab = GetPrefab(row);
-                if (pool == null || prefab == null)
-                    continue;
-
-                // Preload: spawn the amount and give it straight back, so the instances wait in the pool.
-                var preloaded = new List<Transform>();
-                for (int i = 0; i < row.preloadAmount; i++)
-                    preloaded.Add(pool.Spawn(prefab.transform, pool.transform));
-                foreach (var inst in preloaded)
-                    if (inst != null)
-                        pool.Despawn(inst);
-            }
+                GetPrefabPool(row);
         }
         #endregion
 
@@ -136,29 +129,12 @@ namespace BaseFrame
         /// <summary>Gives an instance back after delay seconds.</summary>
         public void Despawn(Transform instance, float delay)
         {
-            int index;
-            if (instance == null)
+            var pool = FindPool(instance);
+            if (pool == null)
             {
-                // A destroyed instance (gone with its scene) only leaves the books.
-                if (!ReferenceEquals(instance, null) && m_spawned.TryGetValue(instance, out index))
-                {
-                    m_spawned.Remove(instance);
-                    m_spawnedByRow[index].Remove(instance);
-                }
-                Debug.LogWarning("[BF_PoolManager] Despawn of nothing");
+                Debug.LogWarning(string.Format("[BF_PoolManager] {0} is not spawned from a pool", instance != null ? instance.name : "null"));
                 return;
             }
-            if (!m_spawned.TryGetValue(instance, out index))
-            {
-                Debug.LogWarning(string.Format("[BF_PoolManager] {0} is not spawned from a pool", instance.name));
-                return;
-            }
-            m_spawned.Remove(instance);
-            m_spawnedByRow[index].Remove(instance);
-
-            SpawnPool pool;
-            if (!m_pools.TryGetValue(PoolName(BF_Singleton<BF_Table>.Instance.GetTblPool(index)), out pool) || pool == null)
-                return;
             if (delay > 0f)
                 pool.Despawn(instance, delay);
             else
@@ -172,8 +148,10 @@ namespace BaseFrame
 
         public void Despawn(ePoolMgrCategory category, Transform instance, float delay)
         {
+            var pool = FindPool(instance);
+            var prefab = pool != null ? pool.GetPrefab(instance) : null;
             int index;
-            if (instance != null && m_spawned.TryGetValue(instance, out index)
+            if (prefab != null && m_rowOfPrefab.TryGetValue(prefab, out index)
                 && BF_Singleton<BF_Table>.Instance.GetTblPool(index).category != category.ToString())
                 Debug.LogWarning(string.Format("[BF_PoolManager] {0} is not a {1}", instance.name, category));
             Despawn(instance, delay);
@@ -192,14 +170,15 @@ namespace BaseFrame
         /// <summary>Gives back every instance out of the pools.</summary>
         public void DespawnAll()
         {
-            foreach (var inst in new List<Transform>(m_spawned.Keys))
-                Despawn(inst);
+            foreach (var pool in m_pools.Values)
+                if (pool != null)
+                    pool.DespawnAll();
         }
 
         /// <summary>True while the instance is out of its pool.</summary>
         public bool IsSpawned(Transform instance)
         {
-            return instance != null && m_spawned.ContainsKey(instance);
+            return FindPool(instance) != null;
         }
         #endregion
 
@@ -207,37 +186,24 @@ namespace BaseFrame
         private Transform SpawnRow(tbl_pool row, Transform parent)
         {
             EnsureRoot();
-            var pool = GetPool(row);
-            var prefab = GetPrefab(row);
-            if (pool == null || prefab == null)
+            var prefabPool = GetPrefabPool(row);
+            if (prefabPool == null)
                 return null;
-
-            List<Transform> list;
-            if (!m_spawnedByRow.TryGetValue(row.index, out list))
-                m_spawnedByRow[row.index] = list = new List<Transform>();
-            // A dead instance (destroyed with its scene) no longer counts.
-            foreach (var dead in list.FindAll(t => t == null))
-                m_spawned.Remove(dead);
-            list.RemoveAll(t => t == null);
-
-            if (row.bLimiInstances && row.limitAmount > 0 && list.Count >= row.limitAmount)
-            {
-                if (!row.bLimitFIFO)
-                {
-                    Debug.LogWarning(string.Format("[BF_PoolManager] {0}: limit of {1} reached", row.prefabName, row.limitAmount));
-                    return null;
-                }
-                // FIFO: the oldest instance goes back to make room.
-                Despawn(list[0]);
-            }
-
-            var inst = pool.Spawn(prefab.transform, parent != null ? parent : pool.transform);
+            // Under parent, else under the pool; a limited row at its limit gives nothing (or its oldest, FIFO).
+            var inst = prefabPool.spawnPool.Spawn(prefabPool.prefab, parent);
             if (inst == null)
-                return null;
-            inst.gameObject.SetActive(true);
-            m_spawned[inst] = row.index;
-            list.Add(inst);
+                Debug.LogWarning(string.Format("[BF_PoolManager] {0}: limit of {1} reached", row.prefabName, row.limitAmount));
             return inst;
+        }
+
+        private SpawnPool FindPool(Transform instance)
+        {
+            if (instance == null)
+                return null;
+            foreach (var pool in m_pools.Values)
+                if (pool != null && pool.IsSpawned(instance))
+                    return pool;
+            return null;
         }
 
         private static tbl_pool FindRow(ePoolMgrCategory category, string name)
@@ -263,8 +229,7 @@ namespace BaseFrame
                 return;
             m_pools.Clear();
             m_prefabs.Clear();
-            m_spawned.Clear();
-            m_spawnedByRow.Clear();
+            m_rowOfPrefab.Clear();
             m_root = new GameObject(ROOT_NAME);
             UnityEngine.Object.DontDestroyOnLoad(m_root);
         }
@@ -278,25 +243,41 @@ namespace BaseFrame
 
             var go = new GameObject(poolName);
             go.transform.SetParent(m_root.transform, false);
-            pool = go.AddComponent<SpawnPool>();
-            pool.poolName = poolName;
+            pool = PoolManager.Pools.Create(poolName, go);
             m_pools[poolName] = pool;
             return pool;
         }
 
-        private GameObject GetPrefab(tbl_pool row)
+        /// <summary>The row's prefab pool (prefab from Resources row.path), made with the row's preload and limits.</summary>
+        private PrefabPool GetPrefabPool(tbl_pool row)
         {
+            var pool = GetPool(row);
             GameObject prefab;
-            if (m_prefabs.TryGetValue(row.index, out prefab) && prefab != null)
-                return prefab;
-            prefab = Resources.Load<GameObject>(row.path);
-            if (prefab == null)
+            if (!m_prefabs.TryGetValue(row.index, out prefab) || prefab == null)
             {
-                Debug.LogError(string.Format("[BF_PoolManager] No prefab at {0}", row.path));
-                return null;
+                prefab = Resources.Load<GameObject>(row.path);
+                if (prefab == null)
+                {
+                    Debug.LogError(string.Format("[BF_PoolManager] No prefab at {0}", row.path));
+                    return null;
+                }
+                m_prefabs[row.index] = prefab;
+                m_rowOfPrefab[prefab.transform] = row.index;
             }
-            m_prefabs[row.index] = prefab;
-            return prefab;
+
+            var prefabPool = pool.GetPrefabPool(prefab.transform);
+            if (prefabPool == null)
+            {
+                prefabPool = new PrefabPool(prefab.transform)
+                {
+                    preloadAmount = row.preloadAmount,
+                    limitInstances = row.bLimiInstances,
+                    limitAmount = row.limitAmount,
+                    limitFIFO = row.bLimitFIFO,
+                };
+                pool.CreatePrefabPool(prefabPool);
+            }
+            return prefabPool;
         }
         #endregion
     }

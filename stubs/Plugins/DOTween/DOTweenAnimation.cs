@@ -101,7 +101,7 @@ namespace DG.Tweening
 
         void Awake()
         {
-            if (!isActive || !isValid) return;
+            if (m_created || !isActive || !isValid) return;   // already made by a call before the object woke
             // an animation with no type yet (added from code, settings copied in afterwards) waits for Start
             if (animationType == DOTweenAnimationType.None) return;
             if (animationType != DOTweenAnimationType.Move || !useTargetAsV3) CreateTween();
