@@ -71,7 +71,7 @@ namespace BaseFrame
         {
             bool twoButtons = type == BF_Enum.ePopupType.ItemBuy || type == BF_Enum.ePopupType.ItemCountBuy;
             var popup = OpenNoticePopup(type, title, message, twoButtons, yesAction, null, blind);
-            popup.SetDetail(ItemName(itemIndex));
+            popup.SetDetail(BuyItemName(itemIndex));
             if (type == BF_Enum.ePopupType.ItemCountBuy)
                 popup.SetCount(MAX_BUY_COUNT, callback);
             else if (callback != null)
@@ -200,6 +200,20 @@ namespace BaseFrame
             if (itemIndex >= 800 && itemIndex <= 1700)
                 return BF_Table.Instance.GetTblSponsor(itemIndex).name;
             return BF_Localization.Instance.GetTextTblItem(string.Format("tbl_item_name_{0}", itemIndex));
+        }
+
+        /// <summary>
+        /// Name of what a purchase buys: the shop passes its tbl_shop key (gold packs 1–6, diamond
+        /// packs 101–106), shown as the pack's amount; the other screens pass item or sponsor ids.
+        /// </summary>
+        private static string BuyItemName(int itemIndex)
+        {
+            var pack = itemIndex < 400 ? BF_Table.Instance.GetTblShop(itemIndex) : default(tbl_shop);
+            if (!pack.hasValue)
+                return ItemName(itemIndex);
+            if (pack.amountGold > 0)
+                return string.Format("{0} {1}", BF_Util.GetThousandCommaText(pack.amountGold + pack.amountGoldBonus), PriceName(BF_Enum.ePriceType.Gold));
+            return string.Format("{0} {1}", BF_Util.GetThousandCommaText(pack.amountDiamond + pack.amountDiamondBonus), PriceName(BF_Enum.ePriceType.Diamond));
         }
 
         private static string RewardName(RewardItemDesc reward)

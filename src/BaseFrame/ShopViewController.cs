@@ -80,7 +80,7 @@ namespace BaseFrame
             SetProductPrice();
         }
 
-        private void OnDeSpawned()
+        private void OnDespawned()
         {
             // Both tab toggles are cleared so the next SetOpenGoldPage changes the toggle state
             // and fires its handler again.

@@ -3,17 +3,17 @@ using System;
 namespace BaseFrame
 {
 	/// <summary>
-	/// Explicit values fix each number, so reordering or inserting members never changes what a
-	/// stored integer means.
+	/// The tbl_sponsor.gainwayType codes, as SponsorShip_Ui and the Management counts read them
+	/// (1 scenario … 6 roulette).
 	/// </summary>
 	public enum SPONSOR_GETWAY
 	{
-		SCENARIO					= 0,
-		TOURNAMENT					= 1,
-		REWARDBOX					= 2,
-		CASH						= 3,
-		LUCKY						= 4,
-		ROULLETE					= 5,
+		SCENARIO					= 1,
+		TOURNAMENT					= 2,
+		REWARDBOX					= 3,
+		CASH						= 4,
+		LUCKY						= 5,
+		ROULLETE					= 6,
 	}
 
 	/// <summary>

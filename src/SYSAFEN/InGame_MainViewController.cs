@@ -238,6 +238,10 @@ namespace SYSAFEN
                 return;
             }
 
+            // The whole screen going back to the pool (its result view's OnDespawned) starts no new fish.
+            if (!_isSetUp)
+                return;
+
             var fightingVm = BF_App.Ioc.GetInstance<FightingViewModel>();
             fightingVm.StartMode = BF_Enum.eGameStartMode.Start;
 

@@ -185,21 +185,12 @@ namespace SYSAFEN
             return list;
         }
 
-        /// <summary>tbl_item.type 1 rod, 2 reel, 3 line, 4 lure, 5 capsule (500 attack, 600 speed, 700 exp).</summary>
+        /// <summary>tbl_item.type is a RewardItemType code: 1 rod, 2 reel, 3 lure, 4 line, 5/6/7 attack/speed/exp capsule.</summary>
         public static RewardItemType GetItemRewardType(int itemIndex)
         {
             var item = Table.GetTblItem(itemIndex);
-            switch (item.type)
-            {
-                case 1: return RewardItemType.Rod;
-                case 2: return RewardItemType.Reel;
-                case 3: return RewardItemType.Line;
-                case 4: return RewardItemType.Lure;
-                case 5:
-                    if (itemIndex >= 700) return RewardItemType.ExpCapsule;
-                    if (itemIndex >= 600) return RewardItemType.SpeedCapsule;
-                    return RewardItemType.AttackCapsule;
-            }
+            if (item.hasValue)
+                return (RewardItemType)item.type;
             // Rows missing from the table fall back on the index bands of InventoryViewModel.AddItem.
             if (itemIndex >= 10000) return RewardItemType.Lure;
             if (itemIndex >= 700) return RewardItemType.ExpCapsule;
@@ -212,19 +203,9 @@ namespace SYSAFEN
 
         public static RewardItemType GetSponsorRewardType(int sponsorIndex)
         {
+            // tbl_sponsor.type is a RewardItemType code, 8 cap … 16 uniform (InGame_ResultViewController casts it so).
             var sponsor = Table.GetTblSponsor(sponsorIndex);
-            switch ((BF_Enum.eSponsorType)sponsor.type)
-            {
-                case BF_Enum.eSponsorType.Cap: return RewardItemType.Cap;
-                case BF_Enum.eSponsorType.Sunglasses: return RewardItemType.Sunglasses;
-                case BF_Enum.eSponsorType.Arm: return RewardItemType.Arm;
-                case BF_Enum.eSponsorType.TShirtFront: return RewardItemType.TshirtFront;
-                case BF_Enum.eSponsorType.TShirtBack: return RewardItemType.TshirtBack;
-                case BF_Enum.eSponsorType.PantsFront: return RewardItemType.PantsFront;
-                case BF_Enum.eSponsorType.PantsBack: return RewardItemType.PantsBack;
-                case BF_Enum.eSponsorType.Boat: return RewardItemType.Boat;
-                default: return RewardItemType.Uniform;
-            }
+            return sponsor.hasValue ? (RewardItemType)sponsor.type : RewardItemType.None;
         }
 
         #endregion

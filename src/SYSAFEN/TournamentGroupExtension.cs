@@ -134,19 +134,19 @@ namespace SYSAFEN
 		/// </summary>
 		private static void FinishTournament(this TournamentGroup group)
 		{
-			if (!group.IsRewardable())
-			{
-                // last 대회에 대한 보상 조건충족 실패
-				group.LastTournament = group.Tournament;
-                group.LastTournament.State = BF_Enum.eTournameState.Finished;
-			}
-
 			var newIndex = group.Tournament.Index;
 			if (group.Tournament.State != BF_Enum.eTournameState.Locked)
 			{
                 // A Locked tournament keeps its index, so the first round after unlocking reuses
                 // it.
                 newIndex = GetNextTournamentIndex(group.Tournament);
+			}
+
+			if (!group.IsRewardable())
+			{
+                // last 대회에 대한 보상 조건충족 실패
+				group.LastTournament = group.Tournament;
+                group.LastTournament.State = BF_Enum.eTournameState.Finished;
 			}
 
             // The index cycles through eight entries above the world map id: newIndex 9 gives

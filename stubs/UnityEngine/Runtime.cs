@@ -111,7 +111,9 @@ namespace UnityEngine
                 while (m_stack.Count > 0)
                 {
                     var top = m_stack.Peek();
-                    if (!top.MoveNext()) { m_stack.Pop(); continue; }
+                    bool more = top.MoveNext();
+                    if (m_done) return; // stopped from inside the step (its object was disabled or destroyed)
+                    if (!more) { m_stack.Pop(); continue; }
                     var cur = top.Current;
                     if (cur is IEnumerator nested) { m_stack.Push(nested); continue; }
                     m_wait = cur;
