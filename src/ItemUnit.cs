@@ -23,10 +23,10 @@ public class ItemUnit : MonoBehaviour {
 	/// <param name="_count">_count.</param>
 	void ScrollCellIndex( int _count )
 	{
-		// Item_Ui is looked up lazily from the current navigation UI on the first cell bind.
+		// Item_Ui is looked up lazily from the current navigation UI (else the list holding this cell) on the first cell bind.
 		if( itemUi == null )
 		{
-			itemUi = BF_Singleton_MonoBehaviour<UiNavigation>.Instance.GetCurrentBaseUi<Item_Ui>();
+			itemUi = BF_Singleton_MonoBehaviour<UiNavigation>.Instance.GetCurrentBaseUi<Item_Ui>() ?? GetComponentInParent<Item_Ui>();
 		}
 
 		// The index is stored so BtnBuy buys whatever item this recycled cell currently shows.

@@ -117,6 +117,8 @@ namespace BaseFrame
 
         private void Start()
         {
+            // The rig carries the scene's main camera (Camera.main, which the fight's screen projections use).
+            mainCam.tag = "MainCamera";
             // The rig starts in its first state unless a state was asked for already.
             if (!m_hasPlayed)
                 Play(m_state, false);

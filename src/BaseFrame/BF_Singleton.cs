@@ -43,14 +43,10 @@ namespace BaseFrame
 
         protected virtual void Awake()
         {
-            if (_instance == null)
-                _instance = this as T;
-            else if (_instance != this)
-            {
-                // A second copy (e.g. the scene's own, after a reload) gives way to the one kept.
-                Destroy(gameObject);
+            // The first one made is the instance; a root one is kept across scene loads.
+            if (_instance != null && _instance != this)
                 return;
-            }
+            _instance = this as T;
             if (transform.parent == null)
                 DontDestroyOnLoad(gameObject);
         }

@@ -136,6 +136,10 @@ namespace BaseFrame
 
         public static SlidePopupViewController Spawn()
         {
+            // One banner gathers the messages until it is shown (and while it shows).
+            var spawned = BF_PopupManager.Instance.GetComponentInChildren<SlidePopupViewController>();
+            if (spawned != null)
+                return spawned;
             var notificationTransform = BF_PoolManager.Instance.SpawnUi("Popup_Slide_New", BF_PopupManager.Instance.transform);
             return notificationTransform.GetComponent<SlidePopupViewController>();
         }

@@ -3,9 +3,9 @@ namespace BaseFrame
     /// <summary>
     /// Sponsor counts of the management screen, per way of getting them (the four worlds, reward box, cash,
     /// roulette, all) and how many of each the player owns; filled by ManagementInfoViewController and handed to
-    /// the info and sponsor popups. A class, so the popups see the same counts the screen computed.
+    /// the info and sponsor popups. A struct: the screen sets the members of its field in place, and the popups get a copy.
     /// </summary>
-    public class SponsorInfoCount
+    public struct SponsorInfoCount
     {
         public int World1SponLowerCnt { get; set; }
         public int World2LowerSponCnt { get; set; }

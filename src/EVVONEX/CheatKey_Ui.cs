@@ -17,6 +17,7 @@ namespace BaseFrame
 		{
 			// Saved states are applied before the listeners are added, so restoring the toggles
 			// does not run any commands.
+			CheatManager.Instance.Init();
 			m_userAttackUpToggle.isOn = CheatManager.Instance.LoadUserAttackUp();
 			m_fishRateToggle.isOn = CheatManager.Instance.LoadFishRate();
 

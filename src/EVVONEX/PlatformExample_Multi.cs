@@ -111,6 +111,7 @@ namespace BaseFrame
 					}
 
 					remainGameTime = MAX_MULTI_GAME_TIME;
+					StartGameTimer();
 
 					break;
 

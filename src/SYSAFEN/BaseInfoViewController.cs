@@ -210,14 +210,14 @@ namespace SYSAFEN
             SetRedMarkNotification_Management();
             // 택트복스
             SetRedMarkNotification_TackleBox();
-            // 사이드
-            SetRedMarkNotification_SideAndBottomMenu();
             // 월드맵 라이센스, 보상 박스
             SetRedMarkNotification_Worldmap();
             // 아카이브
             SetRedMarkNotification_Archive();
             // 수족관
             SetRedMarkNotification_Aquarium();
+            // 사이드 (reads the management, archive and aquarium marks, so it comes after them)
+            SetRedMarkNotification_SideAndBottomMenu();
         }
 
         public void SetRedMarkNotification_Management()

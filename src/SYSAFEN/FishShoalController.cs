@@ -42,6 +42,13 @@ namespace SYSAFEN
             _moveEffect.SetActive(false);
         }
 
+        /// <summary>The scene's first spawn: the shoal enters the current stage (Respawn enters it itself).</summary>
+        private void Start()
+        {
+            if (_stageId == 0)
+                EnterStage(BB_GlobalData.curMapId);
+        }
+
         #region Stage
 
         public void EnterStage(int stageId)

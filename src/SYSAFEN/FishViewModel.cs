@@ -155,6 +155,8 @@ namespace SYSAFEN
         public void BiteFish()
         {
             IsBited = true;
+            // The picked fish of the shoal takes the lure.
+            InGameSceneController.Ioc.GetInstance<FishShoalController>().Bite(BitedFish != null ? BitedFish.IndexInSchoolChild : 0, LureTransform);
             SetShakePattern();
             if (onBite != null)
                 onBite(this);

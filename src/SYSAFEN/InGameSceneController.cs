@@ -124,6 +124,7 @@ namespace SYSAFEN
             rod.localPosition = Vector3.zero;
             _spawnedList.Add(rod);
             _rod = rod;
+            _playerVc.SetRod(rod.gameObject);
 
             var rodLine = BF_PoolManager.Instance.Spawn(BF_PoolManager.ePoolMgrCategory.Object, "RodLine");
             rodLine.localPosition = new Vector3(0, -2, 3);

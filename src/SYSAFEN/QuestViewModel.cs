@@ -518,7 +518,7 @@ namespace SYSAFEN
 
         #region Licence (one per world)
 
-        /// <summary>The world's licence quest: the questType 3 row of the world, else the row with the world's id.</summary>
+        /// <summary>The world's licence quest: the questType 3 row of the world, else row world/10000 (quest index = badge index).</summary>
         private static int GetLicenseQuestIndex(int worldMapId)
         {
             var quests = Table.GetTblQuest();
@@ -530,7 +530,7 @@ namespace SYSAFEN
                         return q.index;
                 }
             }
-            return worldMapId;
+            return worldMapId / 10000;
         }
 
         public QuestGroupBundle.QuestState GetQuestStateLicense(int worldMapId)

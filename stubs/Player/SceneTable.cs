@@ -15,6 +15,8 @@ namespace Player
             ("Title", new[] { "Scenes/Title/TitleViewController" }),
             ("InGame", new[] { "Scenes/InGame/InGameSceneController" }),
             ("Aquarium", new[] { "Scenes/Aquarium/Aquarium_SceneMain" }),
+            // Dev scene (no game menu opens these): the platform sample UI and the cheat and test panels.
+            ("Dev", new[] { "Scenes/Dev/PlatformExample_Ui", "Scenes/Dev/CheatKey_Ui", "Scenes/Dev/Pool_Ui", "Scenes/Dev/Sound_Ui", "Scenes/Dev/Item_Ui" }),
         };
 
         public static bool Build(string scene)

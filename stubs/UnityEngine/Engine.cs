@@ -246,6 +246,7 @@ namespace UnityEngine.Headless
             copy.name = srcGo.name + "(Clone)";
             copy.m_activeSelf = srcGo.m_activeSelf;
             foreach (var pair in map.ToArray()) CopyFields(pair.Key, pair.Value, map);
+            copy.m_transform.m_parent = null;   // a copy starts as a root (the field copy brought the original's parent)
             if (parent != null)
             {
                 copy.m_transform.m_parent = parent;

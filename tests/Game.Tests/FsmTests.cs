@@ -37,5 +37,53 @@ namespace Game.Tests
             Assert.Equal(new[] { "Idle", "Ready", "Ready", "Casting" }, Entered());
             Assert.True(main.GetFsm().IsState(InGameState.Casting));
         }
+
+        /// <summary>The plain game (tutorial done) waiting in Ready, with the log of entered states cleared.</summary>
+        void PlainGameInReady()
+        {
+            Host.Execute("wait 6");
+            Angler.SkipTutorial(Host);
+            Assert.True(Angler.In(InGameState.Ready));
+            lock (UnityEngine.Debug.Lines) UnityEngine.Debug.Lines.Clear();
+        }
+
+        [Fact]
+        public void ACastFightAndLandingRunTheMachineToSuccessAndTheSaleBackToReady()
+        {
+            PlainGameInReady();
+            Angler.Catch(Host);
+            Assert.Equal(new[] { "Casting", "Fighting", "Landing", "Success" }, Entered());
+
+            Host.Execute("click _sellButton");
+            Host.Execute("wait 0.3");
+            Host.Execute("click _okButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+            Assert.Equal(new[] { "Casting", "Fighting", "Landing", "Success", "Ready" }, Entered());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AnUnreeledFishRunsTheLineOutAndRetryCastsTheSameFishAgain()
+        {
+            PlainGameInReady();
+            Angler.Cast(Host);
+            int fish = Angler.Fish.FishId;
+            // the player never reels: the fish runs the line out
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            Assert.Equal(LandingType.DistancFail, Angler.Fight.FailType);
+            Assert.Equal(new[] { "Casting", "Fighting", "Landing", "Failure" }, Entered());
+
+            // online, a reward video pays for the retry
+            Host.Execute("click _retryAdButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+            Assert.Equal(BF_Enum.eGameStartMode.Retry, Angler.Fight.StartMode);
+            Angler.Cast(Host);
+
+            Assert.Equal(new[] { "Casting", "Fighting", "Landing", "Failure", "Ready", "Casting", "Fighting" }, Entered());
+            Assert.Equal(fish, Angler.Fish.FishId);
+            lock (UnityEngine.Debug.Lines)
+                Assert.Single(UnityEngine.Debug.Lines, l => l.StartsWith("[FishViewModel] pick"));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }

@@ -1,0 +1,175 @@
+using System;
+using System.Linq;
+using BaseFrame;
+using SYSAFEN;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The aquarium list (J29) and a tank (J30), reached from the side menu.</summary>
+    public class AquariumTests : UiTest
+    {
+        static AquariumViewModel Aquariums => BF_App.Ioc.GetInstance<AquariumViewModel>();
+        static AquaInfo Tank(int index) => Aquariums.GetSortedAquariumList().First(a => a.index == index);
+
+        /// <summary>Taps a button inside the list row of the tank (rows repeat their names).</summary>
+        void TapInRow(int tank, string button)
+        {
+            var content = Active("AquariumList_Ui001/content").transform;
+            int row = Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1;   // child 0 is the row template
+            Assert.True(Engine.Click(content.GetChild(row).Find(button).gameObject));
+            Host.Execute("wait 0.1");
+        }
+
+        /// <summary>A kept catch, as the result screen keeps it: into the first tank with room.</summary>
+        static void Keep(int fishId, int gold) => Aquariums.AddHaveFish(11000, 10000, fishId, 1, 30f, 1f, 0, 0, gold, FishGradeType.A);
+
+        static string RowText(int tank, string label)
+        {
+            var content = Active("AquariumList_Ui001/content").transform;
+            int row = Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1;
+            return content.GetChild(row).Find(label).GetComponent<Text>().text;
+        }
+
+        // J29: a gold tank is bought from its row, then the player enters the free tank.
+        [Fact]
+        public void BuyATankWithGoldThenEnterTheFirstTank()
+        {
+            Player.AddGold(5000);
+            Click("_aquariumButton");
+            Assert.Equal("0/4", RowText(1, "textFishCount"));
+            Assert.Equal("0/0", RowText(2, "textFishCount"));
+
+            TapInRow(2, "notOpenObj");
+            Assert.Equal("Reef Tank", Notice.Detail);
+            Click("_yesButton");
+
+            Assert.True(Tank(2).isOpen);
+            Assert.Equal(500, Player.Gold.Value);
+            Assert.Equal("0/4", RowText(2, "textFishCount"));
+            Assert.True(Active("AquariumList_Ui001/content").transform.GetChild(2).Find("btnMove").gameObject.activeSelf);
+
+            TapInRow(1, "btnMove");
+            Assert.Equal(BF_Enum.eGameUi.Aquarium_Ui, Nav.GetCurrentGameUi());
+            Assert.Same(Tank(1), Aquariums.SelectedAquaInfo);
+            Assert.Equal("0/4", TextOf("Aqua_fish_count_Text"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TooLittleDiamondsOffersTheDiamondShopAndTheQuestTankHasNoPrice()
+        {
+            Click("_aquariumButton");
+            TapInRow(3, "notOpenObj");
+            Click("_yesButton");
+            Assert.Equal("Not enough diamonds. Go to the shop?", Notice.Message);
+            Click("_yesButton");
+
+            Assert.False(Tank(3).isOpen);
+            Assert.Equal(BF_Enum.eGameUi.Shop_Ui, Nav.GetCurrentGameUi());
+            Assert.Equal("DIAMOND", Nav.GetCurrentUri());
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AddedSlotsCostTheirStepPriceUpToTheMaximum()
+        {
+            Player.AddGold(1000);
+            Click("_aquariumButton");
+
+            TapInRow(1, "btnAddSlotObj");
+            Assert.Equal("500 Gold", Notice.Detail);
+            Click("_yesButton");
+            Assert.Equal(1000, Player.Gold.Value);
+            Assert.Equal(4 + BF_Define.ADD_AQUARIUM_SLOT_COUNT, Tank(1).nowSlotCount);
+            Assert.Equal(1, Tank(1).slotBuyCount);
+            Assert.Equal($"0/{Tank(1).nowSlotCount}", RowText(1, "textFishCount"));
+
+            // the second slot costs the second price
+            TapInRow(1, "btnAddSlotObj");
+            Assert.Equal("1000 Gold", Notice.Detail);
+            Click("_yesButton");
+            Assert.Equal(0, Player.Gold.Value);
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J30: a kept fish is picked in the tank and sold for its grown value.
+        [Fact]
+        public void SellTheSelectedFishForItsGrownValue()
+        {
+            Keep(1101, 100);
+            Click("_aquariumButton");
+            TapInRow(1, "btnMove");
+            Assert.Equal("1/4", TextOf("Aqua_fish_count_Text"));
+
+            Click("Button_SlotOpenClose");
+            Click("slot0");
+            Assert.Equal("100", TextOf("Fish_price_Text"));
+
+            Click("Button_SellFish");
+            Assert.Equal("100 Gold", Notice.Detail);
+            Click("_yesButton");
+
+            Assert.Equal(600, Player.Gold.Value);
+            Assert.Empty(Aquariums.GetFishListInAquarium(1));
+            Assert.Equal("0/4", TextOf("Aqua_fish_count_Text"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void SellAllFullGrownSellsOnlyThoseAtTheirFullValue()
+        {
+            Keep(1101, 100);
+            Keep(1102, 200);
+            // the first fish has grown fully: worth gold x (1 + containValue)
+            Aquariums.GetFishListInAquarium(1)[0].maxGlowTime = BF_Time.GetNowDateTime().AddSeconds(-1);
+            Aquariums.GetFishListInAquarium(1)[0].getTime = BF_Time.GetNowDateTime().AddSeconds(-3600);
+            Click("_aquariumButton");
+            TapInRow(1, "btnMove");
+            Click("Button_SlotOpenClose");
+
+            Click("Button_SellAllMaxFish");
+            Assert.Equal("110 Gold", Notice.Detail);
+            Click("_yesButton");
+
+            Assert.Equal(610, Player.Gold.Value);
+            Assert.Equal(1102, Aquariums.GetFishListInAquarium(1).Single().index);
+
+            // none left grown: the notice says so and nothing is sold
+            Click("Button_SellAllMaxFish");
+            Assert.Equal(BF_Enum.ePopupType.Notice1, Notice.PopupType);
+            Click("_okButton");
+            Assert.Single(Aquariums.GetFishListInAquarium(1));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void FullTanksDropTheCatchAndAFishMovesToAnotherOpenTank()
+        {
+            for (int i = 0; i < 5; i++) Keep(1101, 100);
+            Assert.Equal(4, Aquariums.GetAquariumFishCount(1));
+            Aquariums.OpenAquarium(2);
+
+            Click("_aquariumButton");
+            TapInRow(1, "btnMove");
+            Click("Button_SlotOpenClose");
+            Click("slot0");
+            Click("Button_MoveFish");
+
+            // rows: tank 1 (this one, full: no move), tank 2 (open, room), then the closed tanks
+            var rows = Active("Popup_AquariumMove/content").transform;
+            Assert.False(rows.GetChild(1).Find("btnMoveAquarium").GetComponent<Button>().interactable);
+            Assert.False(rows.GetChild(3).Find("btnMoveAquarium").gameObject.activeSelf);
+            Assert.True(Engine.Click(rows.GetChild(2).Find("btnMoveAquarium").gameObject));
+
+            Assert.Null(Active("Popup_AquariumMove"));
+            Assert.Equal(3, Aquariums.GetAquariumFishCount(1));
+            Assert.Equal(1, Aquariums.GetAquariumFishCount(2));
+            Assert.Equal("3/4", TextOf("Aqua_fish_count_Text"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}

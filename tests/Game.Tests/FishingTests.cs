@@ -1,0 +1,347 @@
+using System;
+using System.Linq;
+using BaseFrame;
+using Player;
+using SYSAFEN;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>What a player does at the water: cast, tap the lure-action bars, work the reel by the tension gauge.</summary>
+    public static class Angler
+    {
+        public static InGame_MainViewController Main => InGame_MainViewController.Current;
+        public static FishViewModel Fish => BF_App.Ioc.GetInstance<FishViewModel>();
+        public static FightingViewModel Fight => BF_App.Ioc.GetInstance<FightingViewModel>();
+
+        public static bool In(InGameState state) => Main.GetFsm().IsState(state);
+
+        /// <summary>The tutorial done, a new fish starts the plain machine in Ready.</summary>
+        public static void SkipTutorial(Host host)
+        {
+            BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial = true;
+            Main.ResetGame();
+            host.Execute("wait 1");
+        }
+
+        /// <summary>Waits in small steps, at most `seconds`, until the machine is in the state.</summary>
+        public static bool WaitFor(Host host, InGameState state, float seconds)
+        {
+            for (float t = 0; t < seconds && !In(state); t += 0.1f) host.Execute("wait 0.1");
+            return In(state);
+        }
+
+        /// <summary>Waits until the object is on screen, then taps it.</summary>
+        public static void Tap(Host host, string nameOrPath, float seconds = 10)
+        {
+            for (float t = 0; t < seconds && Engine.Find(nameOrPath, false) == null; t += 0.1f) host.Execute("wait 0.1");
+            Assert.True(Engine.Find(nameOrPath, false) != null, nameOrPath + " never showed");
+            host.Execute("click " + nameOrPath);
+        }
+
+        /// <summary>Taps the reel button, then each lure-action bar while its pin runs, until a fish bites.</summary>
+        public static void Cast(Host host)
+        {
+            host.Execute("click _reelStartButton");
+            for (int i = 0; i < 150 && !In(InGameState.Fighting); i++)
+            {
+                if (Engine.Find("_castingVc/_reelButtonTrigger", false) != null)
+                    host.Execute("click _castingVc/_reelButtonTrigger");
+                host.Execute("wait 0.1");
+            }
+            Assert.True(In(InGameState.Fighting));
+        }
+
+        public static float Tension => Engine.Find("_tensionBarGauge", false).GetComponent<Image>().fillAmount;
+
+        /// <summary>Works the reel by the gauge: holds until the tension is high, lets go until it is low.</summary>
+        public static void Reel(Host host, float low = 0.25f, float high = 0.85f)
+        {
+            host.Execute("hold");
+            bool held = true;
+            for (int i = 0; i < 1200 && In(InGameState.Fighting); i++)
+            {
+                if (held && Tension >= high) { host.Execute("release"); held = false; }
+                else if (!held && Tension <= low) { host.Execute("hold"); held = true; }
+                else host.Execute("wait 0.05");
+            }
+            if (held) host.Execute("release");
+        }
+
+        /// <summary>Cast, fight and land a fish; the result screen's choices are on screen.</summary>
+        public static void Catch(Host host)
+        {
+            Cast(host);
+            Reel(host);
+            Assert.True(WaitFor(host, InGameState.Success, 10));
+            Assert.Equal(LandingType.Success, Fight.LandingType);
+            for (int i = 0; i < 100 && Engine.Find("_sellButton", false) == null; i++) host.Execute("wait 0.1");
+        }
+    }
+
+    /// <summary>The fishing itself (J11–J16): ready, cast and bite, fight, landing, the catch's result, the lost fish.</summary>
+    public class FishingTests : UiTest
+    {
+        const int Stage = 11000;
+
+        public FishingTests()
+        {
+            Angler.SkipTutorial(Host);
+            // a player past the first lost fish (its free continue and guide are used up)
+            Player.SetInvalidOneTimeKey(OneTimeKey.TutorialFailCompleted);
+        }
+
+        static PlayerBundleV2 Save => BF_DataManager.Instance.playerData;
+        static InventoryViewModel Inventory => BF_App.Ioc.GetInstance<InventoryViewModel>();
+        static FishShoalController Shoal => InGameSceneController.Ioc.GetInstance<FishShoalController>();
+
+        // J11: with no line left, the reel button opens the tackle box instead of casting.
+        [Fact]
+        public void ReadyWithoutALineOpensTheTackleBoxInsteadOfCasting()
+        {
+            Assert.True(Angler.In(InGameState.Ready));
+            Save.InventoryGroup.itemLineList.First(l => l.itemIndex == Inventory.GetUseLine()).itemCount = 0;
+            lock (Debug.Lines) Debug.Lines.Clear();
+
+            Click("_reelStartButton");
+            Host.Execute("wait 0.5");
+            Assert.Equal(BF_Enum.eGameUi.TackleBox_Ui, Nav.GetCurrentGameUi());
+            lock (Debug.Lines) Assert.DoesNotContain("[FSM] Enter : Casting", Debug.Lines);
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J12: a tap a bar scores the lure action; the bite hooks the picked fish of the shoal and uses up one lure and one line.
+        [Fact]
+        public void CastingScoresEachBarAndTheBiteHooksTheShoalsFishAndUsesUpLureAndLine()
+        {
+            int lure = Inventory.GetLureAmount(Inventory.GetUseLure()), line = Inventory.GetLineAmount(Inventory.GetUseLine());
+            Assert.Equal(BF_Table.Instance.GetTblStage(Stage).fishListGeneral.Length + BF_Table.Instance.GetTblStage(Stage).fishListCommon.Length,
+                Shoal.Fishes.Count(f => f != null));
+
+            Angler.Cast(Host);
+
+            Assert.Equal(Inventory.GetUseLureRecord().lureActionCount, BB_GlobalData.curInGameLureAction.Length);
+            Assert.Same(Shoal.Fishes[Angler.Fish.BitedFish.IndexInSchoolChild], Shoal.GetBiteFish());
+            Assert.Contains(Angler.Fish.FishId, BF_Table.Instance.GetTblStage(Stage).fishListGeneral.Concat(BF_Table.Instance.GetTblStage(Stage).fishListCommon));
+            Assert.Equal(lure - 1, Inventory.GetLureAmount(Inventory.GetUseLure()));
+            Assert.Equal(line - 1, Inventory.GetLineAmount(Inventory.GetUseLine()));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void CastingWithoutATapTimesOutBackToReadyAndKeepsTheLure()
+        {
+            int lure = Inventory.GetLureAmount(Inventory.GetUseLure());
+            Click("_reelStartButton");
+            Host.Execute("wait 3");
+            Assert.True(Angler.In(InGameState.Casting));
+
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 12));
+            Assert.Equal(lure, Inventory.GetLureAmount(Inventory.GetUseLure()));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J13: the reel held down too long: the tension stays at the top and the line breaks.
+        [Fact]
+        public void HoldingTheReelTooLongBreaksTheLine()
+        {
+            // the long line puts the fish far out, so holding cannot bring it in before the line breaks
+            Inventory.AddItem(402, 1, ItemLearningLocation.PuchaseShop);
+            Inventory.SetUseLine(402);
+            Angler.Cast(Host);
+            Host.Execute("hold");
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            Host.Execute("release");
+
+            Assert.Equal(LandingType.HighTentionFail, Angler.Fight.FailType);
+            Assert.True(Angler.Fish.Hp > 0);
+            var comment = Angler.Fish.GetNormalizedHp() <= 0.3f ? "Ingame_Fighting_Fail_2" : "Ingame_Fighting_Fail_7";
+            Assert.Equal(BF_Localization.Instance.GetTextIngame(comment), TextOf("_FailCommentDetailText"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J13/J14: reeling by the gauge wears the fish down and brings it in; the landing lifts it to the player.
+        [Fact]
+        public void ReelingByTheGaugeWearsTheFishDownAndTheLandingLiftsItToThePlayer()
+        {
+            Angler.Cast(Host);
+            // the fish starts half way out on the line
+            Assert.Equal(Angler.Fight.FightingLineRange * FightingViewModel.START_DISTANCE_RATE, BB_GlobalData.fishUiDistance);
+
+            Angler.Reel(Host);
+            Assert.True(Angler.WaitFor(Host, InGameState.Success, 10));
+
+            Assert.Equal(0f, Angler.Fight.FishDistance);
+            Assert.True(Angler.Fish.GetNormalizedHp() < 1f);
+            Assert.Same(BF_Player.Instance.lipRoot.transform, Shoal.GetBiteFish().transform.parent);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J15: selling pays the shown gold and exp, counts the sale and advances the stage quest that names the fish.
+        [Fact]
+        public void SellingPaysTheShownGoldAndExpAndAdvancesTheQuestThatNamesTheFish()
+        {
+            var quests = BF_App.Ioc.GetInstance<QuestViewModel>();
+            int gold = Player.Gold.Value, exp = Player.Exp.Value;
+            Angler.Catch(Host);
+            int fish = Angler.Fish.FishId;
+            int shownGold = int.Parse(TextOf("_coinInfoText")), shownExp = int.Parse(TextOf("_expInfoText"));
+            Assert.True(shownGold > 0 && shownExp > 0);
+            Assert.NotNull(BF_App.Ioc.GetInstance<FishArchiveViewModel>().GetArchiveFish(fish, Stage));
+
+            Click("_sellButton");
+            Host.Execute("wait 0.3");
+            Click("_okButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+
+            Assert.Equal(gold + shownGold, Player.Gold.Value);
+            Assert.Equal(exp + shownExp, Player.Exp.Value);
+            Assert.Equal(1, BF_App.Ioc.GetInstance<StageViewModel>().GetSellCount(Stage));
+            for (int slot = 0; slot < 3; slot++)
+            {
+                bool named = quests.GetQuestRecordStage(Stage, StageQuestType.Scenario, slot).fishIdList.Contains(fish);
+                Assert.Equal(named ? 1 : 0, quests.GetProgressStage(Stage, StageQuestType.Scenario, slot));
+            }
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ReleasingCountsTheReleaseAndPaysExpWithTheReleaseBonusButNoGold()
+        {
+            int gold = Player.Gold.Value, exp = Player.Exp.Value;
+            Angler.Catch(Host);
+            int bonusExp = InGame_Equation.GetExpByCatchedFish(0.5f);
+            Assert.True(bonusExp > int.Parse(TextOf("_expInfoText")), bonusExp + " " + TextOf("_expInfoText") + " " + InGame_Equation.GetExpByCatchedFish());
+
+            Click("_releaseButton");
+            Host.Execute("wait 0.3");
+            Assert.Equal(string.Format(BF_Localization.Instance.GetTextPopup("Popup_Release_Info"), 50), TextOf("_messageText"));
+            Click("_okButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+
+            Assert.Equal(gold, Player.Gold.Value);
+            Assert.Equal(exp + bonusExp, Player.Exp.Value);
+            Assert.Equal(1, BF_App.Ioc.GetInstance<StageViewModel>().GetReleaseCount(Stage));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void KeepingPutsTheFishInTheAquarium()
+        {
+            Angler.Catch(Host);
+            int fish = Angler.Fish.FishId;
+
+            Click("_containButton");
+            Host.Execute("wait 0.3");
+            Click("_okButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+
+            var kept = Save.ArchiveGroup.haveFishList.Single();
+            Assert.Equal(fish, kept.index);
+            Assert.Equal(Stage, kept.stageIndex);
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J16: a slack line loses the fish; offline the retry costs the fish's retry price in gold and casts it again.
+        [Fact]
+        public void OfflineRetryCostsGoldAndCastsTheSameFishAgain()
+        {
+            Angler.Cast(Host);
+            int fish = Angler.Fish.FishId, level = Angler.Fish.Level;
+            Environment.SetEnvironmentVariable("UNITY_NETWORK", "none");
+            try
+            {
+                Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+                // never reeled, the fish ran the line out
+                Assert.Equal(LandingType.DistancFail, Angler.Fight.FailType);
+                int price = BF_Table.Instance.GetTblFishStatus(BF_Table.Instance.GetTblFishInfo(fish).statusType + level).retryCost;
+                Assert.Equal(price.ToString(), TextOf("_retryPriceText"));
+                int gold = Player.Gold.Value;
+
+                Click("_retryButton");
+                Host.Execute("wait 0.3");
+                Click("_yesButton");
+                Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+                Assert.Equal(gold - price, Player.Gold.Value);
+            }
+            finally { Environment.SetEnvironmentVariable("UNITY_NETWORK", null); }
+
+            Angler.Cast(Host);
+            Assert.Equal(fish, Angler.Fish.FishId);
+            Assert.Equal(level, Angler.Fish.Level);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ContinueCostsDiamondsAndTheFightGoesOnWithTheSameFish()
+        {
+            Player.AddDiamond(50);
+            Angler.Cast(Host);
+            int fish = Angler.Fish.FishId;
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            var costs = BF_Table.Instance.GetTblFishInfo(fish).continueCost;
+            Assert.Equal(costs[0].ToString(), TextOf("_continuePriceText"));
+
+            Click("_continueButton");
+            Host.Execute("wait 0.3");
+            Click("_yesButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Fighting, 5));
+            Assert.Equal(50 - costs[0], Player.Diamond.Value);
+            Assert.Equal(fish, Angler.Fish.FishId);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void TheFirstLostFishShowsTheGuideAndContinuesFreeWithLureAndLineRefunded()
+        {
+            Save.MiscGroup.oneTimeKeyList.Remove(OneTimeKey.TutorialFailCompleted.ToString());   // as on a new save
+            Angler.Cast(Host);
+            int lure = Inventory.GetLureAmount(Inventory.GetUseLure());
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            Assert.Equal(lure + 1, Inventory.GetLureAmount(Inventory.GetUseLure()));
+            Assert.Equal(BF_Localization.Instance.GetTextIngame("Ingame_Fighting_Fail_First_1"), TextOf("_FailCommentDetailText"));
+            for (int i = 0; i < 4; i++) { Click("_skipBtn"); Host.Execute("wait 0.1"); }
+            Assert.Equal(BF_Localization.Instance.GetTextIngame("Ingame_Fighting_Fail_First_5"), TextOf("_FailCommentDetailText"));
+
+            Click("_continueButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Fighting, 5));
+            Assert.Equal(0, Player.Diamond.Value);
+            Assert.Equal(lure, Inventory.GetLureAmount(Inventory.GetUseLure()));
+            Assert.False(Player.IsValidOneTimeKey(OneTimeKey.TutorialFailCompleted));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void ClosingTheFailureStartsANewFishFromReady()
+        {
+            Angler.Cast(Host);
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+
+            Click("_closeButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 2));
+            Assert.Equal(BF_Enum.eGameStartMode.Start, Angler.Fight.StartMode);
+            Assert.Null(Active("_failFishObject/" + Shoal.GetBiteFish()?.name));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // The lucky and special rolls are out of 10000 (tbl_fishInfo.luckyRate 500 = 5 %, specialRate 200 = 2 %).
+        [Fact]
+        public void LuckyAndSpecialRollsAreOutOf10000()
+        {
+            Angler.Cast(Host);
+            int lucky = 0, special = 0, n = 20000;
+            for (int i = 0; i < n; i++)
+            {
+                if (InGame_Equation.IsLuckyFish(0, false)) lucky++;
+                if (InGame_Equation.IsSpecialFish(0)) special++;
+            }
+            var info = BF_Table.Instance.GetTblFishInfo(Angler.Fish.FishId);
+            Assert.InRange(lucky, n * info.luckyRate / 10000f * 0.8f, n * info.luckyRate / 10000f * 1.2f);
+            Assert.InRange(special, n * info.specialRate / 10000f * 0.7f, n * info.specialRate / 10000f * 1.3f);
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using BaseFrame;
+using SYSAFEN;
+using UnityEngine.Headless;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The in-game quest panel of the Ready phase and the slide-down banner of finished quests (J20).</summary>
+    public class QuestUiTests : UiTest
+    {
+        const int Stage = 11000;
+        static QuestViewModel Quests => BF_App.Ioc.GetInstance<QuestViewModel>();
+
+        void Catch(int fishId, int times)
+        {
+            for (int i = 0; i < times; i++) Quests.AddProgressByFish(Stage, fishId, 1f, 30f);
+        }
+
+        // J20: a finished scenario mission is paid from its detail and the slot moves to the next step.
+        [Fact]
+        public void FinishedScenarioMissionIsPaidFromTheQuestPanel()
+        {
+            Catch(1101, 3);
+            Click("_questButton");
+            Host.Execute("wait 0.5");
+            Assert.Equal("(3/3)", TextOf("ScenarioProgressText"));
+            Assert.Equal("1-1", TextOf("ScenarioNumberText"));
+            Assert.NotNull(Active("ScenarioCondition_Reward"));
+
+            Click("ScenarioBtn");
+            Host.Execute("wait 0.5");
+            Click("questDetailButtonReward");
+            Click("_okButton");
+            Host.Execute("wait 0.5");
+
+            Assert.Equal(Stage + 10 + 1, Quests.GetQuestIndexStage(Stage, StageQuestType.Scenario, 0));
+            Assert.Equal("1-2", TextOf("ScenarioNumberText"));
+            Assert.Null(Active("ScenarioCondition_Reward"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void RepeatMissionPaysGoldAndExpThenTheNextOneStarts()
+        {
+            var repeat = Quests.GetQuestRecordStage(Stage, StageQuestType.Repeat);
+            Catch(repeat.fishIdList[0], repeat.fishCount);
+            int gold = Player.Gold.Value;
+            Click("_questButton");
+            Host.Execute("wait 0.5");
+            Click("questButtonRepeatReward");
+            Click("_okButton");
+            Host.Execute("wait 0.5");
+
+            Assert.Equal(gold + repeat.rewardGold, Player.Gold.Value);
+            Assert.Equal(repeat.rewardExp, Player.Exp.Value);
+            Assert.False(Quests.IsRewardableStage(Stage, StageQuestType.Repeat));
+            Assert.Equal($"(0/{Quests.GetQuestRecordStage(Stage, StageQuestType.Repeat).fishCount})", TextOf("questRepeatCountText"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // Quest and licence completions while fishing gather in one banner; the result screen shows it once.
+        [Fact]
+        public void CompletionsGatherInOneBannerThatShowsThemAndGoesAway()
+        {
+            Catch(1101, 3);
+            var licence = Quests.GetQuestRecordLicense(10000);
+            for (int i = 0; i < licence.fishCount; i++) Quests.AddProgressLicense(10000, 1101);
+            Assert.Null(Active("StageQuestMessage001"));
+
+            var banner = SlidePopupViewController.Spawn();
+            Assert.Equal("Popup_Slide_New001", banner.name);
+            banner.Show();
+            Host.Execute("wait 0.5");
+            Assert.NotNull(Active("StageQuestMessage001"));
+            Assert.NotNull(Active("LicenseMessage001"));
+
+            Host.Execute("wait 4");
+            Assert.Null(Active("Popup_Slide_New001"));
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}

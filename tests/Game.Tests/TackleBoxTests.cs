@@ -1,0 +1,79 @@
+using BaseFrame;
+using SYSAFEN;
+using UnityEngine.Headless;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The tackle box (J22) and its ad shop (J23).</summary>
+    public class TackleBoxTests : UiTest
+    {
+        static InventoryViewModel Inventory => BF_App.Ioc.GetInstance<InventoryViewModel>();
+
+        // J22: the rod is upgraded to the next one for its gold price, and the rod in hand changes.
+        [Fact]
+        public void RodUpgradeTakesTheNextRodsPriceAndPutsItInHand()
+        {
+            Click("_rodQuickSlotViewController/_button");
+            Assert.Equal("500", TextOf("RodItem_Buy_price_Text_Slot01"));
+
+            Click("Rod_Upgrade_Button_Buy_Slot01");
+            Click("_yesButton");
+
+            Assert.Equal(BF_Enum.ePopupType.ItemUpgradeComplete, Notice.PopupType);
+            Assert.Equal(101, Inventory.GetUseRod());
+            Assert.Equal(0, Player.Gold.Value);
+            Assert.Equal(101, BF_DataManager.Instance.playerData.InventoryGroup.useRodItemIndex);
+            Assert.Equal("Bronze Rod", TextOf("RodEquip_Item_Name_Text"));
+            Assert.Equal("SYSAFEN_RodReel_101", Active("Rod001/RodMesh").GetComponent<UnityEngine.Renderer>().material.mainTexture.name);
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J23: a watched video gives the slot's reward and uses one of its views.
+        [Fact]
+        public void AdShopVideoGivesTheRewardAndCountsTheViewDown()
+        {
+            Click("_bottomViewController/_tackleBoxButton");
+            Click("Button_AdShop");
+            Assert.Null(Active("TackleBox_List"));
+            Assert.Equal("3/3", TextOf("AdShop_Count2"));
+
+            Click("AdShop_Item2");
+            // the video plays, then reports watched
+            Host.Execute("wait 0.5");
+
+            // tbl_adShop row 2: 5 diamonds
+            Assert.Equal(5, Player.Diamond.Value);
+            Assert.Equal("2/3", TextOf("AdShop_Count2"));
+            Assert.Equal(BF_Enum.ePopupType.ItemReward1, Notice.PopupType);
+            Assert.Equal(2, Inventory.GetAdRewardCnt(1));
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void AdShopSlotWithNoViewsLeftGivesNothingUntilItsCoolTimeRefillsIt()
+        {
+            Click("_bottomViewController/_tackleBoxButton");
+            Click("Button_AdShop");
+            // row 6: one view, an hour's cool time
+            Click("AdShop_Item6");
+            Host.Execute("wait 0.5");
+            Click("_okButton");
+            Assert.Equal(1500, Player.Gold.Value);
+            Assert.False(Active("AdShop_Item6").GetComponent<UnityEngine.UI.Button>().interactable);
+
+            Inventory.SetAdRewardCnt(5, 0);
+            var adShop = Active("AdShop").GetComponent<AdShopViewController>();
+            adShop.ButtonAdReward(5);
+            Assert.Equal(1500, Player.Gold.Value);
+
+            // an hour later the slot has its view back
+            Inventory.SetAdRewardTime(5, System.DateTime.Now.AddHours(-2));
+            adShop.Show();
+            Host.Execute("wait 0.3");
+            Assert.Equal("1/1", TextOf("AdShop_Count6"));
+            Assert.True(Active("AdShop_Item6").GetComponent<UnityEngine.UI.Button>().interactable);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
