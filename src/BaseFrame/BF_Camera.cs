@@ -115,10 +115,15 @@ namespace BaseFrame
             Play(state, true);
         }
 
-        private void Start()
+        protected override void Awake()
         {
+            base.Awake();
             // The rig carries the scene's main camera (Camera.main, which the fight's screen projections use).
             mainCam.tag = "MainCamera";
+        }
+
+        private void Start()
+        {
             // The rig starts in its first state unless a state was asked for already.
             if (!m_hasPlayed)
                 Play(m_state, false);

@@ -31,7 +31,9 @@ namespace UnityEngine.Headless
         /// <summary>A fresh world: no objects, time at zero, PlayerPrefs read from the given folder.</summary>
         public static void Reset(string persistentDataPath = null)
         {
-            foreach (var go in s_objects.ToArray()) if (!go.m_destroyed) DestroyNow(go);
+            // again for what an OnDestroy made meanwhile (else it outlives the world, e.g. as a cached singleton)
+            for (int pass = 0; pass < 3 && s_objects.Any(g => !g.m_destroyed); pass++)
+                foreach (var go in s_objects.ToArray()) if (!go.m_destroyed) DestroyNow(go);
             s_objects.Clear(); s_toDestroy.Clear(); s_endOfFrame.Clear(); Errors.Clear();
             s_pendingScene = null; LateFrame = null; Frame = 0;
             Time.Reset();

@@ -19,10 +19,14 @@ namespace Game.Tests
 
         public static bool In(InGameState state) => Main.GetFsm().IsState(state);
 
-        /// <summary>The tutorial done, a new fish starts the plain machine in Ready.</summary>
+        /// <summary>
+        /// The tutorial done, a new fish starts the plain machine in Ready. The player is put on level 2, so one
+        /// catch's exp cannot bring a level-up popup (J17) into the result.
+        /// </summary>
         public static void SkipTutorial(Host host)
         {
             BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial = true;
+            BF_App.Ioc.GetInstance<PlayerViewModel>().AddExp(BF_Table.Instance.GetTblUser(1).exp_total + 1);
             Main.ResetGame();
             host.Execute("wait 1");
         }
@@ -58,7 +62,7 @@ namespace Game.Tests
         public static float Tension => Engine.Find("_tensionBarGauge", false).GetComponent<Image>().fillAmount;
 
         /// <summary>Works the reel by the gauge: holds until the tension is high, lets go until it is low.</summary>
-        public static void Reel(Host host, float low = 0.25f, float high = 0.85f)
+        public static void Reel(Host host, float low = 0.1f, float high = 0.9f)
         {
             host.Execute("hold");
             bool held = true;
@@ -76,7 +80,7 @@ namespace Game.Tests
         {
             Cast(host);
             Reel(host);
-            Assert.True(WaitFor(host, InGameState.Success, 10));
+            Assert.True(WaitFor(host, InGameState.Success, 10), $"fish {Fish.FishId} Lv{Fish.Level} hp {Fish.Hp}: {Fight.LandingType} " + string.Join("|", Engine.Errors));
             Assert.Equal(LandingType.Success, Fight.LandingType);
             for (int i = 0; i < 100 && Engine.Find("_sellButton", false) == null; i++) host.Execute("wait 0.1");
         }
@@ -98,18 +102,19 @@ namespace Game.Tests
         static InventoryViewModel Inventory => BF_App.Ioc.GetInstance<InventoryViewModel>();
         static FishShoalController Shoal => InGameSceneController.Ioc.GetInstance<FishShoalController>();
 
-        // J11: with no line left, the reel button opens the tackle box instead of casting.
+        // J11: Ready shows the hub with the stage's repeat quest; the reel button hides the hub and casts.
         [Fact]
-        public void ReadyWithoutALineOpensTheTackleBoxInsteadOfCasting()
+        public void ReadyShowsTheHubAndTheRepeatQuestAndTheReelButtonCasts()
         {
+            var quests = BF_App.Ioc.GetInstance<QuestViewModel>();
             Assert.True(Angler.In(InGameState.Ready));
-            Save.InventoryGroup.itemLineList.First(l => l.itemIndex == Inventory.GetUseLine()).itemCount = 0;
-            lock (Debug.Lines) Debug.Lines.Clear();
+            Assert.True(BF_UiManager.Instance.baseInfo.IsVisible);
+            Assert.Equal(QuestViewModel.GetQuestLocalization(quests.GetQuestRecordStage(Stage, StageQuestType.Repeat)), TextOf("_repeatQuestTitleText"));
 
             Click("_reelStartButton");
-            Host.Execute("wait 0.5");
-            Assert.Equal(BF_Enum.eGameUi.TackleBox_Ui, Nav.GetCurrentGameUi());
-            lock (Debug.Lines) Assert.DoesNotContain("[FSM] Enter : Casting", Debug.Lines);
+            Host.Execute("wait 0.2");
+            Assert.True(Angler.In(InGameState.Casting));
+            Assert.False(BF_UiManager.Instance.baseInfo.IsVisible);
             Assert.Empty(Engine.Errors);
         }
 

@@ -75,5 +75,65 @@ namespace Game.Tests
             Assert.True(Active("AdShop_Item6").GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.Empty(Engine.Errors);
         }
+
+        // J22: two packs of a gold lure cost twice its price and put ten lures in the box.
+        [Fact]
+        public void LuresBoughtForGoldThroughTheCountPopupGoToTheBox()
+        {
+            Click("_bottomViewController/_tackleBoxButton");
+            Click("Button_LureBox");
+            Click("Lure_Item10001");
+            Assert.Equal("60", TextOf("buy_Lure_Item_Price_Text_Gold"));
+
+            Click("Button_buy_Lure_Gold");
+            Assert.Equal(BF_Enum.ePopupType.ItemCountBuy, Notice.PopupType);
+            Click("_plusButton");
+            Click("_yesButton");
+
+            Assert.Equal(BF_Enum.ePopupType.ItemCountBuyComplete, Notice.PopupType);
+            Assert.Equal(500 - 120, Player.Gold.Value);
+            Assert.Equal(10, Inventory.GetLureAmount(10001));
+            Assert.Equal("10", TextOf("Lure_Item10001/Count"));
+            Assert.Equal("  X  10", TextOf("LureLine_Possession_Count_Text"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // tbl_item 10001: packs of 5, at most 99 held; a pack past that is refused and costs nothing.
+        [Fact]
+        public void ALurePackPastTheStackAmountIsRefused()
+        {
+            Inventory.AddItem(10001, 95, ItemLearningLocation.PuchaseShop);
+            Click("_bottomViewController/_tackleBoxButton");
+            Click("Button_LureBox");
+            Click("Lure_Item10001");
+            Click("Button_buy_Lure_Gold");
+            Click("_yesButton");
+
+            Assert.Equal(BF_Enum.ePopupType.Notice1, Notice.PopupType);
+            Assert.Equal(BF_Localization.Instance.GetTextPopup("Popup_Item_Purchase_Fail_Amount_Max"), Notice.Message);
+            Assert.Equal(500, Player.Gold.Value);
+            Assert.Equal(95, Inventory.GetLureAmount(10001));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J22: an owned attack capsule is equipped from its cell and shows in the equipped slot.
+        [Fact]
+        public void AnOwnedCapsuleIsEquippedFromItsCell()
+        {
+            Inventory.AddItem(500, 3, ItemLearningLocation.PuchaseShop);
+            Click("_bottomViewController/_tackleBoxButton");
+            Click("Button_CapsuleBox");
+            Assert.Equal("  X  3", TextOf("Capsule_Possession_Count_Text"));
+            Assert.Null(Active("ATK_Capsule_Item_icon"));
+
+            Click("Capsule_Item500/Buttons/Button_EnableCapsule");
+
+            Assert.Equal(500, Inventory.GetWearAttackCapsule());
+            Assert.Equal(500, BF_DataManager.Instance.playerData.InventoryGroup.wearAttackCapsuleItemIndex);
+            Assert.NotNull(Active("ATK_Capsule_Item_icon"));
+            Assert.Equal("3", TextOf("ATK_Capsule_Item_counter_Text"));
+            Assert.NotNull(Active("Capsule_Item500/Buttons/Button_DisableCapsule"));
+            Assert.Empty(Engine.Errors);
+        }
     }
 }

@@ -1,0 +1,113 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using BaseFrame;
+using SYSAFEN;
+using UnityEngine.Headless;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>The settings screen (J32): the sound switch and the customer-support reward check.</summary>
+    public class SettingTests : UiTest
+    {
+        static BF_Sound Sound => BF_Sound.Instance;
+
+        // J32: the sound switch silences the game, and it starts silent next time.
+        [Fact]
+        public void TheSoundSwitchTurnsSoundOffAndItStaysOff()
+        {
+            Click("_settingButton");
+            Assert.True(Sound.IsPlaying("FX_UI_Tap"));
+            Assert.Equal("On", TextOf("Setting_Sound_Text"));
+
+            Click("Setting_Sound");
+
+            Assert.Equal("Off", TextOf("Setting_Sound_Text"));
+            Assert.False(Sound.LoadSoundOnOff());
+            Assert.False(Sound.IsPlaying("FX_UI_Tap"));
+
+            // a new start on the same data folder
+            Engine.Reset();
+            typeof(GameTest).GetMethod("ResetSingletons", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            Host.Start(DataPath);
+            Host.Execute("wait 5");
+            Assert.False(Sound.LoadSoundOnOff());
+            Click("_settingButton");
+            Assert.False(Sound.IsPlaying("FX_UI_Tap"));
+            Assert.Equal("Off", TextOf("Setting_Sound_Text"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        /// <summary>Runs the support reward check with GAME_HTTP_SERVER set to server (null: unset), then puts the setting back.</summary>
+        void CheckReward(string server)
+        {
+            string old = Environment.GetEnvironmentVariable(HttpClient.SERVER_SETTING);
+            Environment.SetEnvironmentVariable(HttpClient.SERVER_SETTING, server);
+            try
+            {
+                Click("_settingButton");
+                Click("Setting_CustomerSupport");
+                Assert.Equal(BF_Enum.ePopupType.TwoBtnLinkUrl, Notice.PopupType);
+                Click("_yesButton");
+                for (int i = 0; i < 50 && Notice == null; i++) Host.Execute("wait 0.1");
+            }
+            finally { Environment.SetEnvironmentVariable(HttpClient.SERVER_SETTING, old); }
+        }
+
+        static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        // J32: the reward server's answer is the diamonds the player gets.
+        [Fact]
+        public void TheSupportRewardCheckAddsTheDiamondsTheServerAnswers()
+        {
+            int port = FreePort();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            string form = null;
+            var serve = Task.Run(async () =>
+            {
+                var context = await listener.GetContextAsync();
+                form = new StreamReader(context.Request.InputStream).ReadToEnd();
+                var body = System.Text.Encoding.UTF8.GetBytes("30");
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            });
+            try
+            {
+                int diamonds = Player.Diamond.Value;
+                CheckReward($"http://127.0.0.1:{port}");
+                Assert.True(serve.Wait(TimeSpan.FromSeconds(5)));
+
+                Assert.Equal(diamonds + 30, Player.Diamond.Value);
+                Assert.Equal(BF_Enum.ePopupType.ItemReward1, Notice.PopupType);
+                Assert.Contains("gameid=", form);
+                Assert.Contains("idx=", form);
+                Assert.Empty(Engine.Errors);
+            }
+            finally { listener.Stop(); listener.Close(); }
+        }
+
+        [Fact]
+        public void WithoutTheRewardServerNothingIsAdded()
+        {
+            int diamonds = Player.Diamond.Value;
+            CheckReward(null);
+
+            Assert.Equal(diamonds, Player.Diamond.Value);
+            Assert.Null(Notice);
+            Assert.Empty(Engine.Errors);
+        }
+    }
+}
