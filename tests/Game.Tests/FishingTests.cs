@@ -118,6 +118,29 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // J11: with the line used up, the reel tap opens the tackle box on the line page instead of casting.
+        [Fact]
+        public void WithNoLineLeftTheReelTapOpensTheTackleBoxOnTheLinePage()
+        {
+            int lure = Inventory.GetLureAmount(Inventory.GetUseLure());
+            while (Inventory.GetLineAmount(Inventory.GetUseLine()) > 0) Inventory.SubItemLineCount();
+
+            Click("_reelStartButton");
+            Host.Execute("wait 0.3");
+
+            Assert.Equal(BF_Enum.eGameUi.TackleBox_Ui, Nav.GetCurrentGameUi());
+            Assert.Equal(TackleBox_Ui.URI.Line.ToString(), Nav.GetCurrentUri());
+            Assert.NotNull(Active("Line_List"));
+            Assert.Null(Active("Lure_List"));
+            // the game screen is off under the tackle box; back out of it, the fish waits in Ready, not cast
+            Host.Execute("key Escape");
+            Host.Execute("key Escape");
+            Assert.Equal(BF_Enum.eGameUi.InGame_Ui, Nav.GetCurrentGameUi());
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 2));
+            Assert.Equal(lure, Inventory.GetLureAmount(Inventory.GetUseLure()));
+            Assert.Empty(Engine.Errors);
+        }
+
         // J12: a tap a bar scores the lure action; the bite hooks the picked fish of the shoal and uses up one lure and one line.
         [Fact]
         public void CastingScoresEachBarAndTheBiteHooksTheShoalsFishAndUsesUpLureAndLine()
