@@ -80,6 +80,8 @@ namespace SYSAFEN
         [UsedImplicitly]
         private IEnumerator Ready()
         {
+            // Ready again after a timed-out cast: the earlier tutorial view goes back to the pool.
+            if (_tutorialVc != null) BF_PoolManager.Instance.DespawnUi(_tutorialVc.transform);
             var spawn = BF_PoolManager.Instance.SpawnUi("Tutorial_Ui", transform);
             spawn.gameObject.transform.rectTransform().anchoredPosition = Vector2.zero;
             spawn.gameObject.transform.rectTransform().sizeDelta = Vector2.zero;
