@@ -122,7 +122,7 @@ namespace UnityEngine.Headless
         }
 
         // ---- objects ----
-        internal static void Register(GameObject go) { s_objects.Add(go); SceneManagement.SceneManager.OnRootAdded(go); }
+        internal static void Register(GameObject go) => s_objects.Add(go);
         public static IEnumerable<GameObject> AllObjects() => s_objects.Where(g => !g.m_destroyed).ToArray();
         public static IEnumerable<GameObject> Roots() => AllObjects().Where(g => g.transform.m_parent == null);
 
@@ -178,8 +178,6 @@ namespace UnityEngine.Headless
                 }
             }
         }
-
-        internal static void OnParentChanged(GameObject go, bool wasRoot) { }
 
         internal static void ScheduleDestroy(Object obj, float t) { if (!s_toDestroy.Any(d => ReferenceEquals(d.obj, obj))) s_toDestroy.Add((obj, Time.time + t)); }
 

@@ -31,7 +31,6 @@ namespace UnityEngine.SceneManagement
         public static int sceneCountInBuildSettings => BuildOrder.Count;
 
         internal static void Reset() { s_active = default; sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
-        internal static void OnRootAdded(GameObject go) { }
         internal static void SetActive(string name)
         {
             var old = s_active;

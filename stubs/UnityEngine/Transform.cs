@@ -59,11 +59,9 @@ namespace UnityEngine
             if (p == m_parent) return;
             var pos = position; var rot = rotation;
             var before = m_gameObject.m_isAsset ? null : Engine.ActiveStates(m_gameObject);
-            bool wasRoot = m_parent == null;
             m_parent?.m_children.Remove(this);
             m_parent = p;
             p?.m_children.Add(this);
-            if (!m_gameObject.m_isAsset) Engine.OnParentChanged(m_gameObject, wasRoot);
             if (worldPositionStays) { position = pos; rotation = rot; }
             if (before != null) Engine.ApplyActiveChanges(before);
         }

@@ -11,7 +11,6 @@ namespace Game.Tests
     /// <summary>Cloud save and load from the side menu (J5); the in-game platform login and account link (J6).</summary>
     public class CloudTests : GameTest
     {
-        readonly Dictionary<string, string> m_env = new Dictionary<string, string>();
 
         public CloudTests()
         {
@@ -19,17 +18,7 @@ namespace Game.Tests
             Env("PLATFORM_PLAYER_NAME", "Alice");
         }
 
-        void Env(string name, string value)
-        {
-            if (!m_env.ContainsKey(name)) m_env[name] = Environment.GetEnvironmentVariable(name);
-            Environment.SetEnvironmentVariable(name, value);
-        }
 
-        public override void Dispose()
-        {
-            foreach (var e in m_env) Environment.SetEnvironmentVariable(e.Key, e.Value);
-            base.Dispose();
-        }
 
         static PlayerBundleV2 Save => BF_DataManager.Instance.playerData;
         static PlayerViewModel Player => BF_App.Ioc.GetInstance<PlayerViewModel>();

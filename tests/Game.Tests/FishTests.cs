@@ -12,10 +12,7 @@ namespace Game.Tests
 
         public FishTests()
         {
-            BF_Table.Instance.Load();
-            BF_DataManager.Instance.platformID = "fish";
-            BF_DataManager.Instance.LoadPlayerLocalData();
-            BF_App.Instance.InstallBindings();
+            BindNewSave("fish");
             m_fish = BF_App.Ioc.GetInstance<FishViewModel>();
             UnityEngine.Random.InitState(7);
         }

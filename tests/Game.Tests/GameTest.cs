@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Player;
@@ -24,10 +25,37 @@ namespace Game.Tests
             Host.Start(DataPath);
         }
 
+        readonly Dictionary<string, string> m_env = new Dictionary<string, string>();
+
         protected string Show() { Output.GetStringBuilder().Clear(); Host.Execute("show"); return Output.ToString(); }
+
+        /// <summary>A second start of the game on the same data folder, as the host starts it.</summary>
+        protected void Restart()
+        {
+            Engine.Reset();
+            ResetSingletons();
+            Host.Start(DataPath);
+        }
+
+        /// <summary>A new save for the player, bound as the title binds it after login (no scene change).</summary>
+        protected static void BindNewSave(string platformId)
+        {
+            BaseFrame.BF_Table.Instance.Load();
+            BaseFrame.BF_DataManager.Instance.platformID = platformId;
+            BaseFrame.BF_DataManager.Instance.LoadPlayerLocalData();
+            BaseFrame.BF_App.Instance.InstallBindings();
+        }
+
+        /// <summary>Sets a stand-in setting (environment variable) for this test; Dispose puts the old value back.</summary>
+        protected void Env(string name, string value)
+        {
+            if (!m_env.ContainsKey(name)) m_env[name] = Environment.GetEnvironmentVariable(name);
+            Environment.SetEnvironmentVariable(name, value);
+        }
 
         public virtual void Dispose()
         {
+            foreach (var e in m_env) Environment.SetEnvironmentVariable(e.Key, e.Value);
             Engine.Reset();
             ResetSingletons();
             try { Directory.Delete(DataPath, true); } catch (IOException) { }

@@ -12,10 +12,7 @@ namespace Game.Tests
 
         public PlayerTests()
         {
-            BF_Table.Instance.Load();
-            BF_DataManager.Instance.platformID = "player";
-            BF_DataManager.Instance.LoadPlayerLocalData();
-            BF_App.Instance.InstallBindings();
+            BindNewSave("player");
             m_player = BF_App.Ioc.GetInstance<PlayerViewModel>();
             m_inventory = BF_App.Ioc.GetInstance<InventoryViewModel>();
         }

@@ -14,10 +14,7 @@ namespace Game.Tests
 
         public QuestTests()
         {
-            BF_Table.Instance.Load();
-            BF_DataManager.Instance.platformID = "quest";
-            BF_DataManager.Instance.LoadPlayerLocalData();
-            BF_App.Instance.InstallBindings();
+            BindNewSave("quest");
             m_quest = BF_App.Ioc.GetInstance<QuestViewModel>();
             m_quest.onNotifycation = m_slides.Add;
         }

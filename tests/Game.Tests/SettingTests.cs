@@ -31,9 +31,7 @@ namespace Game.Tests
             Assert.False(Sound.IsPlaying("FX_UI_Tap"));
 
             // a new start on the same data folder
-            Engine.Reset();
-            typeof(GameTest).GetMethod("ResetSingletons", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-            Host.Start(DataPath);
+            Restart();
             Host.Execute("wait 5");
             Assert.False(Sound.LoadSoundOnOff());
             Click("_settingButton");

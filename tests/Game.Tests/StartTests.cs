@@ -15,7 +15,6 @@ namespace Game.Tests
     /// <summary>The start: title, data load and login (J1), the InGame scene (J2), the Aquarium scene (J3).</summary>
     public class StartTests : GameTest
     {
-        readonly Dictionary<string, string> m_env = new Dictionary<string, string>();
 
         public StartTests()
         {
@@ -24,18 +23,7 @@ namespace Game.Tests
             UM_GameServiceManager.Calls.Clear();
         }
 
-        /// <summary>Sets a stand-in setting for this test; Dispose puts the old value back.</summary>
-        void Env(string name, string value)
-        {
-            if (!m_env.ContainsKey(name)) m_env[name] = Environment.GetEnvironmentVariable(name);
-            Environment.SetEnvironmentVariable(name, value);
-        }
 
-        public override void Dispose()
-        {
-            foreach (var e in m_env) Environment.SetEnvironmentVariable(e.Key, e.Value);
-            base.Dispose();
-        }
 
         void WaitForScene(string scene)
         {
@@ -43,13 +31,6 @@ namespace Game.Tests
             Assert.True(scene == SceneManager.GetActiveScene().name, Output + string.Join("\n", Engine.Errors));
         }
 
-        /// <summary>A second start of the game on the same data folder, as the host starts it.</summary>
-        void Restart()
-        {
-            Engine.Reset();
-            typeof(GameTest).GetMethod("ResetSingletons", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-            Host.Start(DataPath);
-        }
 
         static PlayerBundleV2 Save => BF_DataManager.Instance.playerData;
 

@@ -15,10 +15,7 @@ namespace Game.Tests
 
         public TournamentTests()
         {
-            BF_Table.Instance.Load();
-            BF_DataManager.Instance.platformID = "cup";
-            BF_DataManager.Instance.LoadPlayerLocalData();
-            BF_App.Instance.InstallBindings();
+            BindNewSave("cup");
             m_tournament = BF_App.Ioc.GetInstance<TournamentViewModel>();
             m_tournament.SelectTournament(10000);
             m_group = BF_DataManager.Instance.playerData.TournamentGroup.tournamentDict[10000];

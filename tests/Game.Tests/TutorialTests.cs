@@ -59,9 +59,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
 
             // a second start on the same data folder, as the host starts it
-            Engine.Reset();
-            typeof(GameTest).GetMethod("ResetSingletons", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
-            Host.Start(DataPath);
+            Restart();
             Host.Execute("wait 5");
             Assert.Equal("InGame", SceneManager.GetActiveScene().name);
             Assert.True(BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial);
