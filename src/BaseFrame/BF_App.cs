@@ -114,11 +114,15 @@ namespace BaseFrame
             PlayerPrefs.SetInt(BF_Define.KEY_SETTING_LANGUAGE, index);
         }
 
-        /// <summary>Tells the player why, then starts the app again from the title.</summary>
+        /// <summary>Tells the player why in a notice; its OK closes every popup and starts the app again from the title.</summary>
         public void PopupRestartApp(string message)
         {
             Debug.Log("[BF_App] restart: " + message);
-            SceneManager.LoadScene(BF_Enum.eGameScene.Title.ToString());
+            BF_PopupManager.Instance.OpenNotice(BF_Enum.ePopupType.Notice1, BF_Localization.Instance.GetTextCommon("Common_Notify_L"), message, () =>
+            {
+                BF_PopupManager.Instance.CloseAll();
+                SceneManager.LoadScene(BF_Enum.eGameScene.Title.ToString());
+            });
         }
     }
 }

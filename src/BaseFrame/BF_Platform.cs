@@ -96,16 +96,24 @@ namespace BaseFrame
         #endregion
 
         #region Cloud save
+        /// <summary>Input is blocked (Popup_ScreenDontTouch) until the cloud answers.</summary>
         public void SaveCloudData(string data, Action<bool> didSave = null)
         {
-            GooglePlaySavedGamesManager.Instance.CreateNewSnapshot(CLOUD_SAVE_NAME, data, isSuccess => didSave?.Invoke(isSuccess));
+            BF_PopupManager.Instance.OpenPopupScreenDontTouch();
+            GooglePlaySavedGamesManager.Instance.CreateNewSnapshot(CLOUD_SAVE_NAME, data, isSuccess =>
+            {
+                BF_PopupManager.Instance.ClosePopupScreenDontTouch();
+                didSave?.Invoke(isSuccess);
+            });
         }
 
         /// <summary>didLoad gets the saved string (null when there is none); didFail runs when it cannot be read.</summary>
         public void LoadCloudData(Action<string> didLoad, Action didFail = null)
         {
+            BF_PopupManager.Instance.OpenPopupScreenDontTouch();
             GooglePlaySavedGamesManager.Instance.LoadSnapshot(CLOUD_SAVE_NAME, (isSuccess, data) =>
             {
+                BF_PopupManager.Instance.ClosePopupScreenDontTouch();
                 if (isSuccess)
                     didLoad?.Invoke(data);
                 else if (didFail != null)
@@ -287,6 +295,14 @@ namespace BaseFrame
         #endregion
 
         #region Billing
+        /// <summary>The products' titles in the store, in IN_APP_PRODUCT_IDS' order (diamonds with their bonus).</summary>
+        private static readonly string[] IN_APP_PRODUCT_TITLES =
+        {
+            "50 Diamonds", "200 Diamonds", "480 Diamonds", "860 Diamonds", "1,350 Diamonds", "1,980 Diamonds",
+            "Starter Package", "Sponsor Package 1", "Sponsor Package 2", "Sponsor Package 3",
+            "Weekly Package 1", "Weekly Package 2", "Weekly Package 3",
+        };
+
         /// <summary>Registers the game's products with the store and connects billing.</summary>
         public void InitBilling(Action<bool> didConnected)
         {
@@ -294,7 +310,7 @@ namespace BaseFrame
             for (int i = 0; i < IN_APP_PRODUCT_IDS.Length; i++)
             {
                 if (store.GetProduct(IN_APP_PRODUCT_IDS[i]) == null)
-                    store.AddProduct(new UM_InAppProduct(IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_PRICES[i], "KRW"));
+                    store.AddProduct(new UM_InAppProduct(IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_TITLES[i], IN_APP_PRODUCT_TITLES[i], IN_APP_PRODUCT_PRICES[i], "KRW"));
             }
             store.Connect(isConnected =>
             {
@@ -313,11 +329,16 @@ namespace BaseFrame
             return UM_InAppPurchaseManager.Instance.InAppProducts;
         }
 
-        /// <summary>Buys the product; didSuccess runs only when it is paid, didFail gets the store's reason.</summary>
+        /// <summary>
+        /// Buys the product; didSuccess runs only when it is paid, didFail gets the store's reason. Input is
+        /// blocked (Popup_ScreenDontTouch) until the store answers.
+        /// </summary>
         public void Purchase(string productID, Action didSuccess, Action<string> didFail = null)
         {
+            BF_PopupManager.Instance.OpenPopupScreenDontTouch();
             UM_InAppPurchaseManager.Instance.Purchase(productID, result =>
             {
+                BF_PopupManager.Instance.ClosePopupScreenDontTouch();
                 BF_App.DebugLog("[BF_Platform] Purchase " + productID + " success: " + result.isSuccess + " " + result.Error);
                 if (result.isSuccess)
                     didSuccess?.Invoke();

@@ -38,8 +38,8 @@ namespace BaseFrame
 
         #region Notices
 
-        /// <summary>A one-button notice (ButtonType0/1, Temp …).</summary>
-        public WaitForTask Open(BF_Enum.ePopupType type, string title, string message, Action okAction = null)
+        /// <summary>A one-button notice (ButtonType0/1, Temp …); its callers pass the message before the title.</summary>
+        public WaitForTask Open(BF_Enum.ePopupType type, string message, string title, Action okAction = null)
         {
             return OpenNoticePopup(type, title, message, false, okAction, null, true).Closed;
         }
@@ -158,6 +158,14 @@ namespace BaseFrame
         internal void OnNoticeClosed(Popup_Notice popup)
         {
             m_notices.Remove(popup);
+        }
+
+        /// <summary>Closes every notice, without its callbacks, and the input blocker (before the app restarts).</summary>
+        public void CloseAll()
+        {
+            foreach (var notice in m_notices.ToArray())
+                notice.Close();
+            ClosePopupScreenDontTouch();
         }
 
         private T Spawn<T>(string prefabName) where T : Component

@@ -115,7 +115,7 @@ namespace BaseFrame
         {
             bool connected = Application.internetReachability != NetworkReachability.NotReachable;
             if (!connected && showPopup)
-                Debug.Log("[BF_Util] network is not reachable");
+                BF_PopupManager.Instance.OpenNotice(ePopupType.Notice1, BF_Localization.Instance.GetTextCommon("Common_Notify_L"), BF_Localization.Instance.GetTextPopup("Popup_NetworkError"));
             return connected;
         }
 

@@ -133,7 +133,7 @@ namespace BaseFrame
         }
 
         /// <summary>Closes once; false when already closed.</summary>
-        private bool Close()
+        public bool Close()
         {
             if (m_closed)
                 return false;

@@ -8,7 +8,8 @@ namespace BaseFrame
     /// <summary>
     /// Help popup ("Questionmark_Ui"), opened by UiNavigation.PushContentPopup with the name of a
     /// QuestionMark_Contents member as uri: the child page of that name is shown and the other
-    /// pages are hidden. The close button (or back) hides it, which returns it to the pool.
+    /// pages are hidden; the page's Text shows Popup_QuestionMark_&lt;member&gt;. The close button (or back)
+    /// hides it, which returns it to the pool.
     /// </summary>
     public class QuestuonMark_Ui : ViewController
     {
@@ -83,6 +84,8 @@ namespace BaseFrame
             }
             if (page == null)
                 Debug.LogWarningFormat("[QuestuonMark_Ui] No page {0}", uri);
+            else
+                page.GetComponentInChildren<Text>(true).text = BF_Localization.Instance.GetTextPopup("Popup_QuestionMark_" + uri);
         }
 
         private void OnClickClose()

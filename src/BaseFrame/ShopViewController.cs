@@ -233,8 +233,7 @@ namespace BaseFrame
         private void PurchaseDiamond(int index)
         {
             Log.VerboseFormat(LogCategory.Contents, "PurchaseDiamond Index: {0}", index);
-            // Without network nothing happens here; whether a message is shown depends on
-            // CheckConnectNetwork being called with true.
+            // Without network nothing is bought; the network check tells the player.
             if (BF_Util.CheckConnectNetwork(true))
             {
                 // The store product list starts at zero while slots start at 1, so slot 1 buys

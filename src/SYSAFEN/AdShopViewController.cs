@@ -182,8 +182,8 @@ namespace SYSAFEN
 
         public void ButtonAdReward(int index)
         {
-            // A click with no views left, or with no network connection, does nothing and plays no
-            // ad.
+            // A click with no views left, or with no network connection, plays no ad; without a
+            // network the check tells the player.
             if (_invenVm.GetAdRewardCnt(index) <= 0)
             {
                 return;

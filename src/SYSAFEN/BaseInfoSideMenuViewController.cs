@@ -136,7 +136,7 @@ namespace SYSAFEN
         {
             BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_UI_Tap", 0f);
             Debug.Log("[BaseInfo_Ui] ButtonCloudLoad");
-            // Nothing happens offline; the true argument is passed to the shared network check.
+            // Offline nothing is loaded; the network check tells the player.
             if (BF_Util.CheckConnectNetwork(true) == true)
             {
                 if (PlatformService.Game.IsLoggedIn() == true)

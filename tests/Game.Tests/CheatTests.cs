@@ -103,6 +103,9 @@ namespace Game.Tests
             var rods = BF_Table.Instance.GetTblItem().Values.Where(i => i.type == 1).ToList();
             Assert.Equal(rods.Count, cells.Length);
             Click("Item_Ui/Scroll/content/ItemUnit");
+            // the item bought is the notice's message; the title stays empty
+            Assert.Contains("구매완료(Gold ", BF_PopupManager.Instance.TopNotice.Message);
+            Assert.Equal("", BF_PopupManager.Instance.TopNotice.Title);
             Assert.Empty(Engine.Errors);
         }
     }

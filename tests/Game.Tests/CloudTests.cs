@@ -55,6 +55,9 @@ namespace Game.Tests
             Assert.Equal("Save your game to the cloud?", Notice.Message);
             Click("_yesButton");
             Assert.Equal("Game saved.", Notice.Message);
+            // the input blocker was up while the cloud saved, and is down again
+            Assert.NotNull(Engine.Find("Popup_ScreenDontTouch", true));
+            Assert.False(IsActive("Popup_ScreenDontTouch"));
             Click("_okButton");
             Assert.NotEqual("-", Engine.Find("_syncTimeLabel", false).GetComponent<UnityEngine.UI.Text>().text);
 
@@ -62,6 +65,11 @@ namespace Game.Tests
             Click("_loadButton");
             Assert.Equal("Load your saved game? Current progress will be replaced.", Notice.Message);
             Click("_yesButton");
+            // the game restarts on the notice's OK, and no popup open then survives it
+            Assert.Equal("Your saved game is loaded.", Notice.Message);
+            BF_PopupManager.Instance.OpenNotice(BF_Enum.ePopupType.Notice2, "", "left open", null, false);
+            Click("_okButton");
+            Assert.Empty(BF_PopupManager.Instance.OpenNotices);
             WaitForInGame();
 
             // the title started again and loaded the local save the cloud data replaced
@@ -85,12 +93,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OfflineTheLoadButtonDoesNothingAndASignedOutSaveFirstSignsIn()
+        public void OfflineTheLoadButtonSaysSoAndASignedOutSaveFirstSignsIn()
         {
             StartAsGuest(500);
             Env("UNITY_NETWORK", "none");
             Click("_loadButton");
-            Assert.Null(Notice);
+            Assert.Equal("Network error. Please try again.", Notice.Message);
+            Click("_okButton");
 
             Env("UNITY_NETWORK", null);
             Click("_saveButton");
@@ -134,6 +143,8 @@ namespace Game.Tests
             StartAsGuest(777);
 
             Click("_googleLoginButton");
+            Assert.Equal("Your account is linked. The game will restart.", Notice.Message);
+            Click("_okButton");
             WaitForInGame();
 
             Assert.Equal("p-alice", BF_DataManager.Instance.platformID);

@@ -64,6 +64,13 @@ namespace Game.Tests
             Assert.Equal(QuestuonMark_Ui.QuestionMark_Contents.Reel, help.Contents);
             Assert.NotNull(Active("Questionmark_Ui001/Pages/Reel"));
             Assert.Null(Active("Questionmark_Ui001/Pages/Rod"));
+            Assert.Equal("Your reel sets how fast you reel in. Upgrade it with gold to pull harder.", TextOf("Questionmark_Ui001/Pages/Reel/Text"));
+            // every help a "?" button opens has its page and its text
+            foreach (var page in System.Enum.GetNames(typeof(QuestuonMark_Ui.QuestionMark_Contents)))
+            {
+                Assert.NotNull(help.transform.Find("Pages/" + page + "/Text"));
+                Assert.NotEqual("Popup_QuestionMark_" + page, BF_Localization.Instance.GetTextPopup("Popup_QuestionMark_" + page));
+            }
 
             Host.Execute("key Escape");
             Host.Execute("wait 0.5");

@@ -81,6 +81,7 @@ namespace Game.Tests
         public void RefusedPurchaseLeavesDemoGoldAndPaidOneAddsItemGold()
         {
             Click("Button_Billing");
+            Assert.Equal("200 Diamonds", TextOf("Billing/Text_ItemName_1"));
             Assert.Equal("골드 3000개", TextOf("Billing/Text_ItemGetGold_2"));
             Click("Billing/Button_Item1");
             Assert.Equal("골드: 0", TextOf("Billing/Text_Gold"));
@@ -89,6 +90,8 @@ namespace Game.Tests
             try { Click("Billing/Button_Item1"); }
             finally { UM_InAppPurchaseManager.PurchasesSucceedForTests = false; }
             Assert.Equal("골드: 2000", TextOf("Billing/Text_Gold"));
+            Assert.Equal("알림", BF_PopupManager.Instance.TopNotice.Title);
+            Assert.Equal("골드 2000 충전 완료", BF_PopupManager.Instance.TopNotice.Message);
             Assert.Empty(Engine.Errors);
         }
 

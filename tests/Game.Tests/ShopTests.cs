@@ -25,6 +25,9 @@ namespace Game.Tests
             Click("Diamond_Item1");
 
             Assert.Equal("Purchase diamond_1 failed: payment declined (unpaid)", UM_InAppPurchaseManager.Calls[UM_InAppPurchaseManager.Calls.Count - 1]);
+            // the input blocker was up while the store answered, and is down again
+            Assert.NotNull(Engine.Find("Popup_ScreenDontTouch", true));
+            Assert.Null(Active("Popup_ScreenDontTouch"));
             Assert.Equal(BF_Enum.ePopupType.Notice1, Notice.PopupType);
             Assert.Equal("The diamond purchase failed.", Notice.Message);
             Assert.Equal(0, Player.Diamond.Value);
