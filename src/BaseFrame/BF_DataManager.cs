@@ -98,7 +98,7 @@ namespace BaseFrame
 
         public eLengthUnit LoadCurrentLengh()
         {
-            return (eLengthUnit)PlayerPrefs.GetInt(KEY_UNIT_LENGTH, (int)eLengthUnit.m);
+            return (eLengthUnit)PlayerPrefs.GetInt(KEY_UNIT_LENGTH, (int)eLengthUnit.cm);
         }
 
         public void SaveCurrentWeight(eWeightUnit unit)

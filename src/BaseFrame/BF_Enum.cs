@@ -147,7 +147,7 @@ namespace BaseFrame
         public enum eLengthUnit
         {
             cm,
-            m,
+            m = cm,     // the settings screen's metric choice: it shows and toggles cm and yd
             yd,
         }
 

@@ -9,8 +9,9 @@ namespace BaseFrame
     /// <summary>
     /// Background music and effects by name. Each name is a sound group with its own AudioSource (clip
     /// Resources "Sound/&lt;name&gt;") on one object kept across scenes; BGM groups are on bus "BusBgm", effects on
-    /// "BusEffect". One BGM plays at a time: a new one stops the one before. BGM and effects are switched on
-    /// and off by the saved settings (BF_Define.KEY_SETTING_SOUND_BGM / _EFFECT); fades run on unscaled time.
+    /// "BusEffect". The screen's music stops the other BGMs and gives way to a BGM by name; BGMs by name play
+    /// beside each other. BGM and effects are switched on and off by the saved settings
+    /// (BF_Define.KEY_SETTING_SOUND_BGM / _EFFECT); fades run on unscaled time.
     /// </summary>
     public class BF_Sound : BF_Singleton<BF_Sound>
     {
@@ -58,7 +59,7 @@ namespace BaseFrame
         private readonly List<Delayed> m_delayed = new List<Delayed>();
         private string m_nowBgm;
 
-        /// <summary>The BGM now playing (or asked for while BGM is off); null when none.</summary>
+        /// <summary>The screen's music now playing (or asked for while BGM is off); null when none.</summary>
         public string NowBgm { get { return m_nowBgm; } }
 
         #region Load
@@ -111,20 +112,27 @@ namespace BaseFrame
         #endregion
 
         #region Bgm
-        /// <summary>Plays the music of the screen shown (kept on if it is already playing).</summary>
+        /// <summary>Plays the music of the screen shown (kept on if it is already playing), stopping the other BGMs.</summary>
         public void PlayBgm()
         {
-            PlayBgm(GetScreenBgm());
+            string name = GetScreenBgm();
+            foreach (var group in m_groups.Values)
+                if (group.bus == BUS_BGM && group.name != name)
+                    StopGroup(group.name);
+            m_nowBgm = name;
+            PlayBgm(name);
         }
 
-        /// <summary>Plays a BGM by name, stopping the one before; again the same name keeps it playing.</summary>
+        /// <summary>Plays a BGM by name in place of the screen's music; again the same name keeps it playing.</summary>
         public void PlayBgm(string name)
         {
             if (string.IsNullOrEmpty(name))
                 return;
             if (m_nowBgm != null && m_nowBgm != name)
+            {
                 StopGroup(m_nowBgm);
-            m_nowBgm = name;
+                m_nowBgm = null;
+            }
             if (!LoadBgmOnOff())
                 return;
 

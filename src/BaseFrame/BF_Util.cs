@@ -41,7 +41,6 @@ namespace BaseFrame
         {
             switch (unit)
             {
-                case eLengthUnit.m: return cm / 100f;
                 case eLengthUnit.yd: return cm / 100f * M_TO_YD;
                 default: return cm;
             }

@@ -62,6 +62,7 @@ namespace BaseFrame
 			tblItem		= BF_Table.Instance.GetTblItem();
 			listItem	= new List<tbl_item>();
 			SetData();	
+			scroll.RefillCells();
 		}
 
 		/// <summary>

@@ -472,6 +472,7 @@ namespace BaseFrame
 					} else {
 
 						BF_App.Ioc.GetInstance<PlayerViewModel>().AddDiamond (_value);
+						BF_Singleton<BF_DataManager>.Instance.SavePlayerLocalData ();
 
 						string _title = BF_Singleton<BF_Localization>.Instance.GetTextCommon ("Common_Title_Reward_L"); 
 						string _desc = BF_Singleton<BF_Localization>.Instance.GetTextPopup ("Popup_CustomerSupport_Reward"); 

@@ -71,6 +71,8 @@ namespace Game.Tests
             Assert.Equal(before, Players());
             Assert.False(Interactable("Button_DespawnPlayer"));
 
+            Assert.Equal("Spawn Fish1", TextOf("Text_Fish1"));
+            Assert.Equal("Spawn Fish2", TextOf("Text_Fish2"));
             Click("Button_Fish1");
             Assert.Equal("Despawn Fish1", TextOf("Text_Fish1"));
             Click("Button_Fish1");
@@ -92,12 +94,21 @@ namespace Game.Tests
             Assert.False(BF_Sound.Instance.IsPlaying(lobby));
             Assert.Equal(1f, BF_Sound.Instance.GetGroupVolume(lobby));
             Assert.True(Interactable("Button_PlayBgm"));
+
+            // play all: the three BGMs play together, and their bus stops them
+            Click("Button_PlayAllBgm");
+            var all = new[] { "BgmTitle", "BgmLobby", "BgmInGame" }.Select(n => Active("BF_Sound/" + n)).ToList();
+            Assert.All(all, bgm => Assert.True(bgm.GetComponent<AudioSource>().isPlaying));
+            Click("Button_StopBusBgm");
+            Assert.All(all, bgm => Assert.False(bgm.GetComponent<AudioSource>().isPlaying));
             Assert.Empty(Engine.Errors);
         }
 
         [Fact]
         public void ItemScreenFiltersByTypeAndBuysTheCellsItem()
         {
+            // on open it lists every item
+            Assert.Equal(BF_Table.Instance.GetTblItem().Count, Active("Item_Ui/Scroll").GetComponentsInChildren<ItemUnit>().Length);
             Click("Button_Rod");
             var cells = Active("Item_Ui/Scroll").GetComponentsInChildren<ItemUnit>();
             var rods = BF_Table.Instance.GetTblItem().Values.Where(i => i.type == 1).ToList();

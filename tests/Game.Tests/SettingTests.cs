@@ -1,12 +1,15 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using BaseFrame;
 using SYSAFEN;
+using UnityEngine;
 using UnityEngine.Headless;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -40,6 +43,32 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        static Color ColorOf(string name) => Active(name).GetComponent<Text>().color;
+
+        // J32: the length unit switches between cm and yd; the screen opens with its unit labels and the language arrow closed.
+        [Fact]
+        public void TheLengthUnitSwitchesBetweenCmAndYd()
+        {
+            Click("_settingButton");
+            Assert.Equal(new[] { "cm", "yd", "kg", "lbs" }, new[] { "Setting_unit_length_cm_Text", "Setting_unit_length_ft_Text",
+                "Setting_unit_weight_kg_Text", "Setting_unit_weight_lbs_Text" }.Select(TextOf));
+            Assert.NotNull(Active("Setting_open_arrow"));
+            Assert.Null(Active("Setting_close_arrow"));
+            Assert.Equal(Color.white, ColorOf("Setting_unit_length_cm_Text"));
+
+            Click("Setting_unit_length");
+            Host.Execute("wait 0.5");
+            Assert.Equal(BF_Enum.eLengthUnit.yd, BF_DataManager.Instance.LoadCurrentLengh());
+            Assert.Equal(Color.white, ColorOf("Setting_unit_length_ft_Text"));
+
+            Click("Setting_unit_length");
+            Host.Execute("wait 0.5");
+            Assert.Equal(BF_Enum.eLengthUnit.cm, BB_GlobalData.curUnitLength);
+            Assert.Equal(Color.white, ColorOf("Setting_unit_length_cm_Text"));
+            Assert.Equal(Color.gray, ColorOf("Setting_unit_length_ft_Text"));
+            Assert.Empty(Engine.Errors);
+        }
+
         /// <summary>Runs the support reward check with GAME_HTTP_SERVER set to server (null: unset), then puts the setting back.</summary>
         void CheckReward(string server)
         {
@@ -50,6 +79,7 @@ namespace Game.Tests
                 Click("_settingButton");
                 Click("Setting_CustomerSupport");
                 Assert.Equal(BF_Enum.ePopupType.TwoBtnLinkUrl, Notice.PopupType);
+                Assert.Contains("reward", Notice.Message);
                 Click("_yesButton");
                 for (int i = 0; i < 50 && Notice == null; i++) Host.Execute("wait 0.1");
             }
@@ -93,6 +123,11 @@ namespace Game.Tests
                 Assert.Contains("gameid=", form);
                 Assert.Contains("idx=", form);
                 Assert.Empty(Engine.Errors);
+
+                // a new start on the same data folder has them
+                Restart();
+                Host.Execute("wait 5");
+                Assert.Equal(diamonds + 30, Player.Diamond.Value);
             }
             finally { listener.Stop(); listener.Close(); }
         }
