@@ -18,18 +18,29 @@ namespace BaseFrame
 
         /// <summary>
         /// The products the game sells, in the shop's order (as set in the store's settings): 0-5 diamonds,
-        /// 6 the starter package (Define.IAP_PACKAGE_BEGIN_INDEX), 7-12 the hot packages. Prices in won.
+        /// 6 the starter package (Define.IAP_PACKAGE_BEGIN_INDEX), 7-12 the hot packages. Prices in won: the
+        /// diamonds' are tbl_shop's diamond rows (101-106), the packages' are set here.
         /// </summary>
         private static readonly string[] IN_APP_PRODUCT_IDS =
         {
             "diamond_1", "diamond_2", "diamond_3", "diamond_4", "diamond_5", "diamond_6",
             "package_1", "package_2", "package_3", "package_4", "package_5", "package_6", "package_7",
         };
-        private static readonly float[] IN_APP_PRODUCT_PRICES =
+        private static readonly float[] IN_APP_PACKAGE_PRICES =
         {
-            1000f, 2000f, 3000f, 4000f, 5000f, 10000f,
             5000f, 3000f, 3000f, 3000f, 5000f, 5000f, 5000f,
         };
+        private static float[] IN_APP_PRODUCT_PRICES
+        {
+            get
+            {
+                var prices = new List<float>();
+                for (int i = 0; i < IN_APP_PRODUCT_IDS.Length - IN_APP_PACKAGE_PRICES.Length; i++)
+                    prices.Add(BF_Table.Instance.GetTblShop(101 + i).priceCash);
+                prices.AddRange(IN_APP_PACKAGE_PRICES);
+                return prices.ToArray();
+            }
+        }
 
         public eBillingSystemType billingSystemType = eBillingSystemType.UltimateMobile;
 

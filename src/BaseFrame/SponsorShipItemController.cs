@@ -284,7 +284,7 @@ namespace BaseFrame
 			}
 			else
 			{
-				_holdObj.SetActive(true);
+				_holdCntTextObj.SetActive(true);
 				InventoryViewModel _InvenVM = BF_App.Ioc.GetInstance<InventoryViewModel>();
 				// This relies on the item being in the inventory. SetActivityObj only calls this
 				// after IsCheckHaveItem confirms that. A direct call for an unowned item would get

@@ -129,6 +129,8 @@ namespace SYSAFEN
             var rodLine = BF_PoolManager.Instance.Spawn(BF_PoolManager.ePoolMgrCategory.Object, "RodLine");
             rodLine.localPosition = new Vector3(0, -2, 3);
             _spawnedList.Add(rodLine);
+            // The worn gear, rod, reel and lure of the save; the lure hangs on the line, so after it.
+            _playerVc.SetSkinFromUseItems();
 
             // 물고기
             var fishShoal = BF_PoolManager.Instance.Spawn(BF_PoolManager.ePoolMgrCategory.FishShoal, "FishShoal");

@@ -2263,6 +2263,7 @@ namespace SYSAFEN
 			{
 				m_lureTrans.transform.position = Vector3.zero;
 				BF_Singleton<BF_PoolManager>.Instance.DespawnLure(m_lureTrans);
+				m_lureTrans = null;
 			}
 
 			// 커스텀 Back 해제

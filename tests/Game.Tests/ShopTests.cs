@@ -19,8 +19,9 @@ namespace Game.Tests
             Click("_topViewController/_diamondButton");
             Assert.Equal(BF_Enum.eGameUi.Shop_Ui, Nav.GetCurrentGameUi());
             Assert.True(IsOn("Tab_Diamond"));
-            // prices come from the store
+            // prices come from the store, which has them from tbl_shop's diamond rows
             Assert.Equal("₩1,000", TextOf("Diamond_Price1"));
+            Assert.Equal("₩6,000", TextOf("Diamond_Price6"));
 
             Click("Diamond_Item1");
 

@@ -16,6 +16,9 @@ namespace Game.Tests
         {
             Click("_rodQuickSlotViewController/_button");
             Assert.Equal("500", TextOf("RodItem_Buy_price_Text_Slot01"));
+            // the rod tab shows the rod page alone
+            Assert.Null(Active("ReelEquip_Item_Name_Text"));
+            Assert.Null(Active("AdShop"));
 
             Click("Rod_Upgrade_Button_Buy_Slot01");
             Click("_yesButton");
@@ -29,24 +32,35 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J23: a watched video gives the slot's reward and uses one of its views.
+        // J23: the ad shop opens from its button; a watched video gives the slot's reward and uses one of its views.
         [Fact]
         public void AdShopVideoGivesTheRewardAndCountsTheViewDown()
         {
             Click("_bottomViewController/_tackleBoxButton");
+            Assert.Null(Active("AdShop"));
             Click("Button_AdShop");
             Assert.Null(Active("TackleBox_List"));
-            Assert.Equal("3/3", TextOf("AdShop_Count2"));
+            Assert.Equal("3/3", TextOf("AdShop_Count3"));
+            Assert.Equal("Attack Capsule X 1", TextOf("AdShop_Title3"));
 
-            Click("AdShop_Item2");
+            Click("AdShop_Item3");
             // the video plays, then reports watched
             Host.Execute("wait 0.5");
 
-            // tbl_adShop row 2: 5 diamonds
-            Assert.Equal(5, Player.Diamond.Value);
-            Assert.Equal("2/3", TextOf("AdShop_Count2"));
+            // tbl_adShop row 3: one attack capsule
+            Assert.Equal(1, Inventory.GetItemAttackCapsule(500).itemCount);
+            Assert.Equal("2/3", TextOf("AdShop_Count3"));
             Assert.Equal(BF_Enum.ePopupType.ItemReward1, Notice.PopupType);
-            Assert.Equal(2, Inventory.GetAdRewardCnt(1));
+            Assert.Equal(2, Inventory.GetAdRewardCnt(2));
+
+            // new tackle: the equip guide offers the tackle box
+            Click("_okButton");
+            Assert.Equal("You have new tackle. Open the tackle box to equip it?", Notice.Message);
+            Click("_noButton");
+            Click("AdShop_Close");
+            Host.Execute("wait 0.3");
+            Assert.NotNull(Active("TackleBox_List"));
+            Assert.Equal(0f, Active("AdShop").GetComponent<UnityEngine.CanvasGroup>().alpha);
             Assert.Empty(Engine.Errors);
         }
 
@@ -95,6 +109,14 @@ namespace Game.Tests
             Assert.Equal(10, Inventory.GetLureAmount(10001));
             Assert.Equal("10", TextOf("Lure_Item10001/Count"));
             Assert.Equal("  X  10", TextOf("LureLine_Possession_Count_Text"));
+
+            // back to the list, then on to the shop: the lure model goes back to its pool once
+            lock (UnityEngine.Debug.Lines) UnityEngine.Debug.Lines.Clear();
+            Click("_okButton");
+            Host.Execute("key Escape");
+            Click("_topViewController/_goldButton");
+            Assert.Equal(BF_Enum.eGameUi.Shop_Ui, Nav.GetCurrentGameUi());
+            lock (UnityEngine.Debug.Lines) Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.Contains("not spawned from a pool"));
             Assert.Empty(Engine.Errors);
         }
 
