@@ -113,7 +113,7 @@ namespace Game.Tests
             var cells = Active("Item_Ui/Scroll").GetComponentsInChildren<ItemUnit>();
             var rods = BF_Table.Instance.GetTblItem().Values.Where(i => i.type == 1).ToList();
             Assert.Equal(rods.Count, cells.Length);
-            Click("Item_Ui/Scroll/content/ItemUnit");
+            Assert.True(Engine.Click(cells[0].gameObject));
             // the item bought is the notice's message; the title stays empty
             Assert.Contains("구매완료(Gold ", BF_PopupManager.Instance.TopNotice.Message);
             Assert.Equal("", BF_PopupManager.Instance.TopNotice.Title);
