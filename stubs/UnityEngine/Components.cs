@@ -183,7 +183,7 @@ namespace UnityEngine
     }
 
     /// <summary>Plays nothing; keeps the clip, volume and whether it is playing (a clip ends after its length).</summary>
-    public partial class AudioSource : Behaviour
+    public partial class AudioSource : Behaviour, Headless.IDescribe
     {
         [NonSerialized] float m_startedAt = -1;
         public AudioClip clip { get; set; }
@@ -201,6 +201,7 @@ namespace UnityEngine
         public void Pause() => m_startedAt = -1;
         public void UnPause() => m_startedAt = Time.time;
         public void PlayOneShot(AudioClip c, float volumeScale = 1) { if (c != null) Played.Add(c.name); }
+        public string Describe() => (clip ? "clip=" + clip.name + " " : "") + (isPlaying ? "playing" : "stopped") + $" volume={volume:0.##}" + (loop ? " loop" : "") + (mute ? " mute" : "");
     }
     public partial class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
 

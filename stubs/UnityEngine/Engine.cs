@@ -214,23 +214,38 @@ namespace UnityEngine.Headless
                     foreach (var c in go.m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) yield return c;
         }
 
-        /// <summary>An object by name or by path ("Root/Child/Button"); active ones only unless asked.</summary>
-        public static GameObject Find(string nameOrPath, bool includeInactive)
+        /// <summary>An object by name or by path ("Root/Child/Button"); active ones only unless asked. "Name#2" is the
+        /// second of that name among its siblings, as `show` numbers them.</summary>
+        public static GameObject Find(string nameOrPath, bool includeInactive) => FindAll(nameOrPath, includeInactive).FirstOrDefault();
+
+        /// <summary>Every object at the name or path; for a path, those whose path starts at a root come first.</summary>
+        static IEnumerable<GameObject> FindAll(string nameOrPath, bool includeInactive)
         {
             bool ok(GameObject g) => includeInactive || g.activeInHierarchy;
-            if (nameOrPath.Contains("/"))
+            var parts = nameOrPath.Trim('/').Split('/');
+            int Match(GameObject g)   // 0: no match, 1: the path ends at g, 2: and starts at a root
             {
-                var parts = nameOrPath.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (var root in AllObjects().Where(g => ok(g) && g.name == parts[0]))
-                {
-                    if (parts.Length == 1) return root;
-                    var t = root.transform.Find(parts[1]);
-                    if (t != null && ok(t.gameObject)) return t.gameObject;
-                }
-                // a partial path: match the tail of any object's path
-                return AllObjects().FirstOrDefault(g => ok(g) && PathOf(g).EndsWith("/" + nameOrPath.TrimStart('/')));
+                var t = g.transform;
+                for (int i = parts.Length - 1; i >= 0; i--, t = t.m_parent)
+                    if (t == null || !Named(t.gameObject, parts[i], ok)) return 0;
+                return t == null ? 2 : 1;
             }
-            return AllObjects().FirstOrDefault(g => ok(g) && g.name == nameOrPath);
+            var found = AllObjects().Where(ok).Select(g => (g, m: Match(g))).Where(x => x.m > 0).ToList();
+            return (parts.Length > 1 ? found.OrderByDescending(x => x.m) : found.AsEnumerable()).Select(x => x.g);
+        }
+
+        /// <summary>Whether the object answers to one part of a path: its name, or "name#n" for the n-th of that name among its siblings.</summary>
+        static bool Named(GameObject g, string part, Func<GameObject, bool> ok)
+        {
+            int hash = part.LastIndexOf('#');
+            if (hash < 0 || !int.TryParse(part.Substring(hash + 1), out int n)) return g.name == part;
+            return g.name == part.Substring(0, hash) && SiblingNumber(g, ok) == n;
+        }
+
+        static int SiblingNumber(GameObject g, Func<GameObject, bool> ok)
+        {
+            var siblings = g.transform.m_parent == null ? Roots() : g.transform.m_parent.m_children.Select(c => c.gameObject);
+            return siblings.Where(s => s.name == g.name && ok(s)).ToList().IndexOf(g) + 1;
         }
 
         public static string PathOf(GameObject go) => go.transform.m_parent == null ? go.name : PathOf(go.transform.m_parent.gameObject) + "/" + go.name;
@@ -369,42 +384,120 @@ namespace UnityEngine.Headless
         }
 
         // ---- the host's input ----
+        /// <summary>The object a player could touch at the name or path: the first such of those found, else null (with a warning).</summary>
+        static GameObject Touchable(string command, string nameOrPath)
+        {
+            var found = FindAll(nameOrPath, false).ToList();
+            var go = found.FirstOrDefault(g => Untouchable(g) == null);
+            if (go == null) Debug.LogWarning(found.Count == 0 ? $"{command}: no active object '{nameOrPath}'" : $"{command}: '{nameOrPath}' can't be touched: {Untouchable(found[0])}");
+            return go;
+        }
+
+        /// <summary>Why a player couldn't touch the object, or null: inactive, on a view hidden at alpha 0, or under a screen
+        /// cover drawn after it (a blind or dim overlay stretched over the screen, as BF_UiManager.ExtendScreenFullSize leaves one).</summary>
+        public static string Untouchable(GameObject go)
+        {
+            if (!go.activeInHierarchy) return "inactive";
+            var hidden = Groups(go).FirstOrDefault(g => g.alpha <= 0);
+            if (hidden != null) return $"hidden at alpha 0 ({hidden.name})";
+            var drawn = new List<GameObject>();
+            foreach (var root in Roots()) drawn.AddRange(Descendants(root));
+            var cover = drawn.Skip(drawn.IndexOf(go) + 1).FirstOrDefault(c => !c.transform.IsChildOf(go.transform) && Covers(c));
+            return cover != null ? "under " + PathOf(cover) : null;
+        }
+
+        static IEnumerable<CanvasGroup> Groups(GameObject go) =>
+            go.GetComponentsInParent<CanvasGroup>().Where(g => g.enabled);
+
+        static bool Covers(GameObject go) =>
+            go.activeInHierarchy && go.transform is RectTransform rt && rt.anchorMin == Vector2.zero && rt.anchorMax == Vector2.one
+            && go.m_components.Any(c => c is UI.Graphic g && g.enabled && g.raycastTarget) && Groups(go).All(g => g.alpha > 0 && g.blocksRaycasts);
+
+        /// <summary>Hands a pointer event to each live handler on the object; false when none took it.</summary>
+        static bool Send<T>(GameObject go, Action<T> handle) where T : class
+        {
+            bool handled = false;
+            foreach (var c in go.m_components.ToArray())
+            {
+                if (!(c is T h) || c is Behaviour b && !b.isActiveAndEnabled || c is UI.Selectable s && !s.IsInteractable()) continue;
+                try { handle(h); } catch (Exception e) { Report(e); }
+                handled = true;
+            }
+            return handled;
+        }
+
         /// <summary>Clicks a UI object as a pointer would: pointer handlers, EventTrigger entries, Toggle, Button.</summary>
         public static bool Click(string nameOrPath)
         {
-            var go = Find(nameOrPath, false);
-            if (go == null) { Debug.LogWarning($"click: no active object '{nameOrPath}'"); return false; }
-            return Click(go);
+            var go = Touchable("click", nameOrPath);
+            return go != null && Click(go);
         }
 
         public static bool Click(GameObject go)
         {
+            var why = Untouchable(go);
+            if (why != null) { Debug.LogWarning($"click: '{go.name}' can't be touched: {why}"); return false; }
             var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { pointerPress = go, pointerEnter = go };
-            bool handled = false;
-            try
-            {
-                foreach (var c in go.m_components.ToArray())
-                {
-                    if (c is Behaviour b && !b.isActiveAndEnabled) continue;
-                    if (c is UI.Selectable s && !s.IsInteractable()) continue;
-                    if (c is EventSystems.IPointerDownHandler d) { d.OnPointerDown(data); handled = true; }
-                    if (c is EventSystems.IPointerUpHandler u) { u.OnPointerUp(data); handled = true; }
-                    if (c is EventSystems.IPointerClickHandler k) { k.OnPointerClick(data); handled = true; }
-                }
-            }
-            catch (Exception e) { Report(e); }
+            bool handled = Send<EventSystems.IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            handled |= Send<EventSystems.IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            handled |= Send<EventSystems.IPointerClickHandler>(go, h => h.OnPointerClick(data));
             if (!handled) Debug.LogWarning($"click: '{go.name}' has nothing that takes a click");
             return handled;
         }
 
-        /// <summary>The active objects with their texts and values, indented by depth.</summary>
+        /// <summary>Types into an InputField as a player would: each keystroke changes the text (typing over what was there),
+        /// then the edit ends.</summary>
+        public static bool TypeInto(string nameOrPath, string text)
+        {
+            var field = Touchable("type", nameOrPath)?.GetComponent<UI.InputField>();
+            if (field == null || !field.IsInteractable()) { Debug.LogWarning($"type: no InputField to type into at '{nameOrPath}'"); return false; }
+            if (text.Length == 0) field.text = "";
+            for (int i = 1; i <= text.Length; i++) { field.text = text.Substring(0, i); Step(); }
+            field.onEndEdit.Invoke(field.text);
+            return true;
+        }
+
+        /// <summary>Drags from the object by (dx, dy) pixels, starting mid-screen, over DragFrames frames: pointer down,
+        /// begin drag, a drag each frame with the pointer moved on (Input.mousePosition), end drag, pointer up.</summary>
+        public static bool Drag(string nameOrPath, float dx, float dy)
+        {
+            var go = Touchable("drag", nameOrPath);
+            if (go == null) return false;
+            var start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            var data = new EventSystems.PointerEventData(EventSystems.EventSystem.current) { pointerPress = go, pointerDrag = go, position = start, pressPosition = start };
+            Input.mousePosition = start;
+            Input.SetPointer(true);
+            Step();
+            bool handled = Send<EventSystems.IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            handled |= Send<EventSystems.IBeginDragHandler>(go, h => h.OnBeginDrag(data));
+            for (int i = 1; i <= DragFrames; i++)
+            {
+                var at = start + new Vector3(dx, dy, 0) * i / DragFrames;
+                data.delta = at - Input.mousePosition;
+                data.position = Input.mousePosition = at;
+                Step();
+                handled |= Send<EventSystems.IDragHandler>(go, h => h.OnDrag(data));
+            }
+            handled |= Send<EventSystems.IEndDragHandler>(go, h => h.OnEndDrag(data));
+            Input.SetPointer(false);
+            Step();
+            handled |= Send<EventSystems.IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            if (!handled) Debug.LogWarning($"drag: '{go.name}' has nothing that takes a drag");
+            return handled;
+        }
+
+        public const int DragFrames = 10;
+
+        /// <summary>The active objects with their texts and values, indented by depth; a second object of one name among
+        /// its siblings is shown as "name#2".</summary>
         public static string Describe()
         {
             var sb = new StringBuilder();
             void Walk(GameObject go, int depth)
             {
                 if (!go.activeInHierarchy) return;
-                sb.Append(new string(' ', depth * 2)).Append(go.name);
+                int n = SiblingNumber(go, g => g.activeInHierarchy);
+                sb.Append(new string(' ', depth * 2)).Append(go.name).Append(n > 1 ? "#" + n : "");
                 foreach (var c in go.m_components)
                 {
                     if (c.m_destroyed || c is Transform) continue;

@@ -1,4 +1,4 @@
-// Headless engine stand-in (not Unity): pointer events. The host's `click` delivers them (Engine.Click).
+// Headless engine stand-in (not Unity): pointer events. The host's `click` and `drag` deliver them (Engine.Click, Engine.Drag).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -52,7 +52,7 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7, BeginDrag = 13, EndDrag = 14 }
 
-    public partial class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
+    public partial class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
         [Serializable]
@@ -72,5 +72,8 @@ namespace UnityEngine.EventSystems
         public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
         public virtual void OnPointerDown(PointerEventData eventData) => Execute(EventTriggerType.PointerDown, eventData);
         public virtual void OnPointerUp(PointerEventData eventData) => Execute(EventTriggerType.PointerUp, eventData);
+        public virtual void OnBeginDrag(PointerEventData eventData) => Execute(EventTriggerType.BeginDrag, eventData);
+        public virtual void OnDrag(PointerEventData eventData) => Execute(EventTriggerType.Drag, eventData);
+        public virtual void OnEndDrag(PointerEventData eventData) => Execute(EventTriggerType.EndDrag, eventData);
     }
 }

@@ -15,24 +15,20 @@ namespace Game.Tests
         static AquariumViewModel Aquariums => BF_App.Ioc.GetInstance<AquariumViewModel>();
         static AquaInfo Tank(int index) => Aquariums.GetSortedAquariumList().First(a => a.index == index);
 
-        /// <summary>Taps a button inside the list row of the tank (rows repeat their names).</summary>
+        /// <summary>The tank's list row: every row is "Slot(Clone)", so the host tells them apart as "Slot(Clone)#2" and on.</summary>
+        static string Row(int tank) => "AquariumList_Ui001/content/Slot(Clone)#" + (Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1);
+
+        /// <summary>Taps a button inside the list row of the tank.</summary>
         void TapInRow(int tank, string button)
         {
-            var content = Active("AquariumList_Ui001/content").transform;
-            int row = Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1;   // child 0 is the row template
-            Assert.True(Engine.Click(content.GetChild(row).Find(button).gameObject));
+            Click(Row(tank) + "/" + button);
             Host.Execute("wait 0.1");
         }
 
         /// <summary>A kept catch, as the result screen keeps it: into the first tank with room.</summary>
         static void Keep(int fishId, int gold) => Aquariums.AddHaveFish(11000, 10000, fishId, 1, 30f, 1f, 0, 0, gold, FishGradeType.A);
 
-        static string RowText(int tank, string label)
-        {
-            var content = Active("AquariumList_Ui001/content").transform;
-            int row = Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1;
-            return content.GetChild(row).Find(label).GetComponent<Text>().text;
-        }
+        static string RowText(int tank, string label) => TextOf(Row(tank) + "/" + label);
 
         // J29: a gold tank is bought from its row, then the player enters the free tank.
         [Fact]
@@ -50,7 +46,7 @@ namespace Game.Tests
             Assert.True(Tank(2).isOpen);
             Assert.Equal(500, Player.Gold.Value);
             Assert.Equal("0/4", RowText(2, "textFishCount"));
-            Assert.True(Active("AquariumList_Ui001/content").transform.GetChild(2).Find("btnMove").gameObject.activeSelf);
+            Assert.NotNull(Active(Row(2) + "/btnMove"));
 
             TapInRow(1, "btnMove");
             Assert.Equal(BF_Enum.eGameUi.Aquarium_Ui, Nav.GetCurrentGameUi());
@@ -160,10 +156,9 @@ namespace Game.Tests
             Click("Button_MoveFish");
 
             // rows: tank 1 (this one, full: no move), tank 2 (open, room), then the closed tanks
-            var rows = Active("Popup_AquariumMove/content").transform;
-            Assert.False(rows.GetChild(1).Find("btnMoveAquarium").GetComponent<Button>().interactable);
-            Assert.False(rows.GetChild(3).Find("btnMoveAquarium").gameObject.activeSelf);
-            Assert.True(Engine.Click(rows.GetChild(2).Find("btnMoveAquarium").gameObject));
+            Assert.False(Active("Popup_AquariumMove/content/Slot(Clone)/btnMoveAquarium").GetComponent<Button>().interactable);
+            Assert.Null(Active("Popup_AquariumMove/content/Slot(Clone)#3/btnMoveAquarium"));
+            Click("Popup_AquariumMove/content/Slot(Clone)#2/btnMoveAquarium");
 
             Assert.Null(Active("Popup_AquariumMove"));
             Assert.Equal(3, Aquariums.GetAquariumFishCount(1));

@@ -112,6 +112,8 @@ namespace Game.Tests
             Click("_oneBtn");
             Assert.Equal(gold + 1050, Player.Gold.Value);
             Assert.Equal("The aquarium is open. Keep your best catches there.", Notice.Message);
+            Click("_oneBtn");   // under the notice's blind: no player can press it again
+            Assert.Equal(gold + 1050, Player.Gold.Value);
             Click("_yesButton");
             Host.Execute("wait 0.5");
 

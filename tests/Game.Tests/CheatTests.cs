@@ -17,7 +17,8 @@ namespace Game.Tests
 
         void EnterLevel(string text)
         {
-            Active("m_userLvIF").GetComponent<InputField>().text = text;
+            Host.Execute("type m_userLvIF " + text);
+            Assert.Equal(text, Active("m_userLvIF").GetComponent<InputField>().text);
             Click("m_userLvBtn");
         }
 

@@ -19,16 +19,20 @@ namespace Game.Tests
 
         public static bool In(InGameState state) => Main.GetFsm().IsState(state);
 
-        /// <summary>
-        /// The tutorial done, a new fish starts the plain machine in Ready. The player is put on level 2, so one
-        /// catch's exp cannot bring a level-up popup (J17) into the result.
-        /// </summary>
-        public static void SkipTutorial(Host host)
+        /// <summary>The tutorial done as its last step ends it: its view goes back to the pool, a new fish starts the plain machine in Ready.</summary>
+        public static void EndTutorial(Host host)
         {
             BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial = true;
-            BF_App.Ioc.GetInstance<PlayerViewModel>().AddExp(BF_Table.Instance.GetTblUser(1).exp_total + 1);
+            BF_PoolManager.Instance.DespawnUi(UnityEngine.Object.FindObjectOfType<InGame_TutorialViewController>().transform);
             Main.ResetGame();
             host.Execute("wait 1");
+        }
+
+        /// <summary>The tutorial done, with the player on level 2, so one catch's exp cannot bring a level-up popup (J17) into the result.</summary>
+        public static void SkipTutorial(Host host)
+        {
+            BF_App.Ioc.GetInstance<PlayerViewModel>().AddExp(BF_Table.Instance.GetTblUser(1).exp_total + 1);
+            EndTutorial(host);
         }
 
         /// <summary>Waits in small steps, at most `seconds`, until the machine is in the state.</summary>
@@ -38,18 +42,20 @@ namespace Game.Tests
             return In(state);
         }
 
-        /// <summary>Waits until the object is on screen, then taps it.</summary>
+        static bool Touchable(string nameOrPath) => Engine.Find(nameOrPath, false) is GameObject go && Engine.Untouchable(go) == null;
+
+        /// <summary>Waits until the object is on screen where a player could touch it, then taps it.</summary>
         public static void Tap(Host host, string nameOrPath, float seconds = 10)
         {
-            for (float t = 0; t < seconds && Engine.Find(nameOrPath, false) == null; t += 0.1f) host.Execute("wait 0.1");
-            Assert.True(Engine.Find(nameOrPath, false) != null, nameOrPath + " never showed");
+            for (float t = 0; t < seconds && !Touchable(nameOrPath); t += 0.1f) host.Execute("wait 0.1");
+            Assert.True(Touchable(nameOrPath), nameOrPath + " never showed");
             host.Execute("click " + nameOrPath);
         }
 
         /// <summary>Taps the reel button, then each lure-action bar while its pin runs, until a fish bites.</summary>
         public static void Cast(Host host)
         {
-            host.Execute("click _reelStartButton");
+            Tap(host, "_reelStartButton");
             for (int i = 0; i < 150 && !In(InGameState.Fighting); i++)
             {
                 if (Engine.Find("_castingVc/_reelButtonTrigger", false) != null)
@@ -82,7 +88,7 @@ namespace Game.Tests
             Reel(host);
             Assert.True(WaitFor(host, InGameState.Success, 10), $"fish {Fish.FishId} Lv{Fish.Level} hp {Fish.Hp}: {Fight.LandingType} " + string.Join("|", Engine.Errors));
             Assert.Equal(LandingType.Success, Fight.LandingType);
-            for (int i = 0; i < 100 && Engine.Find("_sellButton", false) == null; i++) host.Execute("wait 0.1");
+            for (int i = 0; i < 100 && !Touchable("_sellButton"); i++) host.Execute("wait 0.1");
         }
     }
 
@@ -115,6 +121,8 @@ namespace Game.Tests
             Host.Execute("wait 0.2");
             Assert.True(Angler.In(InGameState.Casting));
             Assert.False(BF_UiManager.Instance.baseInfo.IsVisible);
+            Click("_aquariumButton");   // on the hidden overlay (alpha 0): no player can press it
+            Assert.Equal(BF_Enum.eGameUi.InGame_Ui, Nav.GetCurrentGameUi());
             Assert.Empty(Engine.Errors);
         }
 
@@ -290,7 +298,7 @@ namespace Game.Tests
                 Assert.Equal(price.ToString(), TextOf("_retryPriceText"));
                 int gold = Player.Gold.Value;
 
-                Click("_retryButton");
+                Angler.Tap(Host, "_retryButton");
                 Host.Execute("wait 0.3");
                 Click("_yesButton");
                 Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
@@ -314,7 +322,7 @@ namespace Game.Tests
             var costs = BF_Table.Instance.GetTblFishInfo(fish).continueCost;
             Assert.Equal(costs[0].ToString(), TextOf("_continuePriceText"));
 
-            Click("_continueButton");
+            Angler.Tap(Host, "_continueButton");
             Host.Execute("wait 0.3");
             Click("_yesButton");
             Assert.True(Angler.WaitFor(Host, InGameState.Fighting, 5));
@@ -332,10 +340,10 @@ namespace Game.Tests
             Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
             Assert.Equal(lure + 1, Inventory.GetLureAmount(Inventory.GetUseLure()));
             Assert.Equal(BF_Localization.Instance.GetTextIngame("Ingame_Fighting_Fail_First_1"), TextOf("_FailCommentDetailText"));
-            for (int i = 0; i < 4; i++) { Click("_skipBtn"); Host.Execute("wait 0.1"); }
+            for (int i = 0; i < 4; i++) { Angler.Tap(Host, "_skipBtn"); Host.Execute("wait 0.1"); }
             Assert.Equal(BF_Localization.Instance.GetTextIngame("Ingame_Fighting_Fail_First_5"), TextOf("_FailCommentDetailText"));
 
-            Click("_continueButton");
+            Angler.Tap(Host, "_continueButton");
             Assert.True(Angler.WaitFor(Host, InGameState.Fighting, 5));
             Assert.Equal(0, Player.Diamond.Value);
             Assert.Equal(lure, Inventory.GetLureAmount(Inventory.GetUseLure()));
@@ -349,7 +357,7 @@ namespace Game.Tests
             Angler.Cast(Host);
             Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
 
-            Click("_closeButton");
+            Angler.Tap(Host, "_closeButton");
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 2));
             Assert.Equal(BF_Enum.eGameStartMode.Start, Angler.Fight.StartMode);
             Assert.Null(Active("_failFishObject/" + Shoal.GetBiteFish()?.name));

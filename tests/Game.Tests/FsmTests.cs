@@ -27,9 +27,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Idle", "Ready" }, Entered());
 
             // with the tutorial done, a new fish starts the plain machine in Ready; the reel button casts
-            BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial = true;
-            main.ResetGame();
-            Host.Execute("wait 1");
+            Angler.EndTutorial(Host);
             Assert.IsType<InGame_Fsm>(main.GetFsm());
             Host.Execute("click _reelStartButton");
             Host.Execute("wait 0.2");
@@ -74,7 +72,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "Casting", "Fighting", "Landing", "Failure" }, Entered());
 
             // online, a reward video pays for the retry
-            Host.Execute("click _retryAdButton");
+            Angler.Tap(Host, "_retryAdButton");
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
             Assert.Equal(BF_Enum.eGameStartMode.Retry, Angler.Fight.StartMode);
             Angler.Cast(Host);

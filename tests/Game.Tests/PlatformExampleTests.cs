@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseFrame;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -153,15 +154,18 @@ namespace Game.Tests
             Click("Button_Multi");
             Click("Multi/Button_Connect");
             Click("Multi/Button_Match");
-            var peer = new GP_LocalPeer("peer-1", "Peer");
-            peer.FindMatch(BF_Define.MIN_MULTI_PLAYER_COUNT - 1, BF_Define.MAX_MULTI_PLAYER_COUNT - 1);
+            // a second local player joins through the host
+            Host.Execute("peer join");
             Host.Execute("wait 0.1");
             Assert.NotNull(Active("Multi/State_Game"));
+            Assert.Equal("Peer", TextOf("State_Game/Text_Name_1"));
 
+            Output.GetStringBuilder().Clear();
             Click("State_Game/Button_AddScore_0");
-            var packet = JsonUtility.FromJson<PacketScoreInfo>(Assert.Single(peer.Received).Value);
+            var line = Output.ToString().Split('\n').Single(l => l.StartsWith("peer received from "));
+            var packet = JsonUtility.FromJson<PacketScoreInfo>(line.Substring(line.IndexOf('{')));
             Assert.Equal((0, 1, 1), (packet.playerListIndex, packet.packetType, packet.score));
-            peer.SendToAll("{\"packetType\":1,\"playerListIndex\":1,\"score\":3}");
+            Host.Execute("peer send {\"packetType\":1,\"playerListIndex\":1,\"score\":3}");
             Assert.Equal("3", TextOf("State_Game/Text_Score_1"));
 
             Host.Execute("wait 7");

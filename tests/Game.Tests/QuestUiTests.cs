@@ -11,6 +11,9 @@ namespace Game.Tests
         const int Stage = 11000;
         static QuestViewModel Quests => BF_App.Ioc.GetInstance<QuestViewModel>();
 
+        // the quest panel sits in the plain game's Ready view (the tutorial's dialog covers it)
+        public QuestUiTests() => Angler.EndTutorial(Host);
+
         void Catch(int fishId, int times)
         {
             for (int i = 0; i < times; i++) Quests.AddProgressByFish(Stage, fishId, 1f, 30f);

@@ -21,7 +21,7 @@ namespace Game.Tests
         public TournamentUiTests()
         {
             // the cup is played in the plain game (the tutorial's dialogs pause it)
-            BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial = true;
+            Angler.EndTutorial(Host);
         }
 
         void OpenTournament()

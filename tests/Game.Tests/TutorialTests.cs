@@ -13,12 +13,14 @@ namespace Game.Tests
     /// <summary>The first-play tutorial (J19): a new save plays it in the InGame scene until the plain game takes over.</summary>
     public class TutorialTests : UiTest
     {
-        static bool DialogUp => Active("Tutorial_Ui001/_skipButton")?.GetComponent<Button>().IsInteractable() == true;
+        static bool DialogUp => Active("Tutorial_Ui001/_skipButton") is GameObject skip && Engine.Untouchable(skip) == null && skip.GetComponent<Button>().IsInteractable();
 
-        /// <summary>One move of a new player: tap through a dialog, tap the casting bars, follow the arrow, sell the catch, else reel by the gauge.</summary>
+        /// <summary>One move of a new player: answer a popup, tap through a dialog, tap the casting bars, follow the arrow, sell the catch, else reel by the gauge.</summary>
         void Play(ref bool held)
         {
-            if (DialogUp) Click("Tutorial_Ui001/_skipButton");
+            if (Active("Popup_Notice/_okButton") != null) Click("Popup_Notice/_okButton");
+            else if (Active("_oneBtn") != null) Click("_oneBtn");
+            else if (DialogUp) Click("Tutorial_Ui001/_skipButton");
             else if (Active("_castingVc/_reelButtonTrigger") != null) Click("_castingVc/_reelButtonTrigger");
             else if (Active("_indicator") is GameObject arrow) Host.Execute(arrow.transform.localScale.x < 0 ? "key LeftArrow" : "key RightArrow");
             else if (Angler.In(InGameState.Success) && Active("_okButton") != null) Click("_okButton");
@@ -36,6 +38,8 @@ namespace Game.Tests
         public void ANewPlayerPlaysTheTutorialThroughAndTheNextStartOpensThePlainGame()
         {
             Assert.IsType<InGame_TutorialFsm>(Angler.Main.GetFsm());
+            Click("_reelStartButton");   // under the dialog's overlay: no player can press it
+            Assert.True(Angler.In(InGameState.Ready));
             IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls.Clear();
             bool held = false;
             int fish = 0;
