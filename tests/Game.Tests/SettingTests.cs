@@ -81,7 +81,8 @@ namespace Game.Tests
                 Assert.Equal(BF_Enum.ePopupType.TwoBtnLinkUrl, Notice.PopupType);
                 Assert.Contains("reward", Notice.Message);
                 Click("_yesButton");
-                for (int i = 0; i < 50 && Notice == null; i++) Host.Execute("wait 0.1");
+                // the answer comes over the network, in real time
+                for (var until = DateTime.Now.AddSeconds(10); Notice == null && DateTime.Now < until; ) Host.Execute("wait 0.1");
             }
             finally { Environment.SetEnvironmentVariable(HttpClient.SERVER_SETTING, old); }
         }
