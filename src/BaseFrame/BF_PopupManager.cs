@@ -114,12 +114,16 @@ namespace BaseFrame
             return OpenItemReward(type, title, message, rewards, okAction, true);
         }
 
-        /// <summary>Buying an aquarium tank: Yes / No with the tank's name.</summary>
+        /// <summary>Buying an aquarium tank: Yes / No with the tank's name and its price (tbl_aquarium costType 1 gold, 2 diamonds).</summary>
         public WaitForTask OpenAquariumBuy(BF_Enum.ePopupType type, string title, string message, AquaInfo aquaInfo, Action yesAction, bool blind = true)
         {
             var popup = OpenNoticePopup(type, title, message, true, yesAction, null, blind);
             if (aquaInfo != null)
-                popup.SetDetail(BF_Localization.Instance.GetText("Aquarium_Name_" + aquaInfo.index, eTextCategory.Aquarium));
+            {
+                var tank = BF_Table.Instance.GetTblAquarium(aquaInfo.index);
+                popup.SetDetail(string.Format("{0}\n{1} {2}", BF_Localization.Instance.GetText("Aquarium_Name_" + aquaInfo.index, eTextCategory.Aquarium),
+                    BF_Util.GetThousandCommaText(tank.cost), PriceName(tank.costType == 1 ? BF_Enum.ePriceType.Gold : BF_Enum.ePriceType.Diamond)));
+            }
             return popup.Closed;
         }
 

@@ -1074,8 +1074,6 @@ namespace BaseFrame
 
         public void ButtonRewardBoxRetry()
         {
-            _rewardItemDescs.Clear();
-
             BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_Box_Open");
 
             float rewardBoxIndex = BB_GlobalData.prevWorldMapIndex * 0.001f;
@@ -1151,6 +1149,7 @@ namespace BaseFrame
         {
             // A retry discards the earlier draw entirely. Item, sponsor and gold totals restart
             // from empty, so only the last draw is ever granted.
+            _rewardItemDescs.Clear();
             popupItemIndex.Clear();
             popupItemCount.Clear();
             itemlist.Clear();
@@ -1192,9 +1191,9 @@ namespace BaseFrame
                 retryPrice = BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retryPrice[retryCount];
             }
 
-            // The icon reads type index retryCount - 1, which is one step behind the price that
-            // was just set.
-            if (BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType[retryCount - 1] == 1)
+            // The icon reads the same entry as the price, held at the last one the same way.
+            if (BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType[
+                    Mathf.Min(retryCount, BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType.Length - 1)] == 1)
             {
                 Sprites["Price_icon"].sprite = Resources.Load<Sprite>("Texture/UI/Common/SYSAFEN_upmenu_gold_img02");
             }

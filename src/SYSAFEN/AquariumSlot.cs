@@ -60,7 +60,7 @@ namespace SYSAFEN
 					BF_Util.RoundToSecond(BF_Util.WeightUnitConverter(fishInfo.weight, BB_GlobalData.curUnitWeight)),
 					BB_GlobalData.curUnitWeight);
 	            CheckGrowth();
-	            // fishGrade is 1-based. A grade of 0 or one above the array length throws here.
+	            // fishGrade is 1-based (FishGradeType.SSS = 1): one mark per grade.
 	            _fishGradeMarkImges[fishInfo.fishGrade - 1].SetActive(true);
             }
 			else if (fishInfo.gold == 0)

@@ -28,6 +28,8 @@ namespace SYSAFEN
             _haveFishList = bundle.ArchiveGroup.haveFishList;
 
             InitAquarium();
+            // The aquarium screen opens on the first open tank (the Home Tank) until the list picks another.
+            SelectedAquaInfo = _aquariumList.Find(x => x.isOpen);
         }
 
         private void InitAquarium()

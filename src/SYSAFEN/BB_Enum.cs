@@ -83,11 +83,12 @@ namespace SYSAFEN
     }
 
     /// <summary>
-    /// A caught fish's grade by weight, best first.
+    /// A caught fish's grade by weight, best first. Grades count from 1 (saved as FishInfo.fishGrade; the
+    /// aquarium slot's marks read them from 1).
     /// </summary>
     public enum FishGradeType
     {
-        SSS,
+        SSS = 1,
         SS,
         S,
         A,

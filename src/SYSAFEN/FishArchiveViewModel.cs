@@ -152,7 +152,7 @@ namespace SYSAFEN
 
         /// <summary>
         /// Counts the stage's common and general fish that have an archive record, whether or not a
-        /// reward has been claimed. A fish in both lists counts twice.
+        /// reward has been claimed. The two lists hold different fish.
         /// </summary>
         public int GetArchiveAllFishRewardCnt(int stageIndex)
         {

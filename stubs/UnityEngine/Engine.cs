@@ -57,6 +57,7 @@ namespace UnityEngine.Headless
             Input.BeginFrame();
             var behaviours = LiveBehaviours();
             foreach (var b in behaviours) if (!b.m_started && b.isActiveAndEnabled && b.m_awoken) { b.m_started = true; Call(b, "Start"); }
+            while (Time.NextFixedStep()) foreach (var b in behaviours) if (b.m_started && b.isActiveAndEnabled) Call(b, "FixedUpdate");
             foreach (var b in behaviours) if (b.m_started && b.isActiveAndEnabled) Call(b, "Update");
             foreach (var b in behaviours) if (!b.m_destroyed && b.gameObject.activeInHierarchy) b.InvokesDue();
             foreach (var b in behaviours) if (!b.m_destroyed && b.gameObject.activeInHierarchy) foreach (var c in b.m_coroutines.ToArray()) c.Resume(false);

@@ -34,8 +34,10 @@ namespace UnityEngine.Events
             foreach (var p in m_persistent.ToArray())
             {
                 if (!p.target) continue;
+                // a call without an argument takes the event's arguments, or none (a void method)
                 var m = p.target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(x => x.Name == p.method && x.GetParameters().Length == (p.arg != null ? 1 : args.Length))
+                    .Where(x => x.Name == p.method && (p.arg != null ? x.GetParameters().Length == 1 : x.GetParameters().Length == args.Length || x.GetParameters().Length == 0))
+                    .OrderByDescending(x => x.GetParameters().Length).FirstOrDefault()
                     ?? throw new MissingMethodException(p.target.GetType().Name, p.method);
                 var ps = m.GetParameters();
                 m.Invoke(p.target, ps.Length == 0 ? null : p.arg != null ? new[] { Convert.ChangeType(p.arg, ps[0].ParameterType) } : args);

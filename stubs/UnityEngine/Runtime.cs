@@ -135,13 +135,20 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
+        public static float fixedTime { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
 
-        internal static void Reset() { time = unscaledTime = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = unscaledTime = deltaTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = 0; timeScale = 1; frameCount = 0; }
+        /// <summary>Moves fixedTime on by one fixed step while one is due by the frame's time (as Unity runs FixedUpdate).</summary>
+        internal static bool NextFixedStep()
+        {
+            if (fixedTime + fixedDeltaTime > time) return false;
+            fixedTime += fixedDeltaTime;
+            return true;
+        }
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;

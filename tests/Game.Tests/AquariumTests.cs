@@ -3,6 +3,7 @@ using System.Linq;
 using BaseFrame;
 using SYSAFEN;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.UI;
 using Xunit;
@@ -25,7 +26,7 @@ namespace Game.Tests
         }
 
         /// <summary>A kept catch, as the result screen keeps it: into the first tank with room.</summary>
-        static void Keep(int fishId, int gold) => Aquariums.AddHaveFish(11000, 10000, fishId, 1, 30f, 1f, 0, 0, gold, FishGradeType.A);
+        static void Keep(int fishId, int gold, FishGradeType grade = FishGradeType.A) => Aquariums.AddHaveFish(11000, 10000, fishId, 1, 30f, 1f, 0, 0, gold, grade);
 
         static string RowText(int tank, string label)
         {
@@ -44,7 +45,7 @@ namespace Game.Tests
             Assert.Equal("0/0", RowText(2, "textFishCount"));
 
             TapInRow(2, "notOpenObj");
-            Assert.Equal("Reef Tank", Notice.Detail);
+            Assert.Equal("Reef Tank\n5,000 Gold", Notice.Detail);
             Click("_yesButton");
 
             Assert.True(Tank(2).isOpen);
@@ -56,6 +57,11 @@ namespace Game.Tests
             Assert.Equal(BF_Enum.eGameUi.Aquarium_Ui, Nav.GetCurrentGameUi());
             Assert.Same(Tank(1), Aquariums.SelectedAquaInfo);
             Assert.Equal("0/4", TextOf("Aqua_fish_count_Text"));
+
+            // left alone for 10 s with the list closed, the menu hides and offers the window view
+            Host.Execute("wait 10.5");
+            Click("Button_Window_Transparency");
+            Assert.NotNull(Active("Button_ShowMenu"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -109,11 +115,30 @@ namespace Game.Tests
             Click("slot0");
             Assert.Equal("100", TextOf("Fish_price_Text"));
 
+            // the picked fish turns with a drag on its backdrop
+            var drag = Active("SelectFishBackBlind").GetComponent<EventTrigger>();
+            float turn = Active("SelectFishParent").transform.rotation.eulerAngles.y;
+            var pointer = new PointerEventData(EventSystem.current);
+            Input.mousePosition = new Vector3(100, 100);
+            drag.OnPointerDown(pointer);
+            Input.mousePosition = new Vector3(160, 100);
+            drag.triggers.Find(t => t.eventID == EventTriggerType.Drag).callback.Invoke(pointer);
+            drag.OnPointerUp(pointer);
+            Assert.NotEqual(turn, Active("SelectFishParent").transform.rotation.eulerAngles.y, 1);
+
+            // grown in the meantime: the panel follows within a second
+            var fish = Aquariums.GetFishListInAquarium(1)[0];
+            fish.getTime = BF_Time.GetNowDateTime().AddSeconds(-3600);
+            fish.maxGlowTime = BF_Time.GetNowDateTime().AddSeconds(-1);
+            Host.Execute("wait 1.1");
+            Assert.Equal("110", TextOf("Fish_price_Text"));
+            Assert.Equal("MAX", TextOf("Fish_Growth_time_Text"));
+
             Click("Button_SellFish");
-            Assert.Equal("100 Gold", Notice.Detail);
+            Assert.Equal("110 Gold", Notice.Detail);
             Click("_yesButton");
 
-            Assert.Equal(600, Player.Gold.Value);
+            Assert.Equal(610, Player.Gold.Value);
             Assert.Empty(Aquariums.GetFishListInAquarium(1));
             Assert.Equal("0/4", TextOf("Aqua_fish_count_Text"));
             Assert.Empty(Engine.Errors);
@@ -122,14 +147,19 @@ namespace Game.Tests
         [Fact]
         public void SellAllFullGrownSellsOnlyThoseAtTheirFullValue()
         {
-            Keep(1101, 100);
-            Keep(1102, 200);
+            // the best and the lowest grade each show their mark, and the list goes on to the add-slot cell
+            Keep(1101, 100, FishGradeType.SSS);
+            Keep(1102, 200, FishGradeType.D);
             // the first fish has grown fully: worth gold x (1 + containValue)
             Aquariums.GetFishListInAquarium(1)[0].maxGlowTime = BF_Time.GetNowDateTime().AddSeconds(-1);
             Aquariums.GetFishListInAquarium(1)[0].getTime = BF_Time.GetNowDateTime().AddSeconds(-3600);
             Click("_aquariumButton");
             TapInRow(1, "btnMove");
             Click("Button_SlotOpenClose");
+            Assert.NotNull(Active("slot0/normalFishSlot/FishGrade1"));
+            Assert.NotNull(Active("slot1/normalFishSlot/FishGrade7"));
+            Assert.NotNull(Active("slot3/emptyFishSlot"));
+            Assert.NotNull(Active("slot4/addFishSlot"));
 
             Click("Button_SellAllMaxFish");
             Assert.Equal("110 Gold", Notice.Detail);

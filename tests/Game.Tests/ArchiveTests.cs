@@ -32,10 +32,11 @@ namespace Game.Tests
 
             Click("_archiveButton");
             Assert.Equal("Sand Pier", TextOf("Archive_Stage_name_Title_Text"));
-            // 1102 stands in both of the stage's lists, and counts once for each
-            Assert.Equal("2/5", TextOf("Archive_World_fish_get_counter_Text"));
+            // one species of the stage's three
+            Assert.Equal("1/3", TextOf("Archive_World_fish_get_counter_Text"));
             // the slot at position 1 is picked: the caught fish's best catch
             Assert.Equal("Flathead", TextOf("Archive_Fish_Name_Text_Popup"));
+            Assert.Equal("Lure used", TextOf("Archive_Use_lure_title_Text"));
             Assert.Equal("2.50", TextOf("Archive_Fish_weight_value_Text"));
             Assert.Null(Active(Slot(11000, 1101) + "/m_rewardButton"));
 
@@ -57,7 +58,7 @@ namespace Game.Tests
 
             Click("_archiveButton");
             // the red mark sends the archive to the stage whose reward waits
-            Assert.Equal("5/5", TextOf("Archive_World_fish_get_counter_Text"));
+            Assert.Equal("3/3", TextOf("Archive_World_fish_get_counter_Text"));
             Click("Archive_StatgeReward_complete_img");
             Click("_okButton");
 

@@ -54,12 +54,11 @@ namespace Game.Tests
             var picks = Cast(11000, false, 2000);
 
             AssertPicksFromLists(stage, picks);
-            // rates (of 10000): stage 3000/2000/500 plus the starting lure's favour 100/50/20, the rest shared
-            // by the common fish
-            double general = picks.Count(x => x.IsGeneralFish) / 2000.0;
+            // rates (of 10000): the stage's one general fish, its boss, 500 plus the starting lure's favour 20; the
+            // rest shared by the two common fish
             double boss = picks.Count(x => x.IsBoss) / 2000.0;
-            Assert.InRange(general, 0.51, 0.62);
             Assert.InRange(boss, 0.03, 0.08);
+            Assert.Equal(picks.Count(x => x.IsGeneralFish), picks.Count(x => x.IsBoss));
             Assert.InRange(m_fish.Level, stage.fishLevelMin, stage.fishLevelMax);
         }
 

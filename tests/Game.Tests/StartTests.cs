@@ -215,9 +215,8 @@ namespace Game.Tests
         public void AquariumSceneShowsThePickedTankAndOpensItsSlotList()
         {
             WaitForScene("InGame");
-            var aquariums = BF_App.Ioc.GetInstance<AquariumViewModel>();
+            // a new save has never opened a tank: the screen opens its Home Tank
             var tank = BF_DataManager.Instance.playerData.AquariumGroup.aquariumList.First(a => a.isOpen);
-            aquariums.SelectedAquaInfo = tank;
 
             Host.Execute("scene Aquarium");
             Host.Execute("wait 0.5");
@@ -226,6 +225,7 @@ namespace Game.Tests
             Assert.Contains("Aquarium_Ui001 [Aquarium_Ui]", screen);
             Assert.Contains("FishShoalAquarium001 [FishShoalAquariumController]", screen);
             Assert.Contains($"Aqua_fish_count_Text [Text \"0/{tank.nowSlotCount}\"]", screen);
+            Assert.Contains("Aqua_title_name_Text [Text \"Home Tank\"]", screen);
             Assert.Contains("slot_closed_img", screen);
 
             Host.Execute("click Button_SlotOpenClose");

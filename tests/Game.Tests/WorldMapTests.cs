@@ -1,6 +1,7 @@
 using BaseFrame;
 using SYSAFEN;
 using UnityEngine.Headless;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -34,7 +35,13 @@ namespace Game.Tests
             Assert.Equal(20000, BB_GlobalData.prevWorldMapIndex);
             Assert.NotNull(Active("Button_Prev"));
             Assert.NotNull(Active("Stage1_Close"));
-            Click("Button_Prev");
+            // the last world: Next stays, switched off, naming the world to come
+            Click("Button_Next");
+            Click("Button_Next");
+            Assert.Equal(40000, BB_GlobalData.prevWorldMapIndex);
+            Assert.False(Active("Button_Next").GetComponent<Button>().enabled);
+            Assert.Equal("Coming soon", TextOf("Button_Next_zone_name_Text"));
+            for (int i = 0; i < 3; i++) Click("Button_Prev");
 
             Click("Button_Stage1");
             Host.Execute("wait 0.5");
@@ -119,10 +126,12 @@ namespace Game.Tests
             Click("Button_WorldMap_Reward");
             for (int card = 1; card <= 3; card++) Click($"WorldMap_RewardPopup_Card{card}_Button");
 
-            // the first retry takes the gold and turns the cards back
+            // the first retry takes the gold and turns the cards back; the next one is priced in diamonds
             Click("Button_Retry");
             Assert.Equal(0, Player.Gold.Value);
             Assert.NotNull(Active("WorldMap_RewardPopup_Card1_Button"));
+            Assert.Equal(box.retryPrice[1].ToString(), TextOf("Price_Text"));
+            Assert.Equal("SYSAFEN_upmenu_dia_img02", Active("Price_icon").GetComponent<Image>().sprite.name);
             for (int card = 1; card <= 3; card++) Click($"WorldMap_RewardPopup_Card{card}_Button");
 
             // the second wants diamonds the player lacks: a notice, the cards stay drawn
@@ -131,6 +140,11 @@ namespace Game.Tests
             Assert.NotNull(Notice);
             Assert.Null(Active("WorldMap_RewardPopup_Card1_Button"));
             Assert.False(Quests.GetWorldMapRewardComplete(10000, 0));
+
+            // OK then lists the three cards drawn last
+            Click("_okButton");
+            Click("Button_Ok");
+            Assert.Equal(3, Notice.Detail.Split('\n').Length);
         }
 
         // J9: the first world's licence quest done, its reward gives badge 1 and the quest's gold.
@@ -146,8 +160,12 @@ namespace Game.Tests
 
             Click("Button_Licence");
             Assert.Equal($"{quest.fishCount}/{quest.fishCount}", TextOf("LicenseQuest_progress_Text"));
+            Assert.Equal($"Catch Fish x{quest.fishCount}", TextOf("LicenseQuest_Detail_text"));
+            Assert.Equal("Reward", TextOf("ButtonReward_Text"));
             int gold = Player.Gold.Value;
             Click("WorldMap_LicensePopup/ButtonReward");
+            // the popup lists what OK grants: the gold and the badge
+            Assert.Equal($"Gold x{quest.rewardGold}\n{BF_Localization.Instance.GetTextTblBadge("tbl_badge_name_1")} x1", Notice.Detail);
             Click("_okButton");
             Host.Execute("wait 0.5");
 
