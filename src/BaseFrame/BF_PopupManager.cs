@@ -96,7 +96,7 @@ namespace BaseFrame
             return popup.Closed;
         }
 
-        /// <summary>Rewards as item ids and amounts (id -1 diamonds, 0 gold).</summary>
+        /// <summary>Rewards as item ids and amounts (id -2 exp, -1 diamonds, 0 gold).</summary>
         public WaitForTask OpenItemReward(BF_Enum.ePopupType type, string title, string message, List<int> itemIds, List<int> amounts, Action okAction = null, bool blind = true)
         {
             var rewards = new List<RewardItemDesc>();
@@ -185,6 +185,7 @@ namespace BaseFrame
 
         private static RewardItemType RewardTypeOf(int itemId)
         {
+            if (itemId == -2) return RewardItemType.Exp;
             if (itemId < 0) return RewardItemType.Diamond;
             if (itemId == 0) return RewardItemType.Gold;
             if (itemId < 100) return RewardItemType.Badge;

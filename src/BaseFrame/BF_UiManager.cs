@@ -28,7 +28,7 @@ namespace BaseFrame
             {
                 if (_uiCanvas == null)
                 {
-                    var go = new GameObject("UiCanvas", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
+                    var go = new GameObject("BF_Canvas_Overlay", typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
                     go.transform.SetParent(transform, false);
                     _uiCanvas = go.GetComponent<Canvas>();
                     _uiCanvas.renderMode = RenderMode.ScreenSpaceOverlay;

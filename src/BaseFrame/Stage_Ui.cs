@@ -213,8 +213,8 @@ namespace BaseFrame
                     // Runs only after the reward popup is confirmed. The exp, items and
                     // next-repeat step are applied before the UI is rebuilt, and the data is saved
                     // last.
-                    bool levelUp = _playerVm.AddExp(questRecord.rewardExp);
                     _inventoryVm.AddRewardItems(rewardItemDescs, ItemLearningLocation.QuestReward);
+                    bool levelUp = prevUserLevel < _playerVm.Level.Value;
                     // Advances to the next repeat quest. SetRepeatMissionInfo after this shows the
                     // new quest and fish.
                     _questVm.SetNextRepeat(BB_GlobalData.prevMapid);

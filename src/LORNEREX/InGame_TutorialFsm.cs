@@ -352,6 +352,7 @@ namespace SYSAFEN
 
             //! 튜토리얼 종료
             BF_Analytics.Instance.AdbirxNewUserSession("TutoEnd");
+            _tutorialVc.InstantiateTutorialCompletedPopup();
 
             BF_PoolManager.Instance.DespawnUi(_tutorialVc.transform);
             // Clearing the reference makes IsPlaying() return false from here on.

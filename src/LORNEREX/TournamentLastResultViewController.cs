@@ -57,9 +57,7 @@ namespace SYSAFEN
 
             _title.text = _tournamentVm.GetLastTitle();
             _explain.text = _tournamentVm.GetLastExplain();
-            // Passing -1 selects the mark icon for the last tournament; the meaning of the value
-            // is decided by the view model.
-            _markIcon.texture = _tournamentVm.GetMarkIcon(-1);
+            _markIcon.texture = _tournamentVm.GetLastMarkIcon();
             // GetMyItem() can return null when the nickname is not in the list, and reading .Rank
             // then throws.
             _rewardExplain.text = string.Format(BF_Singleton<BF_Localization>.Instance.GetTextStage("Stage_Tournament_Result_Rank_General"), GetMyItem().Rank);

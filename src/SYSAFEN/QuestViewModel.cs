@@ -153,8 +153,8 @@ namespace SYSAFEN
         }
 
         /// <summary>
-        /// What the quest gives besides exp (the caller adds rewardExp): gold (index 0), diamonds (-1), its items and
-        /// its sponsor item, as InventoryViewModel.AddRewardItems takes them.
+        /// What the quest gives: gold (index 0), diamonds (-1), exp (-2), its items and its sponsor item, as
+        /// InventoryViewModel.AddRewardItems takes them.
         /// </summary>
         public static List<RewardItemDesc> GetQuestRewardItems(tbl_quest quest)
         {
@@ -163,6 +163,8 @@ namespace SYSAFEN
                 list.Add(new RewardItemDesc(0, quest.rewardGold, ResourcesHelper.LoadRewardThumbnailTexture(RewardItemType.Gold, 0, quest.rewardGold), RewardItemType.Gold));
             if (quest.rewardDiamond > 0)
                 list.Add(new RewardItemDesc(-1, quest.rewardDiamond, ResourcesHelper.LoadRewardThumbnailTexture(RewardItemType.Diamond, -1, quest.rewardDiamond), RewardItemType.Diamond));
+            if (quest.rewardExp > 0)
+                list.Add(new RewardItemDesc(-2, quest.rewardExp, ResourcesHelper.LoadRewardThumbnailTexture(RewardItemType.Exp, -2, quest.rewardExp), RewardItemType.Exp));
 
             if (quest.rewardItemIdList != null)
             {

@@ -85,6 +85,7 @@ namespace SYSAFEN
         /// <summary>Moves the selected tournament one step on the clock; true if its state changed (saved then).</summary>
         public bool CheckState()
         {
+            UpdateNpcs(Selected.Tournament);
             bool changed = Selected.CheckState();
             if (changed)
                 BF_Singleton<BF_DataManager>.Instance.SavePlayerLocalData();
@@ -95,7 +96,10 @@ namespace SYSAFEN
         {
             bool changed = false;
             foreach (var group in _groups.Values.ToList())
+            {
+                UpdateNpcs(group.Tournament);
                 changed |= group.CheckState();
+            }
             if (changed)
                 BF_Singleton<BF_DataManager>.Instance.SavePlayerLocalData();
         }
@@ -206,14 +210,17 @@ namespace SYSAFEN
             return rule == BF_Enum.eTournamentRule.ApproximateWeight || rule == BF_Enum.eTournamentRule.ApproximateLength;
         }
 
-        /// <summary>
-        /// Rivals' records follow the elapsed share of the play time, each with its own steady pace (from its name and
-        /// the tournament), and the table is ranked again.
-        /// </summary>
         public void UpdateNpcLandingFish()
         {
-            var group = Playing ?? Selected;
-            var tournament = group.Tournament;
+            UpdateNpcs((Playing ?? Selected).Tournament);
+        }
+
+        /// <summary>
+        /// Rivals' records follow the elapsed share of the play time, each with its own steady pace (from its name and
+        /// the tournament), and the table is ranked again. CheckState moves them with the clock.
+        /// </summary>
+        private static void UpdateNpcs(TournamentInfo tournament)
+        {
             if (tournament.State == BF_Enum.eTournameState.Locked)
                 return;
             var rule = BF_Singleton<BF_Table>.Instance.GetTblTournamentRule(tournament.Index);
@@ -323,15 +330,24 @@ namespace SYSAFEN
         public string GetLastTitle() { return Selected.LastTournament.GetTitle(); }
         public string GetLastExplain() { return Selected.LastTournament.GetExplain(); }
 
-        /// <summary>The tournament mark; -1 takes the selected tournament's form.</summary>
+        /// <summary>The tournament mark of a form; -1 takes the selected tournament's form.</summary>
         public Texture GetMarkIcon(int index)
         {
             if (index < 0)
-            {
-                var rule = BF_Singleton<BF_Table>.Instance.GetTblTournamentRule(Selected.Tournament.Index);
-                index = rule.formName > 0 ? rule.formName : 1;
-            }
+                index = GetForm(Selected.Tournament);
             return Resources.Load<Texture>(string.Format("Texture/UI/Tournament/TournamentMark/TournamentMark{0}", index));
+        }
+
+        /// <summary>The mark of the selected world's last tournament.</summary>
+        public Texture GetLastMarkIcon()
+        {
+            return GetMarkIcon(GetForm(Selected.LastTournament));
+        }
+
+        private static int GetForm(TournamentInfo tournament)
+        {
+            var rule = BF_Singleton<BF_Table>.Instance.GetTblTournamentRule(tournament.Index);
+            return rule.formName > 0 ? rule.formName : 1;
         }
 
         public bool IsRemind()

@@ -64,6 +64,28 @@ namespace Game.Tests
             Assert.Equal(next, m_quest.GetQuestIndexStage(Stage, StageQuestType.Scenario, 0));
         }
 
+        // Daily quests: the day's first check sets the table's daily rows; a catch of any fish, a sale and gold move them.
+        [Fact]
+        public void DailyQuestsOfTheDayAreDoneAndAnnouncedThenRenewedTheNextDay()
+        {
+            var daily = BF_DataManager.Instance.playerData.QuestGroup.dailyQuest;
+            Assert.False(m_quest.CheckForDailyQuestUpdate());
+            Assert.Equal(QuestViewModel.DAILY_QUEST_COUNT, daily.normalQuests.Length);
+            Assert.All(daily.normalQuests, s => Assert.Equal(QuestViewModel.QUEST_TYPE_DAILY, BF_Table.Instance.GetTblQuest(s.questIndex).questType));
+
+            Catch(2101, 3);
+            m_quest.AddProgressByFunction(Stage, QuestConditionType.FuncSell);
+            m_quest.AddProgressByGold(Stage, 300);
+            Assert.All(daily.normalQuests, s => Assert.True(s.isReceivableReward));
+            Assert.Equal(new[] { SlideNotification.DailyQuestComplete, SlideNotification.DailyQuestComplete, SlideNotification.DailyQuestComplete }, m_slides);
+
+            // a later check the same day keeps them; the next day brings fresh ones
+            Assert.False(m_quest.CheckForDailyQuestUpdate());
+            daily.timeStamp = daily.timeStamp.AddDays(-1);
+            Assert.True(m_quest.CheckForDailyQuestUpdate());
+            Assert.All(daily.normalQuests, s => Assert.False(s.isReceivableReward));
+        }
+
         [Fact]
         public void FinalQuestStartsAfterTheThreeChainsAndPaysOnce()
         {

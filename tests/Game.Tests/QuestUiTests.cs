@@ -16,29 +16,44 @@ namespace Game.Tests
             for (int i = 0; i < times; i++) Quests.AddProgressByFish(Stage, fishId, 1f, 30f);
         }
 
-        // J20: a finished scenario mission is paid from its detail and the slot moves to the next step.
+        // J20: a finished scenario mission is paid from its detail (gold, exp and items) and the slot moves to the next step.
         [Fact]
         public void FinishedScenarioMissionIsPaidFromTheQuestPanel()
         {
+            var quest = Quests.GetQuestRecordStage(Stage, StageQuestType.Scenario, 0);
             Catch(1101, 3);
             Click("_questButton");
             Host.Execute("wait 0.5");
-            Assert.Equal("(3/3)", TextOf("ScenarioProgressText"));
-            Assert.Equal("1-1", TextOf("ScenarioNumberText"));
-            Assert.NotNull(Active("ScenarioCondition_Reward"));
+            Assert.Equal("(3/3)", TextOf("questScenario1/ScenarioProgressText"));
+            Assert.Equal("1-1", TextOf("questScenario1/ScenarioNumberText"));
+            Assert.NotNull(Active("questScenario1/ScenarioCondition_Reward"));
+            Assert.Null(Active("questScenario2/ScenarioCondition_Reward"));
 
-            Click("ScenarioBtn");
+            // the second slot opens its own mission, not yet to be paid
+            Click("questScenario2/ScenarioBtn");
             Host.Execute("wait 0.5");
+            Assert.Equal("(0/3)", TextOf("questDetailCountText"));
+            Click("questDetailButtonOk");
+            Host.Execute("wait 0.5");
+
+            int gold = Player.Gold.Value;
+            Click("questScenario1/ScenarioBtn");
+            Host.Execute("wait 0.5");
+            Assert.Equal("Reward", TextOf("questDetailButtonRewardTextBg"));
             Click("questDetailButtonReward");
+            Assert.Contains($"XP x{quest.rewardExp}", Notice.Detail);
             Click("_okButton");
             Host.Execute("wait 0.5");
 
+            Assert.Equal(gold + quest.rewardGold, Player.Gold.Value);
+            Assert.Equal(quest.rewardExp, Player.Exp.Value);
             Assert.Equal(Stage + 10 + 1, Quests.GetQuestIndexStage(Stage, StageQuestType.Scenario, 0));
-            Assert.Equal("1-2", TextOf("ScenarioNumberText"));
-            Assert.Null(Active("ScenarioCondition_Reward"));
+            Assert.Equal("1-2", TextOf("questScenario1/ScenarioNumberText"));
+            Assert.Null(Active("questScenario1/ScenarioCondition_Reward"));
             Assert.Empty(Engine.Errors);
         }
 
+        // J20: a repeat mission pays gold and exp from the quest panel, the next one from the stage screen.
         [Fact]
         public void RepeatMissionPaysGoldAndExpThenTheNextOneStarts()
         {
@@ -55,6 +70,23 @@ namespace Game.Tests
             Assert.Equal(repeat.rewardExp, Player.Exp.Value);
             Assert.False(Quests.IsRewardableStage(Stage, StageQuestType.Repeat));
             Assert.Equal($"(0/{Quests.GetQuestRecordStage(Stage, StageQuestType.Repeat).fishCount})", TextOf("questRepeatCountText"));
+
+            // the next one is paid from the stage screen, its exp once
+            var next = Quests.GetQuestRecordStage(Stage, StageQuestType.Repeat);
+            Catch(next.fishIdList[0], next.fishCount);
+            gold = Player.Gold.Value;
+            Click("questButtonOk");
+            Click("_bottomViewController/_worldMapButton");
+            Host.Execute("wait 0.5");
+            Click("Button_Stage1");
+            Host.Execute("wait 0.5");
+            Click("ButtonRepeatMissionReward");
+            Assert.Contains($"XP x{next.rewardExp}", Notice.Detail);
+            Click("_okButton");
+            Host.Execute("wait 0.5");
+            Assert.Equal(gold + next.rewardGold, Player.Gold.Value);
+            Assert.Equal(repeat.rewardExp + next.rewardExp, Player.Exp.Value);
+            Assert.False(Quests.IsRewardableStage(Stage, StageQuestType.Repeat));
             Assert.Empty(Engine.Errors);
         }
 

@@ -49,8 +49,14 @@ namespace Game.Tests
             Assert.True(m_tournament.IsPlaying());
             m_tournament.Challenge();
 
+            // the rivals score with the clock while it runs, with no catch of the player's
+            Assert.All(m_tournament.GetRankRecordItems(), x => Assert.Equal(0f, x.RecordValue));
+            Pass(rule.tournamentPlayTime / 2);
+            m_tournament.CheckState();
+            Assert.Contains(m_tournament.GetRankRecordItems(), x => !x.IsPlayer && x.RecordValue > 0);
+
             // 30 s past the end: the next tournament of the world prepares, 30 s shorter
-            Pass(rule.tournamentPlayTime + 30);
+            Pass(rule.tournamentPlayTime / 2 + 30);
             Assert.True(m_tournament.CheckState());
             Assert.Equal(State.Preparing, m_tournament.GetState());
             Assert.Equal(10001, m_group.Tournament.Index);
@@ -59,6 +65,8 @@ namespace Game.Tests
             // the joined one is kept with its reward
             Assert.True(m_tournament.IsRewardable());
             Assert.Equal(10000, m_group.LastTournament.Index);
+            // ranked at its end: the player, who caught nothing, is not first
+            Assert.NotEqual(1, TournamentViewModel.GetPlayerRankRecord(m_tournament.GetLastRankRecordItems()).Rank);
         }
 
         [Fact]

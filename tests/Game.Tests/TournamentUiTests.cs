@@ -86,10 +86,13 @@ namespace Game.Tests
             Assert.True(Cup.IsRewardable());
             Assert.NotNull(Active("Preparing/_lastUnconfirmedResult"));
 
-            // the last result pays the rank's reward once
+            // the last result shows the cup's own mark and pays the rank's reward (exp shown as XP) once
             Click("Preparing/_lastResultButton");
             Host.Execute("wait 0.5");
+            Assert.EndsWith("TournamentMark1", Active("LastResult/_markIcon").GetComponent<UnityEngine.UI.RawImage>().texture.name);
             Click("LastResult/_rewardButton");
+            Assert.Contains("XP x", Notice.Detail);
+            Assert.DoesNotContain("Diamond", Notice.Detail);
             Click("_okButton");
             Host.Execute("wait 0.5");
             Assert.True(Cup.IsRewarded());

@@ -52,10 +52,16 @@ namespace Game.Tests
             Assert.Null(Active("Tutorial_Ui001"));
             Assert.True(Angler.In(InGameState.Ready));
             Assert.True(BF_UiManager.Instance.baseInfo.IsVisible);
-            // the fixed fish: tutorial fish 1 is not on the first stage, so its first general fish
-            Assert.Equal(BF_Table.Instance.GetTblStage(11000).fishListGeneral[0], fish);
+            // the fixed fish: the tutorial's own fish 1, a row of the fish table
+            Assert.Equal(1, fish);
+            Assert.Equal(1, BF_Table.Instance.GetTblFishInfo(fish).index);
             Assert.Contains("firstTimeExperience TutoLanding", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
             Assert.Contains("firstTimeExperience TutoEnd", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
+            // the completion popup points at the quests: its button opens the quest panel
+            Click("Popup_TutorialReward(Clone)/uiRoot/questInfoBtn");
+            Assert.Null(Active("Popup_TutorialReward(Clone)"));
+            Assert.True(Active("_readyVc/_questVc").GetComponent<InGame_QuestViewController>().IsVisible);
+            Assert.Contains("firstTimeExperience TutoQuest", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
             Assert.Empty(Engine.Errors);
 
             // a second start on the same data folder, as the host starts it
