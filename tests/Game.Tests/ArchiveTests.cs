@@ -32,8 +32,8 @@ namespace Game.Tests
 
             Click("_archiveButton");
             Assert.Equal("Sand Pier", TextOf("Archive_Stage_name_Title_Text"));
-            // one species of the stage's three
-            Assert.Equal("1/3", TextOf("Archive_World_fish_get_counter_Text"));
+            // one species of the stage's four (the tutorial's fish among them)
+            Assert.Equal("1/4", TextOf("Archive_World_fish_get_counter_Text"));
             // the slot at position 1 is picked: the caught fish's best catch
             Assert.Equal("Flathead", TextOf("Archive_Fish_Name_Text_Popup"));
             Assert.Equal("Lure used", TextOf("Archive_Use_lure_title_Text"));
