@@ -189,9 +189,8 @@ namespace BaseFrame
 
         private string GetMissionTargetCount(tbl_quest questRecord)
         {
-            // Progress is read for curMapId, while the quest record comes from prevMapid. The two
-            // match only after GoInGame or StageOpenOk has copied prevMapid into curMapId.
-            int nowProgress = _questVm.GetProgressStage(BB_GlobalData.curMapId, StageQuestType.Repeat);
+            // Progress is read for the stage shown (prevMapid), the stage the quest record comes from.
+            int nowProgress = _questVm.GetProgressStage(BB_GlobalData.prevMapid, StageQuestType.Repeat);
             string missionTargetCount = QuestViewModel.GetProgressText(questRecord, nowProgress);
 
             return missionTargetCount;
@@ -934,9 +933,10 @@ namespace BaseFrame
             sceneController.SetRandomSky();
 
             // Copies the selected stage into the current stage before switching UI, since the
-            // in-game UI works on curMapId.
+            // in-game UI works on curMapId, and respawns the scene's map and shoal for it.
             BB_GlobalData.curMapId = BB_GlobalData.prevMapid;
             BB_GlobalData.curWorldMapIndex = BB_GlobalData.prevWorldMapIndex;
+            sceneController.Respawn();
 
             BF_Singleton_MonoBehaviour<UiNavigation>.Instance.ChangeGameUi(BF_Enum.eGameUi.InGame_Ui);
 
@@ -968,6 +968,7 @@ namespace BaseFrame
 
                 BB_GlobalData.curMapId = BB_GlobalData.prevMapid;
                 BB_GlobalData.curWorldMapIndex = BB_GlobalData.prevWorldMapIndex;
+                InGameSceneController.Ioc.GetInstance<InGameSceneController>().Respawn();
 
                 _playStateVm.SetLastScenarioStageIndex(BB_GlobalData.curMapId);
 

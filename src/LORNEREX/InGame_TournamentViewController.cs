@@ -123,6 +123,7 @@ namespace SYSAFEN
                 () =>
                 {
                     _tournamentVm.RestoreScenarioStage();
+                    InGameSceneController.Ioc.GetInstance<InGameSceneController>().Respawn();
                     BF_Singleton<BF_DataManager>.Instance.SavePlayerLocalData();
                     BF_Singleton_MonoBehaviour<UiNavigation>.Instance.ChangeGameUi(BF_Enum.eGameUi.WorldMap_Ui,
                         WorldMap_Ui.URI.Tournament.ToString());

@@ -470,6 +470,8 @@ namespace SYSAFEN
         {
             _playerVm.RefreshUnlockStages();
             _playerVm.ByLevelDifferenceRewardReceiveItem();
+            // Saved here: a guide behind the popup may change the screen before the caller saves.
+            BF_DataManager.Instance.SavePlayerLocalData();
 
             Popup_Levelup popup = UiNavigation.PushContentPopup<Popup_Levelup>("Popup_LevelUp");
             popup.Show();

@@ -399,10 +399,11 @@ namespace SYSAFEN
         private void Button_StageMove()
         {
             BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_UI_Button");
-            // The stage and world chosen in SetDetailInfo are written to global state before
-            // switching to the in-game UI.
+            // The stage and world chosen in SetDetailInfo are written to global state, and the
+            // scene respawned for them, before switching to the in-game UI.
             BB_GlobalData.curMapId = _stageIndex;
             BB_GlobalData.curWorldMapIndex = _worldIndex;
+            InGameSceneController.Ioc.GetInstance<InGameSceneController>().Respawn();
             var playState = BF_App.Ioc.GetInstance<PlayStateViewModel>();
             playState.SetLastStageIndex(_stageIndex);
             BF_Singleton_MonoBehaviour<UiNavigation>.Instance.ChangeGameUi(BF_Enum.eGameUi.InGame_Ui);

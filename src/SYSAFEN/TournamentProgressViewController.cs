@@ -200,6 +200,7 @@ namespace SYSAFEN
             InGameSceneController.AnalyseEnterTournament(BB_GlobalData.prevWorldMapIndex);
             BB_GlobalData.curMapId = BB_GlobalData.prevWorldMapIndex;
             BB_GlobalData.curWorldMapIndex = BB_GlobalData.prevWorldMapIndex;
+            InGameSceneController.Ioc.GetInstance<InGameSceneController>().Respawn();
             UiNavigation.Instance.ChangeGameUi(BF_Enum.eGameUi.InGame_Ui, null, null);
             
             var myPlayStateVm = BF_App.Ioc.GetInstance<PlayStateViewModel>();

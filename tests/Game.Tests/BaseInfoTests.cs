@@ -93,6 +93,7 @@ namespace Game.Tests
             Assert.Equal(12000, BB_GlobalData.curMapId);
             Assert.Equal(10000, BB_GlobalData.curWorldMapIndex);
             Assert.Equal(12000, BF_DataManager.Instance.playerData.PlayStateGroup.lastStageIndex);
+            Assert.Equal(12000, InGameSceneController.Ioc.GetInstance<FishShoalController>().StageId);
             Host.Execute("wait 0.5");
             Assert.Null(Active("_levelText"));
             Assert.Empty(Engine.Errors);
@@ -117,6 +118,32 @@ namespace Game.Tests
 
             Assert.Equal(BF_Enum.eGameUi.AquariumList_Ui, Nav.GetCurrentGameUi());
             Assert.Null(Active("_levelText"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // The level's reward is saved with the popup: the level-4 guide leaves the screen before the caller's save.
+        [Fact]
+        public void LevelFoursRewardIsKeptAfterTheSponsorGuideLeavesTheScreen()
+        {
+            Player.AddExp(BF_Table.Instance.GetTblUser(3).exp_total + 1);
+            Assert.Equal(4, Player.Level.Value);
+            int gold = Player.Gold.Value;
+            Scene.PopupLevelUp();
+            Host.Execute("wait 0.5");
+            // level 4 gives gold only: no empty diamond slot
+            Assert.Contains("[Text \"X400\"]", Show());
+            Assert.DoesNotContain("[Text \"X0\"]", Show());
+
+            Click("_oneBtn");
+            Assert.Equal("Sponsors are open. Wear their gear for bonuses.", Notice.Message);
+            Click("_yesButton");
+            Host.Execute("wait 0.5");
+            Assert.Equal(BF_Enum.eGameUi.Management_Ui, Nav.GetCurrentGameUi());
+
+            Restart();
+            Host.Execute("wait 5");
+            Assert.Equal(4, Player.Level.Value);
+            Assert.Equal(gold + 400, Player.Gold.Value);
             Assert.Empty(Engine.Errors);
         }
 

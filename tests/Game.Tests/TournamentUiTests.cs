@@ -50,6 +50,7 @@ namespace Game.Tests
             Host.Execute("wait 1");
             Assert.Equal(BF_Enum.eGameUi.InGame_Ui, Nav.GetCurrentGameUi());
             Assert.Equal(10000, BB_GlobalData.curMapId);
+            Assert.Equal(10000, InGameSceneController.Ioc.GetInstance<FishShoalController>().StageId);
             Assert.True(Cup.IsPlaying());
             Assert.Equal(10000, BF_DataManager.Instance.playerData.PlayStateGroup.lastStageIndex);
             Assert.Empty(Engine.Errors);
@@ -82,6 +83,7 @@ namespace Game.Tests
             // the scenario stage is back and the next cup prepares; the joined one waits with its reward
             Assert.Equal(BF_Enum.eGameUi.Tournament_Ui, Nav.GetCurrentGameUi());
             Assert.Equal(11000, BB_GlobalData.curMapId);
+            Assert.Equal(11000, InGameSceneController.Ioc.GetInstance<FishShoalController>().StageId);
             Assert.True(Active("Preparing").GetComponent<TournamentPreparingViewController>().IsVisible);
             Assert.True(Cup.IsRewardable());
             Assert.NotNull(Active("Preparing/_lastUnconfirmedResult"));

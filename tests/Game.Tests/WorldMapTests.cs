@@ -62,6 +62,10 @@ namespace Game.Tests
             Assert.Equal(12000, BB_GlobalData.curMapId);
             Assert.Equal(12000, BF_DataManager.Instance.playerData.PlayStateGroup.lastScenarioStageIndex);
             Assert.False(Stages.GetStageNewOpen(12000));
+            // the scene follows: the stage's map and shoal
+            Assert.Equal(12000, InGameSceneController.Ioc.GetInstance<FishShoalController>().StageId);
+            Assert.Contains("Map_12000", Show());
+            Assert.DoesNotContain("Map_11000", Show());
             Assert.Empty(Engine.Errors);
         }
 
