@@ -37,7 +37,8 @@ namespace BaseFrame
         {
             m_IsLock = _isLock;
             m_lureIndex = _index;
-            GetComponentInChildren<RawImage>().texture = Resources.Load(string.Format("Texture/UI/Item/Thumbnail/Lure/SYSAFEN_item_lure_thum{0}", m_lureIndex)) as Texture2D;
+            // The item may sit on another world's grid, hidden while this page is reopened.
+            GetComponentInChildren<RawImage>(true).texture = Resources.Load(string.Format("Texture/UI/Item/Thumbnail/Lure/SYSAFEN_item_lure_thum{0}", m_lureIndex)) as Texture2D;
             _inventoryVm = BF_App.Ioc.GetInstance<InventoryViewModel>();
 
             var count = _inventoryVm.GetLureAmount(_index);

@@ -242,6 +242,9 @@ namespace SYSAFEN
 
         public override void Hide()
         {
+            // A fight that ends during the big chance ends its trigger too, while still bound, so
+            // its exit lets go of the reel and the next fight does not replay it.
+            _bigChanceEventVc.GetEventTrigger().EndEvent();
             // Unbinding first keeps reel input and event callbacks from reaching a hidden screen.
             UnbindEvent();
             base.Hide();

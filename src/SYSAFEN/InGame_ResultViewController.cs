@@ -816,6 +816,7 @@ namespace SYSAFEN
                 yield break;
             }
 
+            HideChoiceButtons();
             PlatformService.Adbrix.AdbrixRetention("ADDlanding");
             // ExternarLeaderboard 추가
             CheckLeaderboard();
@@ -828,7 +829,7 @@ namespace SYSAFEN
             int gold = InGame_Equation.GetGoldByCatchedFish(0, _inventoryVm.GetGoldBySponsor());
             CheckRewardVideo(ref exp, ref gold);
             // isContain is reset in Show. It stops a repeated tap during the same result from
-            // adding the fish twice, but the steps after this block still run again.
+            // adding the fish twice.
             if (!isContain)
             {
                 isContain = true;
@@ -865,6 +866,7 @@ namespace SYSAFEN
         private IEnumerator OnClickRelease()
         {
             BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_UI_Button");
+            HideChoiceButtons();
 
             PlatformService.Adbrix.AdbrixRetention("FREElanding");
             // ExternarLeaderboard 추가
@@ -899,6 +901,7 @@ namespace SYSAFEN
         private IEnumerator OnClickSell()
         {
             BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_UI_Button");
+            HideChoiceButtons();
 
             PlatformService.Adbrix.AdbrixRetention("SELLlanding");
             // ExternarLeaderboard 추가
@@ -934,6 +937,17 @@ namespace SYSAFEN
             }
 
             StartCoroutine(FinishProcess());
+        }
+
+        /// <summary>
+        /// Keep, sell and release are taken out of reach once one of them is chosen, so the catch
+        /// cannot be paid twice before FinishProcess moves on; the next result shows them again.
+        /// </summary>
+        private void HideChoiceButtons()
+        {
+            _containButton.gameObject.SetActive(false);
+            _sellButton.gameObject.SetActive(false);
+            _releaseButton.gameObject.SetActive(false);
         }
 
         private void OnClickSkip()

@@ -62,8 +62,8 @@ namespace SYSAFEN
 				"Tutorial_Ingame_Fighting_Direction_Event_3", //물고기 랜덤 이벤트
 			});
 
-            // The last key of this step is also the whole of FightingBigChance2, so that line
-            // shows on both steps.
+            // The last key of this step is also the whole of FightingBigChance2 and
+            // FightingBigChance3, so that line shows on all three steps.
             _textkeyDic.Add(TutorialStep.FightingBigChance1, new string[]
             {
                 "Tutorial_Ingame_Fighting_BigChance_1",
@@ -72,6 +72,10 @@ namespace SYSAFEN
                 "Tutorial_Ingame_Fighting_BigChance_4"
             });
             _textkeyDic.Add(TutorialStep.FightingBigChance2, new string[]
+            {
+                "Tutorial_Ingame_Fighting_BigChance_4"
+            });
+            _textkeyDic.Add(TutorialStep.FightingBigChance3, new string[]
             {
                 "Tutorial_Ingame_Fighting_BigChance_4"
             });

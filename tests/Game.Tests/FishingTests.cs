@@ -110,6 +110,17 @@ namespace Game.Tests
             Assert.True(Angler.In(InGameState.Ready));
             Assert.True(BF_UiManager.Instance.baseInfo.IsVisible);
             Assert.Equal(QuestViewModel.GetQuestLocalization(quests.GetQuestRecordStage(Stage, StageQuestType.Repeat)), TextOf("_repeatQuestTitleText"));
+            // each item slot is its own button and opens its page of the tackle box (no capsule worn: the slot is empty)
+            Assert.Null(Active("_capsule1Slot/ItemObject"));
+            foreach (var (slot, page) in new[] { ("_lineSlot", TackleBox_Ui.URI.Line), ("_capsule1Slot", TackleBox_Ui.URI.Capsule) })
+            {
+                Click("_itemEquipSlotVc/" + slot + "/ItemButton");
+                Assert.Equal(page.ToString(), Nav.GetCurrentUri());
+                Host.Execute("key Escape");
+                Host.Execute("key Escape");
+                Assert.Equal(BF_Enum.eGameUi.InGame_Ui, Nav.GetCurrentGameUi());
+            }
+            Host.Execute("wait 0.3");
 
             Click("_reelStartButton");
             Host.Execute("wait 0.2");
@@ -118,9 +129,9 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J11: with the line used up, the reel tap opens the tackle box on the line page instead of casting.
+        // J11: with the line or the lure used up, the reel tap opens the tackle box on that page instead of casting.
         [Fact]
-        public void WithNoLineLeftTheReelTapOpensTheTackleBoxOnTheLinePage()
+        public void WithNoLineOrLureLeftTheReelTapOpensTheTackleBoxOnThatPage()
         {
             int lure = Inventory.GetLureAmount(Inventory.GetUseLure());
             while (Inventory.GetLineAmount(Inventory.GetUseLine()) > 0) Inventory.SubItemLineCount();
@@ -138,6 +149,19 @@ namespace Game.Tests
             Assert.Equal(BF_Enum.eGameUi.InGame_Ui, Nav.GetCurrentGameUi());
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 2));
             Assert.Equal(lure, Inventory.GetLureAmount(Inventory.GetUseLure()));
+
+            // no lure left: the lure page opens, and again on the next tap (its other worlds' grids are hidden then)
+            while (Inventory.GetLureAmount(Inventory.GetUseLure()) > 0) Inventory.SubItemLureCount();
+            for (int tap = 0; tap < 2; tap++)
+            {
+                Click("_reelStartButton");
+                Host.Execute("wait 0.3");
+                Assert.Equal(TackleBox_Ui.URI.Lure_map1.ToString(), Nav.GetCurrentUri());
+                Assert.NotNull(Active("Lure_List"));
+                Host.Execute("key Escape");
+                Host.Execute("key Escape");
+                Assert.True(Angler.WaitFor(Host, InGameState.Ready, 2));
+            }
             Assert.Empty(Engine.Errors);
         }
 
@@ -149,9 +173,19 @@ namespace Game.Tests
             Assert.Equal(BF_Table.Instance.GetTblStage(Stage).fishListGeneral.Length + BF_Table.Instance.GetTblStage(Stage).fishListCommon.Length,
                 Shoal.Fishes.Count(f => f != null));
 
-            Angler.Cast(Host);
+            // each bar's pin sweeps across it: tapped over the zone's centre, every bar scores Perfect
+            Click("_reelStartButton");
+            for (int i = 0; i < 600 && !Angler.In(InGameState.Fighting); i++)
+            {
+                var pin = Enumerable.Range(0, 3).Select(b => Active($"_castingVc/_castingBarVcs{b}/_pinTween")).FirstOrDefault(x => x != null);
+                if (pin != null && Active("_castingVc/_reelButtonTrigger") != null
+                    && Math.Abs(pin.transform.localPosition.x - pin.transform.parent.Find("_zoneObject").localPosition.x) < 15)
+                    Click("_castingVc/_reelButtonTrigger");
+                Host.Execute("wait 0.03");
+            }
+            Assert.True(Angler.In(InGameState.Fighting));
 
-            Assert.Equal(Inventory.GetUseLureRecord().lureActionCount, BB_GlobalData.curInGameLureAction.Length);
+            Assert.Equal(Enumerable.Repeat(BF_Enum.eCastingDecision.Perfect, Inventory.GetUseLureRecord().lureActionCount), BB_GlobalData.curInGameLureAction);
             Assert.Same(Shoal.Fishes[Angler.Fish.BitedFish.IndexInSchoolChild], Shoal.GetBiteFish());
             Assert.Contains(Angler.Fish.FishId, BF_Table.Instance.GetTblStage(Stage).fishListGeneral.Concat(BF_Table.Instance.GetTblStage(Stage).fishListCommon));
             Assert.Equal(lure - 1, Inventory.GetLureAmount(Inventory.GetUseLure()));
@@ -209,6 +243,26 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // J13: a fish landed while the big chance's ball is in the zone ends the trigger with the fight.
+        [Fact]
+        public void AFishLandedDuringTheBigChanceEndsItsTriggerWithTheFight()
+        {
+            var events = InGameSceneController.Ioc.GetInstance<InGame_EventSystem>();
+            Angler.Cast(Host);
+            var trigger = Active("_fightingVc/_bigChanceEventVc").GetComponent<BigChanceEventViewController>().GetEventTrigger();
+            // a full gauge starts the big chance; its ball falls into the zone after a second
+            events.BigChanceEventVm.IncreaseScore(BigChanceEventViewModel.MAX_SCORE);
+            Host.Execute("wait 1.2");
+            Assert.True(trigger.IsInZone);
+
+            // pulled in at once, as the tutorial lands its fish
+            Angler.Main.FightingVc.GetDistanceViewController().UpdateDistance(-BB_GlobalData.fishUiDistance * 2);
+            Assert.True(Angler.WaitFor(Host, InGameState.Success, 5));
+            Assert.False(trigger.IsRunning);
+            Assert.False(events.BigChanceEventVm.IsActiveSkill);
+            Assert.Empty(Engine.Errors);
+        }
+
         // J15: selling pays the shown gold and exp, counts the sale and advances the stage quest that names the fish.
         [Fact]
         public void SellingPaysTheShownGoldAndExpAndAdvancesTheQuestThatNamesTheFish()
@@ -220,10 +274,15 @@ namespace Game.Tests
             int shownGold = int.Parse(TextOf("_coinInfoText")), shownExp = int.Parse(TextOf("_expInfoText"));
             Assert.True(shownGold > 0 && shownExp > 0);
             Assert.NotNull(BF_App.Ioc.GetInstance<FishArchiveViewModel>().GetArchiveFish(fish, Stage));
+            Assert.Equal(Angler.Fish.IsLuckyFish, Active("_luckeyButton") != null);
 
             Click("_sellButton");
             Host.Execute("wait 0.3");
             Click("_okButton");
+            // chosen once: keep, sell and release are out of reach, so the catch is paid once
+            Assert.Null(Active("_sellButton"));
+            Assert.Null(Active("_containButton"));
+            Assert.Null(Active("_releaseButton"));
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
 
             Assert.Equal(gold + shownGold, Player.Gold.Value);
@@ -247,7 +306,7 @@ namespace Game.Tests
 
             Click("_releaseButton");
             Host.Execute("wait 0.3");
-            Assert.Equal(string.Format(BF_Localization.Instance.GetTextPopup("Popup_Release_Info"), 50), TextOf("_messageText"));
+            Assert.Equal("Release this fish? You get 50% more exp, but no gold.", TextOf("_messageText"));
             Click("_okButton");
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
 
@@ -264,6 +323,7 @@ namespace Game.Tests
             int fish = Angler.Fish.FishId;
 
             Click("_containButton");
+            Assert.Null(Active("_containButton"));
             Host.Execute("wait 0.3");
             Click("_okButton");
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
@@ -271,6 +331,25 @@ namespace Game.Tests
             var kept = Save.ArchiveGroup.haveFishList.Single();
             Assert.Equal(fish, kept.index);
             Assert.Equal(Stage, kept.stageIndex);
+            Assert.Empty(Engine.Errors);
+        }
+
+        // J15: a lucky fish's result offers its box once: the tap pays one reward and the box is gone.
+        [Fact]
+        public void ALuckyFishsBoxPaysOneRewardAndIsGone()
+        {
+            Angler.Cast(Host);
+            typeof(FishViewModel).GetProperty("IsLuckyFish").SetValue(Angler.Fish, true);
+            Angler.Reel(Host);
+            Assert.True(Angler.WaitFor(Host, InGameState.Success, 10));
+            // before the result's roll, neither the box nor the video offer can be tapped
+            Assert.Null(Active("_luckeyButton"));
+            Assert.Null(Active("_adRewardBtn"));
+            Angler.Tap(Host, "_luckeyButton");
+            Host.Execute("wait 0.3");
+            Assert.Equal(BF_Enum.ePopupType.ItemReward1, Notice.PopupType);
+            Click("_okButton");
+            Assert.Null(Active("_luckeyButton"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -320,6 +399,18 @@ namespace Game.Tests
             Assert.True(Angler.WaitFor(Host, InGameState.Fighting, 5));
             Assert.Equal(50 - costs[0], Player.Diamond.Value);
             Assert.Equal(fish, Angler.Fish.FishId);
+
+            // the continued fish landed and sold, the next fish's failure offers all its continues again
+            Angler.Reel(Host);
+            Assert.True(Angler.WaitFor(Host, InGameState.Success, 10));
+            Angler.Tap(Host, "_sellButton", 15);
+            Angler.Tap(Host, "_okButton");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+            Angler.Cast(Host);
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            costs = BF_Table.Instance.GetTblFishInfo(Angler.Fish.FishId).continueCost;
+            Assert.Equal(costs[0].ToString(), TextOf("_continuePriceText"));
+            Assert.Equal(string.Format(BF_Localization.Instance.GetTextPopup("Popup_Continue_Counts"), costs.Length), TextOf("_continueCountText"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -347,7 +438,10 @@ namespace Game.Tests
         public void ClosingTheFailureStartsANewFishFromReady()
         {
             Angler.Cast(Host);
+            typeof(FishViewModel).GetProperty("IsLuckyFish").SetValue(Angler.Fish, true);
             Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            // a lost lucky fish shows its type mark
+            Assert.Equal("SYSAFEN_FishMark_index5", Active("_fishTypeMark").GetComponent<Image>().sprite.name);
 
             Click("_closeButton");
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 2));

@@ -37,13 +37,17 @@ namespace Game.Tests
         {
             Assert.IsType<InGame_TutorialFsm>(Angler.Main.GetFsm());
             IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls.Clear();
-            bool held = false;
+            bool held = false, noText = false;
             int fish = 0;
             for (int i = 0; i < 2000 && !InGame_TutorialFsm.IsCompleted(); i++)
             {
                 Play(ref held);
                 if (fish == 0 && Angler.In(InGameState.Fighting)) fish = Angler.Fish.FishId;
+                // every step has its text; the tutorial's result never offers the reward video
+                lock (UnityEngine.Debug.Lines) { noText |= UnityEngine.Debug.Lines.Exists(l => l.StartsWith("Warning: [Tutorial] :")); UnityEngine.Debug.Lines.Clear(); }
+                Assert.Null(Active("_adRewardBtn"));
             }
+            Assert.False(noText);
             Assert.True(InGame_TutorialFsm.IsCompleted(), string.Join("\n", Engine.Errors));
             Host.Execute("wait 1");
 
