@@ -174,9 +174,7 @@ public class InGame_QuestDetailInfoController : ViewController
 
         questDetailTitleText.text = titleString;
         questDetailInfoText.text = QuestViewModel.GetQuestLocalization(questRecord);
-        // Progress text uses the previous map id, while the reward check below uses the current
-        // map id.
-        int progressStage = _questVm.GetProgressStage(BB_GlobalData.prevMapid, StageQuestType.Final);
+        int progressStage = _questVm.GetProgressStage(BB_GlobalData.curMapId, StageQuestType.Final);
         questDetailCountText.text = QuestViewModel.GetProgressText(questRecord, progressStage);
 
         _rewardItemDescs = QuestViewModel.GetQuestRewardItems(questRecord);

@@ -1163,8 +1163,7 @@ namespace BaseFrame
             _sponsorInfoCnt.haveRulletLowerCnt = haveRulletLowerCnt;
             _sponsorInfoCnt.haveAllLowerCnt = haveAllLowerCnt;
 
-            // The denominator is the whole sponsor table's Count, not allCnt.
-            _sponsorAllCnt.text = $"{haveAllLowerCnt}/{tblSponsor.Count.ToString()}";
+            _sponsorAllCnt.text = $"{haveAllLowerCnt}/{allCnt}";
             
             // The world labels use fixed map keys 10000–40000, which match the location bands
             // counted above.

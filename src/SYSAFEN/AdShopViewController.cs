@@ -131,7 +131,7 @@ namespace SYSAFEN
                 // Refills one view per full cooldown elapsed, up to the missing count. Example:
                 // cooldown 600 s, 1500 s passed, 3 missing: sec becomes 900 then 300, and the
                 // count rises by 2 with the next refill due in 300 s.
-                for (int i = 0; i < chargeCnt; i++)
+                for (int i = 0; i < chargeCnt && sec >= coolTime; i++)
                 {
                     sec -= coolTime;
                     _invenVm.SetAdRewardCnt(index, _invenVm.GetAdRewardCnt(index) + 1);

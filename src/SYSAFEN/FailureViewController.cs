@@ -336,15 +336,11 @@ namespace SYSAFEN
             _continueCountdownObject.SetActive(false);
 
             #region 코드 수정 :: 연장 횟수 당 표시되는 값 다음 것으로 정상적으로 표시되도록 함
-            // The index is clamped so the price lookup below stays in range even after every
-            // continue is used. For example, with a length of 3 and a count of 3, the price shown
-            // is costs[2]. This changes the stored count, so it is left one below the length.
-            if (_failPopupContinueCount >= fishInfo.continueCost.Length)
-            {
-                _failPopupContinueCount = fishInfo.continueCost.Length - 1;
-            }
+            // Only the price lookup is clamped, so it stays in range after every continue is used
+            // (a length of 3 and a count of 3 reads costs[2]); the stored count keeps its value.
+            int priceIndex = Mathf.Min(_failPopupContinueCount, fishInfo.continueCost.Length - 1);
 
-            _continuePriceText.text = BF_Table.Instance.GetTblFishInfo(_fishVm.FishId).continueCost[_failPopupContinueCount].ToString();
+            _continuePriceText.text = BF_Table.Instance.GetTblFishInfo(_fishVm.FishId).continueCost[priceIndex].ToString();
             #endregion [End]
 
             #region 물고기의 상태 관련 수치 항목 받아와 RetryPrive ui반영하기
@@ -604,8 +600,8 @@ namespace SYSAFEN
         {
             BF_Sound.Instance.PlayEffect("FX_UI_Button");
 
-            // The price is read at the current continue count. Show has already clamped that count
-            // into the cost array's range.
+            // The price is read at the current continue count. The button shows only while a
+            // continue is left, so that count is inside the cost array's range.
             _failContinuePrice = BF_Table.Instance.GetTblFishInfo(_fishVm.FishId).continueCost[_failPopupContinueCount];
 
             #region MVVM

@@ -374,7 +374,7 @@ namespace SYSAFEN
             float startHour = 0f;
 
             /// 튜토리얼이면 시간대 고정
-            if (InGame_TutorialFsm.IsPlaying() == false)
+            if (InGame_TutorialFsm.IsCompleted())
             {
                 // Upper bound 4 must produce values 0 to 3; any other value leaves startHour at 0
                 // without changing the time type.

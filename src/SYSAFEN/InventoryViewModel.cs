@@ -145,9 +145,7 @@ namespace SYSAFEN
 
 		public float GetAttackByCapsule()
 		{
-			// The attack bonus comes from the equipped exp capsule's record, not the attack
-			// capsule's.
-			return ((GetUseExpCapsule()) ? GetWearExpCapsuleRecord().attack : 0);
+			return ((GetUseAttackCapsule()) ? GetWearAttackCapsuleRecord().attackUp : 0);
 		}
 
 		public float GetExpByCapsule()

@@ -74,8 +74,8 @@ namespace SYSAFEN
 
                 if (isActive)
                 {
-                    // A new infinite tween is started on every refresh without killing the
-                    // previous one, so tweens can stack on the same transform.
+                    // The previous spin is killed first, so refreshes do not stack tweens.
+                    _levelupRewardSteps[i].TweenObj.transform.DOKill();
                     _levelupRewardSteps[i].TweenObj.transform.DOLocalRotate(new Vector3(0f, 0f, -720f), 0.5f, RotateMode.WorldAxisAdd)
                         .SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
                 }

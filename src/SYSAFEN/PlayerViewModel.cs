@@ -124,10 +124,16 @@ namespace SYSAFEN
     /// </summary>
     public bool AddExp(int exp)
     {
-      // Each recursive call overwrites PreviousLevel, so after a multi-level gain it holds the
-      // level before the last step, not the start.
+      // PreviousLevel is the level before the whole gain, so every level passed is rewarded and
+      // refreshed.
       PreviousLevel = Level.Value;
+      bool levelUp = AddExpStep(exp);
+      DifferenceLevel = Level.Value - PreviousLevel;
+      return levelUp;
+    }
 
+    private bool AddExpStep(int exp)
+    {
       if (Level.Value < 60)
       {
         int total = Exp.Value + exp;
@@ -141,7 +147,7 @@ namespace SYSAFEN
           Exp.Value = user.exp_total;
           AddLevel();
           Debug.Log("현재 레벨 : " + Level.Value + "  현재 경험치 : " + _playerGroup.exp);
-          AddExp(subExp);
+          AddExpStep(subExp);
           return true;
         }
 
@@ -151,11 +157,9 @@ namespace SYSAFEN
         return false;
       }
 
-      // At the cap, exp is pinned to the level-60 total and DifferenceLevel is set; below the cap
-      // DifferenceLevel is left unchanged.
+      // At the cap, exp is pinned to the level-60 total.
       Level.Value = 60;
       Exp.Value = BF_Singleton<BF_Table>.Instance.GetTblUser(60).exp_total;
-      DifferenceLevel = Level.Value - PreviousLevel;
 
       return (PreviousLevel < Level.Value);
     }

@@ -2226,11 +2226,10 @@ namespace SYSAFEN
 			//월드 맵(스크롤) 위치 조정
 			int worldIndex = _worldMapIndex / 10000 - 1;
 			m_lureScrollRect.content = m_lureWorldGrid[worldIndex].GetComponent<RectTransform>();
-			// A null URL, as sent by ButtonLureBox, is stored as Lure_map1 whatever world is
-			// actually open.
+			// A null URL, as sent by ButtonLureBox, is stored as the open world's Lure_map.
 			if (_url == null)
 			{
-				UiNavigation.SetUriInCurrentGameUi(URI.Lure_map1.ToString());
+				UiNavigation.SetUriInCurrentGameUi((URI.Lure_map1 + worldIndex).ToString());
 			}
 			else
 			{

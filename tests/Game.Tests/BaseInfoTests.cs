@@ -98,6 +98,23 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // One gain across two levels (5 to 7) pays both levels' rewards and opens the stage of the level between.
+        [Fact]
+        public void ALevelUpPastTwoLevelsPaysBothAndOpensTheStageBetween()
+        {
+            Player.AddExp(2500);
+            int gold = Player.Gold.Value;
+            Player.AddExp(BF_Table.Instance.GetTblUser(6).exp_total - 2500 + 1);
+            Assert.Equal(7, Player.Level.Value);
+            Scene.PopupLevelUp();
+            Host.Execute("wait 0.5");
+
+            Assert.Equal("7", TextOf("_levelText"));
+            Assert.Equal(gold + 600 + 700, Player.Gold.Value);
+            Assert.True(Stages.GetStageUnlock(12000));
+            Assert.Empty(Engine.Errors);
+        }
+
         [Fact]
         public void OkAtLevelThreeAddsGoldAndGuidesToTheAquariumList()
         {

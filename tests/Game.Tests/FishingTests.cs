@@ -323,6 +323,35 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // Every continue used: the next losses of that fish, a retry's included, offer none.
+        [Fact]
+        public void AfterTheLastContinueNoneIsOfferedAgain()
+        {
+            Player.AddDiamond(35);
+            Angler.Cast(Host);
+            var costs = BF_Table.Instance.GetTblFishInfo(Angler.Fish.FishId).continueCost;
+            foreach (int cost in costs)
+            {
+                Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+                Assert.Equal(cost.ToString(), TextOf("_continuePriceText"));
+                Click("_continueButton");
+                Host.Execute("wait 0.3");
+                Click("_yesButton");
+                Assert.True(Angler.WaitFor(Host, InGameState.Fighting, 5));
+            }
+            Assert.Equal(0, Player.Diamond.Value);
+
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            Assert.Null(Active("_continueButton"));
+            Click("_retryAdButton");
+            Host.Execute("wait 0.5");
+            Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
+            Angler.Cast(Host);
+            Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
+            Assert.Null(Active("_continueButton"));
+            Assert.Empty(Engine.Errors);
+        }
+
         [Fact]
         public void TheFirstLostFishShowsTheGuideAndContinuesFreeWithLureAndLineRefunded()
         {

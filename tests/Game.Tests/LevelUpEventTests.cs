@@ -36,6 +36,9 @@ namespace Game.Tests
             Click("Reward5_1");
 
             Assert.Equal(gold + 1000, Player.Gold.Value);
+            // the claim refreshes the steps: the step's indicator keeps one spin
+            var tween5 = Active("Tween5").transform;
+            Assert.Single(DG.Tweening.DOTween.PlayingTweens(), t => t.target == tween5);
             Assert.Equal(BF_Enum.ePopupType.ItemReward1, Notice.PopupType);
             Assert.Contains(OneTimeKey.LevelUpEvent5_1.ToString(), OneTimeKeys);
             Assert.NotNull(Active("Reward5_1/_completedObj"));

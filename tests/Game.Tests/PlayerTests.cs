@@ -41,6 +41,21 @@ namespace Game.Tests
             Assert.Equal(BF_Table.Instance.GetTblUser(60).exp_total, m_player.Exp.Value);
         }
 
+        // Big-chance hits take the attack capsule in use (tbl_item 501: +20 %), as normal hits do; an exp capsule adds none.
+        [Fact]
+        public void TheCapsuleAttackBonusIsTheAttackCapsuleInUse()
+        {
+            m_inventory.AddItem(701, 1, ItemLearningLocation.PuchaseShop);
+            m_inventory.SetWearExpCapsule(701);
+            m_inventory.SetUseExpCapsule(701);
+            Assert.Equal(0f, m_inventory.GetAttackByCapsule());
+
+            m_inventory.AddItem(501, 1, ItemLearningLocation.PuchaseShop);
+            m_inventory.SetWearAttackCapsule(501);
+            m_inventory.SetUseAttackCapsule(501);
+            Assert.Equal(0.2f, m_inventory.GetAttackByCapsule());
+        }
+
         [Fact]
         public void GoldAndDiamondsChangeAndTooFewDiamondsAreRefused()
         {

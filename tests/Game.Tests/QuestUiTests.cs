@@ -58,6 +58,42 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // The final mission's detail reads the stage being fished, also after another stage was looked at on the map.
+        [Fact]
+        public void FinalMissionDetailShowsTheFishedStagesProgress()
+        {
+            var stage = BF_Table.Instance.GetTblStage(Stage);
+            foreach (var chain in new[] { stage.questListScenarioFirst, stage.questListScenarioSecond, stage.questListScenarioThird })
+                foreach (var id in chain)
+                {
+                    var quest = BF_Table.Instance.GetTblQuest(id);
+                    Catch(quest.fishIdList[0], quest.fishCount);
+                    Quests.SetCompleteReceiveScenarioReward(Stage, (id - Stage) / 10 - 1);
+                }
+            var final = BF_Table.Instance.GetTblQuest(Stage);
+            Catch(final.fishIdList[0], final.fishCount);
+            Assert.True(Quests.IsStartedFinal(Stage));
+            Assert.Equal(final.fishCount, Quests.GetProgressStage(Stage, StageQuestType.Final));
+            BF_App.Ioc.GetInstance<StageViewModel>().SetStageUnlock(12000);
+            Click("_bottomViewController/_worldMapButton");
+            Host.Execute("wait 0.5");
+            Click("Button_Stage2");
+            Host.Execute("wait 0.5");
+            Assert.Equal(12000, BB_GlobalData.prevMapid);
+            // on to the tackle box, and back from there to the water
+            Click("_bottomViewController/_tackleBoxButton");
+            Click("_bottomViewController/_backButton");
+            Assert.Equal(BF_Enum.eGameUi.InGame_Ui, Nav.GetCurrentGameUi());
+
+            Click("_questButton");
+            Host.Execute("wait 0.5");
+            Click("questButtonFinal");
+            Host.Execute("wait 0.5");
+            Assert.Equal(QuestViewModel.GetProgressText(final, final.fishCount), TextOf("questDetailCountText"));
+            Assert.True(Active("questDetailButtonReward").GetComponent<UnityEngine.UI.Button>().enabled);
+            Assert.Empty(Engine.Errors);
+        }
+
         // Quest and licence completions while fishing gather in one banner; the result screen shows it once.
         [Fact]
         public void CompletionsGatherInOneBannerThatShowsThemAndGoesAway()

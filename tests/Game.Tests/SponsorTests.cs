@@ -52,6 +52,18 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
+        // Owning every sponsor item: the management count reads all of the items its sources list.
+        [Fact]
+        public void OwningEverySponsorItemShowsTheFullCount()
+        {
+            foreach (var row in BF_Table.Instance.GetTblSponsor()) Inventory.AddSponsorItem(row.Key);
+            Click("_managementButton");
+            Host.Execute("wait 0.5");
+            var count = TextOf("_sponsorAllCnt").Split('/');
+            Assert.Equal(count[1], count[0]);
+            Assert.Empty(Engine.Errors);
+        }
+
         // J27: an owned cap is worn from the face category, and a second tap takes it off.
         [Fact]
         public void OwnedCapIsWornAndTakenOffOnTheManagementScreen()

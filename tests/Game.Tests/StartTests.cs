@@ -154,6 +154,7 @@ namespace Game.Tests
         [Fact]
         public void InGameSceneSpawnsTheWorldAndPushesInGameUi()
         {
+            BB_GlobalData.curTime = BF_Enum.eTimeType.Morning;
             WaitForScene("InGame");
             Host.Execute("wait 0.5");
 
@@ -169,6 +170,9 @@ namespace Game.Tests
             // a new save plays the tutorial
             Assert.IsType<InGame_TutorialFsm>(InGame_MainViewController.Current.GetFsm());
             Assert.Contains("Tutorial_Ui001 [InGame_TutorialViewController]", screen);
+            // the tutorial's sky: hour 0, the time of day left as it was
+            Assert.Equal(0f, InGameSceneController.Ioc.GetInstance<TOD_Sky>().Cycle.Hour);
+            Assert.Equal(BF_Enum.eTimeType.Morning, BB_GlobalData.curTime);
             Assert.Empty(Engine.Errors);
         }
 

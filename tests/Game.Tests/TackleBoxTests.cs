@@ -73,6 +73,13 @@ namespace Game.Tests
             Host.Execute("wait 0.3");
             Assert.Equal("1/1", TextOf("AdShop_Count6"));
             Assert.True(Active("AdShop_Item6").GetComponent<UnityEngine.UI.Button>().interactable);
+
+            // one cool time (600 s) past with all three views used brings back one view, not three
+            Inventory.SetAdRewardCnt(0, 0);
+            Inventory.SetAdRewardTime(0, System.DateTime.Now.AddSeconds(-700));
+            adShop.Show();
+            Host.Execute("wait 0.3");
+            Assert.Equal("1/3", TextOf("AdShop_Count1"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -95,6 +102,27 @@ namespace Game.Tests
             Assert.Equal(10, Inventory.GetLureAmount(10001));
             Assert.Equal("10", TextOf("Lure_Item10001/Count"));
             Assert.Equal("  X  10", TextOf("LureLine_Possession_Count_Text"));
+            Assert.Empty(Engine.Errors);
+        }
+
+        // The lure box opens on the equipped lure's world, and coming back from the shop reopens that world.
+        [Fact]
+        public void TheLureBoxKeepsTheEquippedLuresWorldOverTheShop()
+        {
+            Inventory.AddItem(20001, 5, ItemLearningLocation.PuchaseShop);
+            Inventory.SetUseLure(20001);
+            Click("_bottomViewController/_tackleBoxButton");
+            Click("Button_LureBox");
+            var lures = Active("Lure_List").GetComponent<UnityEngine.UI.ScrollRect>();
+            Assert.Equal("Lure_Grid_World2", lures.content.name);
+
+            Click("_topViewController/_diamondButton");
+            Assert.Equal(BF_Enum.eGameUi.Shop_Ui, Nav.GetCurrentGameUi());
+            Click("_bottomViewController/_backButton");
+
+            Assert.Equal(BF_Enum.eGameUi.TackleBox_Ui, Nav.GetCurrentGameUi());
+            Assert.Equal("Lure_map2", Nav.GetCurrentUri());
+            Assert.Equal("Lure_Grid_World2", Active("Lure_List").GetComponent<UnityEngine.UI.ScrollRect>().content.name);
             Assert.Empty(Engine.Errors);
         }
 
