@@ -34,7 +34,7 @@ public class TOD_CycleParameters
 }
 
 /// <summary>The sky of a scene; its Cycle holds the date and the hour.</summary>
-public class TOD_Sky : MonoBehaviour
+public class TOD_Sky : MonoBehaviour, UnityEngine.Headless.IDescribe
 {
     static readonly List<TOD_Sky> s_instances = new List<TOD_Sky>();
 
@@ -54,6 +54,8 @@ public class TOD_Sky : MonoBehaviour
     public float SunZenith => Mathf.Abs(Cycle.Hour - 12) / 12f * 180f;
 
     void OnEnable() { if (!s_instances.Contains(this)) s_instances.Add(this); }
+    /// <summary>The host's `show` prints the hour.</summary>
+    public string Describe() => $"hour={Cycle.Hour:0.##}";
     void OnDisable() { s_instances.Remove(this); }
 }
 
