@@ -18,18 +18,29 @@ namespace BaseFrame
 
         /// <summary>
         /// The products the game sells, in the shop's order (as set in the store's settings): 0-5 diamonds,
-        /// 6 the starter package (Define.IAP_PACKAGE_BEGIN_INDEX), 7-12 the hot packages. Prices in won.
+        /// 6 the starter package (Define.IAP_PACKAGE_BEGIN_INDEX), 7-12 the hot packages. Prices in won: the
+        /// diamonds' are tbl_shop's diamond rows (101-106), the packages' are set here.
         /// </summary>
         private static readonly string[] IN_APP_PRODUCT_IDS =
         {
             "diamond_1", "diamond_2", "diamond_3", "diamond_4", "diamond_5", "diamond_6",
             "package_1", "package_2", "package_3", "package_4", "package_5", "package_6", "package_7",
         };
-        private static readonly float[] IN_APP_PRODUCT_PRICES =
+        private static readonly float[] IN_APP_PACKAGE_PRICES =
         {
-            1000f, 2000f, 3000f, 4000f, 5000f, 10000f,
             5000f, 3000f, 3000f, 3000f, 5000f, 5000f, 5000f,
         };
+        private static float[] IN_APP_PRODUCT_PRICES
+        {
+            get
+            {
+                var prices = new List<float>();
+                for (int i = 0; i < IN_APP_PRODUCT_IDS.Length - IN_APP_PACKAGE_PRICES.Length; i++)
+                    prices.Add(BF_Table.Instance.GetTblShop(101 + i).priceCash);
+                prices.AddRange(IN_APP_PACKAGE_PRICES);
+                return prices.ToArray();
+            }
+        }
 
         public eBillingSystemType billingSystemType = eBillingSystemType.UltimateMobile;
 
@@ -96,16 +107,24 @@ namespace BaseFrame
         #endregion
 
         #region Cloud save
+        /// <summary>Input is blocked (Popup_ScreenDontTouch) until the cloud answers.</summary>
         public void SaveCloudData(string data, Action<bool> didSave = null)
         {
-            GooglePlaySavedGamesManager.Instance.CreateNewSnapshot(CLOUD_SAVE_NAME, data, isSuccess => didSave?.Invoke(isSuccess));
+            BF_PopupManager.Instance.OpenPopupScreenDontTouch();
+            GooglePlaySavedGamesManager.Instance.CreateNewSnapshot(CLOUD_SAVE_NAME, data, isSuccess =>
+            {
+                BF_PopupManager.Instance.ClosePopupScreenDontTouch();
+                didSave?.Invoke(isSuccess);
+            });
         }
 
         /// <summary>didLoad gets the saved string (null when there is none); didFail runs when it cannot be read.</summary>
         public void LoadCloudData(Action<string> didLoad, Action didFail = null)
         {
+            BF_PopupManager.Instance.OpenPopupScreenDontTouch();
             GooglePlaySavedGamesManager.Instance.LoadSnapshot(CLOUD_SAVE_NAME, (isSuccess, data) =>
             {
+                BF_PopupManager.Instance.ClosePopupScreenDontTouch();
                 if (isSuccess)
                     didLoad?.Invoke(data);
                 else if (didFail != null)
@@ -287,6 +306,14 @@ namespace BaseFrame
         #endregion
 
         #region Billing
+        /// <summary>The products' titles in the store, in IN_APP_PRODUCT_IDS' order (diamonds with their bonus).</summary>
+        private static readonly string[] IN_APP_PRODUCT_TITLES =
+        {
+            "50 Diamonds", "200 Diamonds", "480 Diamonds", "860 Diamonds", "1,350 Diamonds", "1,980 Diamonds",
+            "Starter Package", "Sponsor Package 1", "Sponsor Package 2", "Sponsor Package 3",
+            "Weekly Package 1", "Weekly Package 2", "Weekly Package 3",
+        };
+
         /// <summary>Registers the game's products with the store and connects billing.</summary>
         public void InitBilling(Action<bool> didConnected)
         {
@@ -294,7 +321,7 @@ namespace BaseFrame
             for (int i = 0; i < IN_APP_PRODUCT_IDS.Length; i++)
             {
                 if (store.GetProduct(IN_APP_PRODUCT_IDS[i]) == null)
-                    store.AddProduct(new UM_InAppProduct(IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_PRICES[i], "KRW"));
+                    store.AddProduct(new UM_InAppProduct(IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_TITLES[i], IN_APP_PRODUCT_TITLES[i], IN_APP_PRODUCT_PRICES[i], "KRW"));
             }
             store.Connect(isConnected =>
             {
@@ -313,11 +340,16 @@ namespace BaseFrame
             return UM_InAppPurchaseManager.Instance.InAppProducts;
         }
 
-        /// <summary>Buys the product; didSuccess runs only when it is paid, didFail gets the store's reason.</summary>
+        /// <summary>
+        /// Buys the product; didSuccess runs only when it is paid, didFail gets the store's reason. Input is
+        /// blocked (Popup_ScreenDontTouch) until the store answers.
+        /// </summary>
         public void Purchase(string productID, Action didSuccess, Action<string> didFail = null)
         {
+            BF_PopupManager.Instance.OpenPopupScreenDontTouch();
             UM_InAppPurchaseManager.Instance.Purchase(productID, result =>
             {
+                BF_PopupManager.Instance.ClosePopupScreenDontTouch();
                 BF_App.DebugLog("[BF_Platform] Purchase " + productID + " success: " + result.isSuccess + " " + result.Error);
                 if (result.isSuccess)
                     didSuccess?.Invoke();

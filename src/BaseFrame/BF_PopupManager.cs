@@ -38,8 +38,8 @@ namespace BaseFrame
 
         #region Notices
 
-        /// <summary>A one-button notice (ButtonType0/1, Temp …).</summary>
-        public WaitForTask Open(BF_Enum.ePopupType type, string title, string message, Action okAction = null)
+        /// <summary>A one-button notice (ButtonType0/1, Temp …); its callers pass the message before the title.</summary>
+        public WaitForTask Open(BF_Enum.ePopupType type, string message, string title, Action okAction = null)
         {
             return OpenNoticePopup(type, title, message, false, okAction, null, true).Closed;
         }
@@ -96,7 +96,7 @@ namespace BaseFrame
             return popup.Closed;
         }
 
-        /// <summary>Rewards as item ids and amounts (id -1 diamonds, 0 gold).</summary>
+        /// <summary>Rewards as item ids and amounts (id -2 exp, -1 diamonds, 0 gold).</summary>
         public WaitForTask OpenItemReward(BF_Enum.ePopupType type, string title, string message, List<int> itemIds, List<int> amounts, Action okAction = null, bool blind = true)
         {
             var rewards = new List<RewardItemDesc>();
@@ -114,12 +114,16 @@ namespace BaseFrame
             return OpenItemReward(type, title, message, rewards, okAction, true);
         }
 
-        /// <summary>Buying an aquarium tank: Yes / No with the tank's name.</summary>
+        /// <summary>Buying an aquarium tank: Yes / No with the tank's name and its price (tbl_aquarium costType 1 gold, 2 diamonds).</summary>
         public WaitForTask OpenAquariumBuy(BF_Enum.ePopupType type, string title, string message, AquaInfo aquaInfo, Action yesAction, bool blind = true)
         {
             var popup = OpenNoticePopup(type, title, message, true, yesAction, null, blind);
             if (aquaInfo != null)
-                popup.SetDetail(BF_Localization.Instance.GetText("Aquarium_Name_" + aquaInfo.index, eTextCategory.Aquarium));
+            {
+                var tank = BF_Table.Instance.GetTblAquarium(aquaInfo.index);
+                popup.SetDetail(string.Format("{0}\n{1} {2}", BF_Localization.Instance.GetText("Aquarium_Name_" + aquaInfo.index, eTextCategory.Aquarium),
+                    BF_Util.GetThousandCommaText(tank.cost), PriceName(tank.costType == 1 ? BF_Enum.ePriceType.Gold : BF_Enum.ePriceType.Diamond)));
+            }
             return popup.Closed;
         }
 
@@ -160,6 +164,14 @@ namespace BaseFrame
             m_notices.Remove(popup);
         }
 
+        /// <summary>Closes every notice, without its callbacks, and the input blocker (before the app restarts).</summary>
+        public void CloseAll()
+        {
+            foreach (var notice in m_notices.ToArray())
+                notice.Close();
+            ClosePopupScreenDontTouch();
+        }
+
         private T Spawn<T>(string prefabName) where T : Component
         {
             GameObject prefab = Resources.Load<GameObject>(prefabName);
@@ -185,6 +197,7 @@ namespace BaseFrame
 
         private static RewardItemType RewardTypeOf(int itemId)
         {
+            if (itemId == -2) return RewardItemType.Exp;
             if (itemId < 0) return RewardItemType.Diamond;
             if (itemId == 0) return RewardItemType.Gold;
             if (itemId < 100) return RewardItemType.Badge;

@@ -41,7 +41,6 @@ namespace BaseFrame
         {
             switch (unit)
             {
-                case eLengthUnit.m: return cm / 100f;
                 case eLengthUnit.yd: return cm / 100f * M_TO_YD;
                 default: return cm;
             }
@@ -115,7 +114,7 @@ namespace BaseFrame
         {
             bool connected = Application.internetReachability != NetworkReachability.NotReachable;
             if (!connected && showPopup)
-                Debug.Log("[BF_Util] network is not reachable");
+                BF_PopupManager.Instance.OpenNotice(ePopupType.Notice1, BF_Localization.Instance.GetTextCommon("Common_Notify_L"), BF_Localization.Instance.GetTextPopup("Popup_NetworkError"));
             return connected;
         }
 

@@ -129,6 +129,8 @@ namespace SYSAFEN
             var rodLine = BF_PoolManager.Instance.Spawn(BF_PoolManager.ePoolMgrCategory.Object, "RodLine");
             rodLine.localPosition = new Vector3(0, -2, 3);
             _spawnedList.Add(rodLine);
+            // The worn gear, rod, reel and lure of the save; the lure hangs on the line, so after it.
+            _playerVc.SetSkinFromUseItems();
 
             // 물고기
             var fishShoal = BF_PoolManager.Instance.Spawn(BF_PoolManager.ePoolMgrCategory.FishShoal, "FishShoal");
@@ -470,6 +472,8 @@ namespace SYSAFEN
         {
             _playerVm.RefreshUnlockStages();
             _playerVm.ByLevelDifferenceRewardReceiveItem();
+            // Saved here: a guide behind the popup may change the screen before the caller saves.
+            BF_DataManager.Instance.SavePlayerLocalData();
 
             Popup_Levelup popup = UiNavigation.PushContentPopup<Popup_Levelup>("Popup_LevelUp");
             popup.Show();

@@ -3,6 +3,7 @@ using System.Linq;
 using BaseFrame;
 using SYSAFEN;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.UI;
 using Xunit;
@@ -15,24 +16,20 @@ namespace Game.Tests
         static AquariumViewModel Aquariums => BF_App.Ioc.GetInstance<AquariumViewModel>();
         static AquaInfo Tank(int index) => Aquariums.GetSortedAquariumList().First(a => a.index == index);
 
-        /// <summary>Taps a button inside the list row of the tank (rows repeat their names).</summary>
+        /// <summary>The tank's list row: every row is "Slot(Clone)", so the host tells them apart as "Slot(Clone)#2" and on.</summary>
+        static string Row(int tank) => "AquariumList_Ui001/content/Slot(Clone)#" + (Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1);
+
+        /// <summary>Taps a button inside the list row of the tank.</summary>
         void TapInRow(int tank, string button)
         {
-            var content = Active("AquariumList_Ui001/content").transform;
-            int row = Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1;   // child 0 is the row template
-            Assert.True(Engine.Click(content.GetChild(row).Find(button).gameObject));
+            Click(Row(tank) + "/" + button);
             Host.Execute("wait 0.1");
         }
 
         /// <summary>A kept catch, as the result screen keeps it: into the first tank with room.</summary>
-        static void Keep(int fishId, int gold) => Aquariums.AddHaveFish(11000, 10000, fishId, 1, 30f, 1f, 0, 0, gold, FishGradeType.A);
+        static void Keep(int fishId, int gold, FishGradeType grade = FishGradeType.A) => Aquariums.AddHaveFish(11000, 10000, fishId, 1, 30f, 1f, 0, 0, gold, grade);
 
-        static string RowText(int tank, string label)
-        {
-            var content = Active("AquariumList_Ui001/content").transform;
-            int row = Aquariums.GetSortedAquariumList().FindIndex(a => a.index == tank) + 1;
-            return content.GetChild(row).Find(label).GetComponent<Text>().text;
-        }
+        static string RowText(int tank, string label) => TextOf(Row(tank) + "/" + label);
 
         // J29: a gold tank is bought from its row, then the player enters the free tank.
         [Fact]
@@ -44,18 +41,23 @@ namespace Game.Tests
             Assert.Equal("0/0", RowText(2, "textFishCount"));
 
             TapInRow(2, "notOpenObj");
-            Assert.Equal("Reef Tank", Notice.Detail);
+            Assert.Equal("Reef Tank\n5,000 Gold", Notice.Detail);
             Click("_yesButton");
 
             Assert.True(Tank(2).isOpen);
             Assert.Equal(500, Player.Gold.Value);
             Assert.Equal("0/4", RowText(2, "textFishCount"));
-            Assert.True(Active("AquariumList_Ui001/content").transform.GetChild(2).Find("btnMove").gameObject.activeSelf);
+            Assert.NotNull(Active(Row(2) + "/btnMove"));
 
             TapInRow(1, "btnMove");
             Assert.Equal(BF_Enum.eGameUi.Aquarium_Ui, Nav.GetCurrentGameUi());
             Assert.Same(Tank(1), Aquariums.SelectedAquaInfo);
             Assert.Equal("0/4", TextOf("Aqua_fish_count_Text"));
+
+            // left alone for 10 s with the list closed, the menu hides and offers the window view
+            Host.Execute("wait 10.5");
+            Click("Button_Window_Transparency");
+            Assert.NotNull(Active("Button_ShowMenu"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -109,11 +111,30 @@ namespace Game.Tests
             Click("slot0");
             Assert.Equal("100", TextOf("Fish_price_Text"));
 
+            // the picked fish turns with a drag on its backdrop
+            var drag = Active("SelectFishBackBlind").GetComponent<EventTrigger>();
+            float turn = Active("SelectFishParent").transform.rotation.eulerAngles.y;
+            var pointer = new PointerEventData(EventSystem.current);
+            Input.mousePosition = new Vector3(100, 100);
+            drag.OnPointerDown(pointer);
+            Input.mousePosition = new Vector3(160, 100);
+            drag.triggers.Find(t => t.eventID == EventTriggerType.Drag).callback.Invoke(pointer);
+            drag.OnPointerUp(pointer);
+            Assert.NotEqual(turn, Active("SelectFishParent").transform.rotation.eulerAngles.y, 1);
+
+            // grown in the meantime: the panel follows within a second
+            var fish = Aquariums.GetFishListInAquarium(1)[0];
+            fish.getTime = BF_Time.GetNowDateTime().AddSeconds(-3600);
+            fish.maxGlowTime = BF_Time.GetNowDateTime().AddSeconds(-1);
+            Host.Execute("wait 1.1");
+            Assert.Equal("110", TextOf("Fish_price_Text"));
+            Assert.Equal("MAX", TextOf("Fish_Growth_time_Text"));
+
             Click("Button_SellFish");
-            Assert.Equal("100 Gold", Notice.Detail);
+            Assert.Equal("110 Gold", Notice.Detail);
             Click("_yesButton");
 
-            Assert.Equal(600, Player.Gold.Value);
+            Assert.Equal(610, Player.Gold.Value);
             Assert.Empty(Aquariums.GetFishListInAquarium(1));
             Assert.Equal("0/4", TextOf("Aqua_fish_count_Text"));
             Assert.Empty(Engine.Errors);
@@ -122,14 +143,19 @@ namespace Game.Tests
         [Fact]
         public void SellAllFullGrownSellsOnlyThoseAtTheirFullValue()
         {
-            Keep(1101, 100);
-            Keep(1102, 200);
+            // the best and the lowest grade each show their mark, and the list goes on to the add-slot cell
+            Keep(1101, 100, FishGradeType.SSS);
+            Keep(1102, 200, FishGradeType.D);
             // the first fish has grown fully: worth gold x (1 + containValue)
             Aquariums.GetFishListInAquarium(1)[0].maxGlowTime = BF_Time.GetNowDateTime().AddSeconds(-1);
             Aquariums.GetFishListInAquarium(1)[0].getTime = BF_Time.GetNowDateTime().AddSeconds(-3600);
             Click("_aquariumButton");
             TapInRow(1, "btnMove");
             Click("Button_SlotOpenClose");
+            Assert.NotNull(Active("slot0/normalFishSlot/FishGrade1"));
+            Assert.NotNull(Active("slot1/normalFishSlot/FishGrade7"));
+            Assert.NotNull(Active("slot3/emptyFishSlot"));
+            Assert.NotNull(Active("slot4/addFishSlot"));
 
             Click("Button_SellAllMaxFish");
             Assert.Equal("110 Gold", Notice.Detail);
@@ -160,10 +186,9 @@ namespace Game.Tests
             Click("Button_MoveFish");
 
             // rows: tank 1 (this one, full: no move), tank 2 (open, room), then the closed tanks
-            var rows = Active("Popup_AquariumMove/content").transform;
-            Assert.False(rows.GetChild(1).Find("btnMoveAquarium").GetComponent<Button>().interactable);
-            Assert.False(rows.GetChild(3).Find("btnMoveAquarium").gameObject.activeSelf);
-            Assert.True(Engine.Click(rows.GetChild(2).Find("btnMoveAquarium").gameObject));
+            Assert.False(Active("Popup_AquariumMove/content/Slot(Clone)/btnMoveAquarium").GetComponent<Button>().interactable);
+            Assert.Null(Active("Popup_AquariumMove/content/Slot(Clone)#3/btnMoveAquarium"));
+            Click("Popup_AquariumMove/content/Slot(Clone)#2/btnMoveAquarium");
 
             Assert.Null(Active("Popup_AquariumMove"));
             Assert.Equal(3, Aquariums.GetAquariumFishCount(1));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BaseFrame;
 using UnityEngine;
 using UnityEngine.Headless;
@@ -81,6 +82,7 @@ namespace Game.Tests
         public void RefusedPurchaseLeavesDemoGoldAndPaidOneAddsItemGold()
         {
             Click("Button_Billing");
+            Assert.Equal("200 Diamonds", TextOf("Billing/Text_ItemName_1"));
             Assert.Equal("골드 3000개", TextOf("Billing/Text_ItemGetGold_2"));
             Click("Billing/Button_Item1");
             Assert.Equal("골드: 0", TextOf("Billing/Text_Gold"));
@@ -89,6 +91,8 @@ namespace Game.Tests
             try { Click("Billing/Button_Item1"); }
             finally { UM_InAppPurchaseManager.PurchasesSucceedForTests = false; }
             Assert.Equal("골드: 2000", TextOf("Billing/Text_Gold"));
+            Assert.Equal("알림", BF_PopupManager.Instance.TopNotice.Title);
+            Assert.Equal("골드 2000 충전 완료", BF_PopupManager.Instance.TopNotice.Message);
             Assert.Empty(Engine.Errors);
         }
 
@@ -153,15 +157,18 @@ namespace Game.Tests
             Click("Button_Multi");
             Click("Multi/Button_Connect");
             Click("Multi/Button_Match");
-            var peer = new GP_LocalPeer("peer-1", "Peer");
-            peer.FindMatch(BF_Define.MIN_MULTI_PLAYER_COUNT - 1, BF_Define.MAX_MULTI_PLAYER_COUNT - 1);
+            // a second local player joins through the host
+            Host.Execute("peer join");
             Host.Execute("wait 0.1");
             Assert.NotNull(Active("Multi/State_Game"));
+            Assert.Equal("Peer", TextOf("State_Game/Text_Name_1"));
 
+            Output.GetStringBuilder().Clear();
             Click("State_Game/Button_AddScore_0");
-            var packet = JsonUtility.FromJson<PacketScoreInfo>(Assert.Single(peer.Received).Value);
+            var line = Output.ToString().Split('\n').Single(l => l.StartsWith("peer received from "));
+            var packet = JsonUtility.FromJson<PacketScoreInfo>(line.Substring(line.IndexOf('{')));
             Assert.Equal((0, 1, 1), (packet.playerListIndex, packet.packetType, packet.score));
-            peer.SendToAll("{\"packetType\":1,\"playerListIndex\":1,\"score\":3}");
+            Host.Execute("peer send {\"packetType\":1,\"playerListIndex\":1,\"score\":3}");
             Assert.Equal("3", TextOf("State_Game/Text_Score_1"));
 
             Host.Execute("wait 7");

@@ -19,12 +19,16 @@ namespace Game.Tests
             Click("_topViewController/_diamondButton");
             Assert.Equal(BF_Enum.eGameUi.Shop_Ui, Nav.GetCurrentGameUi());
             Assert.True(IsOn("Tab_Diamond"));
-            // prices come from the store
+            // prices come from the store, which has them from tbl_shop's diamond rows
             Assert.Equal("₩1,000", TextOf("Diamond_Price1"));
+            Assert.Equal("₩6,000", TextOf("Diamond_Price6"));
 
             Click("Diamond_Item1");
 
             Assert.Equal("Purchase diamond_1 failed: payment declined (unpaid)", UM_InAppPurchaseManager.Calls[UM_InAppPurchaseManager.Calls.Count - 1]);
+            // the input blocker was up while the store answered, and is down again
+            Assert.NotNull(Engine.Find("Popup_ScreenDontTouch", true));
+            Assert.Null(Active("Popup_ScreenDontTouch"));
             Assert.Equal(BF_Enum.ePopupType.Notice1, Notice.PopupType);
             Assert.Equal("The diamond purchase failed.", Notice.Message);
             Assert.Equal(0, Player.Diamond.Value);

@@ -21,7 +21,7 @@ namespace Game.Tests
         public TournamentUiTests()
         {
             // the cup is played in the plain game (the tutorial's dialogs pause it)
-            BF_DataManager.Instance.playerData.PlayStateGroup.isCompletedTutorial = true;
+            Angler.EndTutorial(Host);
         }
 
         void OpenTournament()
@@ -50,6 +50,7 @@ namespace Game.Tests
             Host.Execute("wait 1");
             Assert.Equal(BF_Enum.eGameUi.InGame_Ui, Nav.GetCurrentGameUi());
             Assert.Equal(10000, BB_GlobalData.curMapId);
+            Assert.Equal(10000, InGameSceneController.Ioc.GetInstance<FishShoalController>().StageId);
             Assert.True(Cup.IsPlaying());
             Assert.Equal(10000, BF_DataManager.Instance.playerData.PlayStateGroup.lastStageIndex);
             Assert.Empty(Engine.Errors);
@@ -82,14 +83,18 @@ namespace Game.Tests
             // the scenario stage is back and the next cup prepares; the joined one waits with its reward
             Assert.Equal(BF_Enum.eGameUi.Tournament_Ui, Nav.GetCurrentGameUi());
             Assert.Equal(11000, BB_GlobalData.curMapId);
+            Assert.Equal(11000, InGameSceneController.Ioc.GetInstance<FishShoalController>().StageId);
             Assert.True(Active("Preparing").GetComponent<TournamentPreparingViewController>().IsVisible);
             Assert.True(Cup.IsRewardable());
             Assert.NotNull(Active("Preparing/_lastUnconfirmedResult"));
 
-            // the last result pays the rank's reward once
+            // the last result shows the cup's own mark and pays the rank's reward (exp shown as XP) once
             Click("Preparing/_lastResultButton");
             Host.Execute("wait 0.5");
+            Assert.EndsWith("TournamentMark1", Active("LastResult/_markIcon").GetComponent<UnityEngine.UI.RawImage>().texture.name);
             Click("LastResult/_rewardButton");
+            Assert.Contains("XP x", Notice.Detail);
+            Assert.DoesNotContain("Diamond", Notice.Detail);
             Click("_okButton");
             Host.Execute("wait 0.5");
             Assert.True(Cup.IsRewarded());

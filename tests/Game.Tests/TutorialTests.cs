@@ -13,12 +13,14 @@ namespace Game.Tests
     /// <summary>The first-play tutorial (J19): a new save plays it in the InGame scene until the plain game takes over.</summary>
     public class TutorialTests : UiTest
     {
-        static bool DialogUp => Active("Tutorial_Ui001/_skipButton")?.GetComponent<Button>().IsInteractable() == true;
+        static bool DialogUp => Active("Tutorial_Ui001/_skipButton") is GameObject skip && Engine.Untouchable(skip) == null && skip.GetComponent<Button>().IsInteractable();
 
-        /// <summary>One move of a new player: tap through a dialog, tap the casting bars, follow the arrow, sell the catch, else reel by the gauge.</summary>
+        /// <summary>One move of a new player: answer a popup, tap through a dialog, tap the casting bars, follow the arrow, sell the catch, else reel by the gauge.</summary>
         void Play(ref bool held)
         {
-            if (DialogUp) Click("Tutorial_Ui001/_skipButton");
+            if (Active("Popup_Notice/_okButton") != null) Click("Popup_Notice/_okButton");
+            else if (Active("_oneBtn") != null) Click("_oneBtn");
+            else if (DialogUp) Click("Tutorial_Ui001/_skipButton");
             else if (Active("_castingVc/_reelButtonTrigger") != null) Click("_castingVc/_reelButtonTrigger");
             else if (Active("_indicator") is GameObject arrow) Host.Execute(arrow.transform.localScale.x < 0 ? "key LeftArrow" : "key RightArrow");
             else if (Angler.In(InGameState.Success) && Active("_okButton") != null) Click("_okButton");
@@ -36,6 +38,8 @@ namespace Game.Tests
         public void ANewPlayerPlaysTheTutorialThroughAndTheNextStartOpensThePlainGame()
         {
             Assert.IsType<InGame_TutorialFsm>(Angler.Main.GetFsm());
+            Click("_reelStartButton");   // under the dialog's overlay: no player can press it
+            Assert.True(Angler.In(InGameState.Ready));
             IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls.Clear();
             bool held = false;
             int fish = 0;
@@ -52,10 +56,16 @@ namespace Game.Tests
             Assert.Null(Active("Tutorial_Ui001"));
             Assert.True(Angler.In(InGameState.Ready));
             Assert.True(BF_UiManager.Instance.baseInfo.IsVisible);
-            // the fixed fish: tutorial fish 1 is not on the first stage, so its first general fish
-            Assert.Equal(BF_Table.Instance.GetTblStage(11000).fishListGeneral[0], fish);
+            // the fixed fish: the tutorial's own fish 1, a row of the fish table
+            Assert.Equal(1, fish);
+            Assert.Equal(1, BF_Table.Instance.GetTblFishInfo(fish).index);
             Assert.Contains("firstTimeExperience TutoLanding", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
             Assert.Contains("firstTimeExperience TutoEnd", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
+            // the completion popup points at the quests: its button opens the quest panel
+            Click("Popup_TutorialReward(Clone)/uiRoot/questInfoBtn");
+            Assert.Null(Active("Popup_TutorialReward(Clone)"));
+            Assert.True(Active("_readyVc/_questVc").GetComponent<InGame_QuestViewController>().IsVisible);
+            Assert.Contains("firstTimeExperience TutoQuest", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
             Assert.Empty(Engine.Errors);
 
             // a second start on the same data folder, as the host starts it
