@@ -162,7 +162,8 @@ namespace Game.Tests
             Restart();
             Host.Execute("wait 5");
             Assert.Equal(4, Player.Level.Value);
-            Assert.Equal(gold + 400, Player.Gold.Value);
+            // the one gain passed levels 2 to 4: each level's gold is paid
+            Assert.Equal(gold + 200 + 300 + 400, Player.Gold.Value);
             Assert.Empty(Engine.Errors);
         }
 
