@@ -433,7 +433,7 @@ namespace Game.Tests
             {
                 Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
                 Assert.Equal(cost.ToString(), TextOf("_continuePriceText"));
-                Click("_continueButton");
+                Angler.Tap(Host, "_continueButton");
                 Host.Execute("wait 0.3");
                 Click("_yesButton");
                 Assert.True(Angler.WaitFor(Host, InGameState.Fighting, 5));
@@ -442,7 +442,7 @@ namespace Game.Tests
 
             Assert.True(Angler.WaitFor(Host, InGameState.Failure, 20));
             Assert.Null(Active("_continueButton"));
-            Click("_retryAdButton");
+            Angler.Tap(Host, "_retryAdButton");
             Host.Execute("wait 0.5");
             Assert.True(Angler.WaitFor(Host, InGameState.Ready, 3));
             Angler.Cast(Host);
