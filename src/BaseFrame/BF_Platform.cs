@@ -318,10 +318,11 @@ namespace BaseFrame
         public void InitBilling(Action<bool> didConnected)
         {
             var store = UM_InAppPurchaseManager.Instance;
+            var prices = IN_APP_PRODUCT_PRICES;
             for (int i = 0; i < IN_APP_PRODUCT_IDS.Length; i++)
             {
                 if (store.GetProduct(IN_APP_PRODUCT_IDS[i]) == null)
-                    store.AddProduct(new UM_InAppProduct(IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_TITLES[i], IN_APP_PRODUCT_TITLES[i], IN_APP_PRODUCT_PRICES[i], "KRW"));
+                    store.AddProduct(new UM_InAppProduct(IN_APP_PRODUCT_IDS[i], IN_APP_PRODUCT_TITLES[i], IN_APP_PRODUCT_TITLES[i], prices[i], "KRW"));
             }
             store.Connect(isConnected =>
             {

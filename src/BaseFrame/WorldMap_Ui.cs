@@ -1192,8 +1192,8 @@ namespace BaseFrame
             }
 
             // The icon reads the same entry as the price, held at the last one the same way.
-            if (BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType[
-                    Mathf.Min(retryCount, BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType.Length - 1)] == 1)
+            var retryTypes = BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType;
+            if (retryTypes[Mathf.Min(retryCount, retryTypes.Length - 1)] == 1)
             {
                 Sprites["Price_icon"].sprite = Resources.Load<Sprite>("Texture/UI/Common/SYSAFEN_upmenu_gold_img02");
             }
