@@ -42,7 +42,8 @@ namespace Game.Tests
             return In(state);
         }
 
-        static bool Touchable(string nameOrPath) => Engine.Find(nameOrPath, false) is GameObject go && Engine.Untouchable(go) == null;
+        /// <summary>Whether the object is on screen where a player could touch it.</summary>
+        public static bool Touchable(string nameOrPath) => Engine.Find(nameOrPath, false) is GameObject go && Engine.Untouchable(go) == null;
 
         /// <summary>Waits until the object is on screen where a player could touch it, then taps it.</summary>
         public static void Tap(Host host, string nameOrPath, float seconds = 10)

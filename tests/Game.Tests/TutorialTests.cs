@@ -13,7 +13,7 @@ namespace Game.Tests
     /// <summary>The first-play tutorial (J19): a new save plays it in the InGame scene until the plain game takes over.</summary>
     public class TutorialTests : UiTest
     {
-        static bool DialogUp => Active("Tutorial_Ui001/_skipButton") is GameObject skip && Engine.Untouchable(skip) == null && skip.GetComponent<Button>().IsInteractable();
+        static bool DialogUp => Angler.Touchable("Tutorial_Ui001/_skipButton") && Active("Tutorial_Ui001/_skipButton").GetComponent<Button>().IsInteractable();
 
         /// <summary>One move of a new player: answer a popup, tap through a dialog, tap the casting bars, follow the arrow, sell the catch, else reel by the gauge.</summary>
         void Play(ref bool held)
