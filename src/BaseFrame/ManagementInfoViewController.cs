@@ -170,6 +170,7 @@ namespace BaseFrame
             {
                 BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_UI_Button", 0f);
                 mainCategoryObjCallback(true);
+                middleCategoryObjCallback(true);
                 
                 _isUserDetailPopupOn = true;
                 
