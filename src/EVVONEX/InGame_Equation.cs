@@ -172,9 +172,10 @@ namespace EVVONEX
                     //로우 등급 피쉬 퍼센트 설정
                     fishPercent[i + tblStage.fishListGeneral.Length] = (lowGradeFishTotalPercent / tblStage.fishListCommon.Length);
                 }
-                // The value returned is the slot position in fishPercent, and it is compared
-                // against fish ids and passed on as a fish index.
-                fishIndex = BF_Util.ProbabilityRandom(fishPercent);
+                // The value returned is the slot position in fishPercent, so it is mapped back to
+                // the fish id stored in that slot.
+                int slot = BF_Util.ProbabilityRandom(fishPercent);
+                fishIndex = slot < tblStage.fishListGeneral.Length ? tblStage.fishListGeneral[slot] : tblStage.fishListCommon[slot - tblStage.fishListGeneral.Length];
             }
 
             //보스를 제외한 일반 물고기는
@@ -395,9 +396,9 @@ namespace EVVONEX
         {
             float levelRate = 0;
             tbl_stage tbl_stage = BF_Singleton<BF_Table>.Instance.GetTblStage(_stageIndex);
-            // All operands are ints, so this division truncates; it is 0 except at fishLevelMax,
-            // where it is 1; fishLevelMin == fishLevelMax divides by zero.
-            levelRate = (_fishLevel - tbl_stage.fishLevelMin) / (tbl_stage.fishLevelMax - tbl_stage.fishLevelMin);
+            // The level's position between fishLevelMin and fishLevelMax as a fraction from 0 to 1;
+            // equal bounds give 0.
+            levelRate = (float)(_fishLevel - tbl_stage.fishLevelMin) / Mathf.Max(1, tbl_stage.fishLevelMax - tbl_stage.fishLevelMin);
             levelRate = BF_Util.RandomRange(levelRate, 1.0f);
             // Truncates to two decimals, e.g. 0.378 becomes 0.37.
             int num = ((int)(levelRate * 100));
