@@ -329,6 +329,14 @@ namespace EVVONEX
             {
                 return this as EVVONEX.InGame_SceneMain;
             });
+            if (isInit)
+            {
+                var reelVc = _mainVc.GetFightingViewController().GetReelViewController();
+                reelVc.GetReelEventTrigger().onReelIn += OnReelIn;
+                reelVc.GetReelEventTrigger().onReelOut += OnReelOut;
+                reelVc.GetDirectionEventTrigger().onLeftEvent += OnTriggerLeftEvent;
+                reelVc.GetDirectionEventTrigger().onRightEvent += OnTriggerRightEvent;
+            }
         }
 
         void OnDisable()
