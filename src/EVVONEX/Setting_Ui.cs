@@ -114,6 +114,7 @@ namespace BaseFrame
 			this.SetUnitWeight ();
             this.SetUserId();
 
+			this.m_didOk = _didOk;
 			BF_UnityExtension.CallSafe(this.m_didOk);
         }
 
@@ -252,7 +253,7 @@ namespace BaseFrame
 			if (BF_Singleton<BF_DataManager>.Instance.LoadCurrentLengh () == BF_Enum.eLengthUnit.cm) {
 				BF_Singleton<BF_DataManager>.Instance.SaveCurrentLengh (BF_Enum.eLengthUnit.yd);
 			} else {
-				BF_Singleton<BF_DataManager>.Instance.SaveCurrentLengh (BF_Enum.eLengthUnit.m);
+				BF_Singleton<BF_DataManager>.Instance.SaveCurrentLengh (BF_Enum.eLengthUnit.cm);
 			}
 			UnitLengthAniStart ();
 		}
