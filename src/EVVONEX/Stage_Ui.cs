@@ -292,11 +292,13 @@ namespace EVVONEX
 			BF_Singleton_MonoBehaviour<BF_PopupManager>.Instance.OpenItemReward(BF_Enum.ePopupType.ItemReward1,
 																				BF_Singleton<BF_Localization>.Instance.GetTextCommon("Common_Title_Reward_L"),
 																				BF_Singleton<BF_Localization>.Instance.GetTextPopup("Popup_Reward_Info"),
-																				new List<int>() { 0 },
-																				new List<int>() { _repeatQuest.rewardGold }, () =>
+																				new List<int>() { _repeatQuest.rewardGold != 0 ? 0 : -1 },
+																				new List<int>() { _repeatQuest.rewardGold != 0 ? _repeatQuest.rewardGold : _repeatQuest.rewardDiamond }, () =>
 			{
 				BF_DataManager.Instance.playerData.AddExp(_repeatQuest.rewardExp);
 				BF_DataManager.Instance.playerData.AddGold(_repeatQuest.rewardGold);
+				if (_repeatQuest.rewardGold == 0)
+					BF_Singleton<BF_DataManager>.Instance.playerData.AddDiamond(_repeatQuest.rewardDiamond);
 				// Moves the repeat mission on before the save, so the same reward cannot be
 				// claimed again.
 				_questVm.SetRepeatMission(BB_GlobalData.prevMapid);
@@ -465,7 +467,7 @@ namespace EVVONEX
 
 		/// <summary>
 		/// Same target rules as the text version, but returns true only when the current count
-		/// equals the target exactly, or when the quest is already behind the slot's current quest.
+		/// reaches the target, or when the quest is already behind the slot's current quest.
 		/// </summary>
 		public bool GetScenarioMissionCountCheck(tbl_quest _questData, int _number, bool _first = false, bool _complete = false)
 		{
@@ -495,7 +497,7 @@ namespace EVVONEX
 				_targetCount = _questData.itemCount;
 
 			bool _getCheck = false;
-			if (_curCount == _targetCount)
+			if (_curCount >= _targetCount)
 				_getCheck = true;
 
 			if (_complete)
@@ -510,7 +512,10 @@ namespace EVVONEX
 			int _targetCount = 0;
 
 			if (_questData.fishCountsList[0] > 0)
-				_targetCount = _questData.fishCountsList[0];
+			{
+				for (int i = 0; i < _questData.fishCountsList.Length; ++i)
+					_targetCount += _questData.fishCountsList[i];
+			}
 			else if (_questData.fishSumWeight > 0)
 				_targetCount = (int)_questData.fishSumWeight;
 			else if (_questData.fishSumLength > 0)
