@@ -97,19 +97,18 @@ namespace EVVONEX {
 
 			if(m_capsuleIndex>= 500 && m_capsuleIndex < 600)
 			{
-				// Unlike Set_info there is no null check, so refreshing a capsule the player no
-				// longer has an entry for throws. A zero count shows as "0" here.
-				m_capsuleCnt.text = playerViewModel.GetItemAttackCapsule(m_capsuleIndex).itemCount.ToString();
+				// A missing entry shows an empty label as in Set_info. A zero count shows as "0" here.
+				m_capsuleCnt.text = playerViewModel.GetItemAttackCapsule(m_capsuleIndex) != null ? playerViewModel.GetItemAttackCapsule(m_capsuleIndex).itemCount.ToString() : string.Empty;
 			}
 			
 			if(m_capsuleIndex >= 600 && m_capsuleIndex < 700)
 			{
-				m_capsuleCnt.text = playerViewModel.GetItemSpeedCapsule(m_capsuleIndex).itemCount.ToString();
+				m_capsuleCnt.text = playerViewModel.GetItemSpeedCapsule(m_capsuleIndex) != null ? playerViewModel.GetItemSpeedCapsule(m_capsuleIndex).itemCount.ToString() : string.Empty;
 			}
 			
 			if(m_capsuleIndex >= 700 && m_capsuleIndex < 800)
 			{
-				m_capsuleCnt.text = playerViewModel.GetItemExpCapsule(m_capsuleIndex).itemCount.ToString();
+				m_capsuleCnt.text = playerViewModel.GetItemExpCapsule(m_capsuleIndex) != null ? playerViewModel.GetItemExpCapsule(m_capsuleIndex).itemCount.ToString() : string.Empty;
 			}
 		}
 
