@@ -1852,6 +1852,7 @@ namespace EVVONEX
             // Selects the first world-1 lure by default. This also sets m_refreshCnt and the
             // preview through LureItemClickEvent.
             var childrenLureGrid1 = RectTransforms["Lure_Grid_World1"];
+            m_currentWorldText = BF_Localization.Instance.GetTextWorldMap(string.Format("WorldMap_Map_{0}", ValueConstant._10000));
             var initPanel = childrenLureGrid1.Find("Lure_Item" + ValueConstant._10000);
             initPanel.GetComponent<TackleBox_LureItem>().ButtonLureItemSelect();
             // Empty cells are added after the real cells so they sit at the end of each grid.
