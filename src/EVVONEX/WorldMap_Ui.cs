@@ -805,6 +805,7 @@ namespace EVVONEX {
             _isEnableBackbutton = false;
             BF_Singleton_MonoBehaviour<UiNavigation>.Instance.RegisterBackEvent(CloseRewardBox);
             RectTransforms["Button_Retry"].gameObject.SetActive(false);
+            RectTransforms["Button_Ok"].gameObject.SetActive(false);
             RectTransforms["NoRetry"].gameObject.SetActive(false);
 
             BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_Box_Open");
@@ -1002,6 +1003,8 @@ namespace EVVONEX {
             sponsorList.Clear();
             getGold = 0;
             openCount = 0;
+            RectTransforms["Button_Retry"].gameObject.SetActive(false);
+            RectTransforms["Button_Ok"].gameObject.SetActive(false);
 
             RectTransforms["WorldMap_RewardPopup_Card1_Button"].gameObject.SetActive(true);
             RectTransforms["WorldMap_RewardPopup_Card1_back"].gameObject.SetActive(true);
@@ -1029,7 +1032,7 @@ namespace EVVONEX {
                 retryPrice = BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retryPrice[retryCount];
             }
 
-            if (BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType[retryCount] == 1) {
+            if (BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType[Mathf.Min(retryCount, BF_Singleton<BF_Table>.Instance.GetTblRewardBox(_index).retrtType.Length - 1)] == 1) {
                 Sprites["Price_icon"].sprite = Resources.Load<Sprite>("Texture/UI/Common/SYSAFEN_upmenu_gold_img02");
             } else {
                 Sprites["Price_icon"].sprite = Resources.Load<Sprite>("Texture/UI/Common/SYSAFEN_upmenu_dia_img02");
