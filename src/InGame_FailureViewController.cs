@@ -217,15 +217,16 @@ public class InGame_FailureViewController : BF_ViewController
 
         // The count can equal the table length after the last continue. Clamping it to the last
         // index keeps the continueCost lookups below in range, even though the button is already
-        // hidden.
-        if (_failPopupContinueCount >= BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost.Length)
+        // hidden. Only a local copy is clamped, so the stored count is kept.
+        var continueIndex = _failPopupContinueCount;
+        if (continueIndex >= BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost.Length)
         {
-            _failPopupContinueCount = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost.Length - 1;
+            continueIndex = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost.Length - 1;
         }
 
         // Continue is also hidden when diamonds are short, or when line or lure is used up,
         // because ContinueStart takes one of each.
-        if (BF_Singleton<BF_DataManager>.Instance.playerData.GetDiamond() < BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost[_failPopupContinueCount])
+        if (BF_Singleton<BF_DataManager>.Instance.playerData.GetDiamond() < BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost[continueIndex])
         {
             _continueButton.gameObject.SetActive(false);
         }
@@ -235,7 +236,7 @@ public class InGame_FailureViewController : BF_ViewController
             _continueButton.gameObject.SetActive(false);
         }
 
-        _continuePriceText.text = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost[_failPopupContinueCount].ToString();
+        _continuePriceText.text = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).continueCost[continueIndex].ToString();
         _retryPriceText.text = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId).retryCost.ToString();
 
         var tblFishInfo = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(_fishVm.FishId);
