@@ -902,7 +902,7 @@ public class InGame_ResultViewController : BF_ViewController {
         List<int> tempArrayCount = new List<int>();
 
         tempArrayId.Add(0); //골드
-        tempArrayId.Add(0);                       //경험치
+        tempArrayId.Add(-2);                       //경험치
 
         tempArrayCount.Add(gold);
         tempArrayCount.Add(exp);
