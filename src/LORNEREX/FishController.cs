@@ -16,6 +16,8 @@ namespace LORNEREX
         /// 물고기가 루어를 물었을 때 Attach되는 트랜스폼.
         /// </summary>
         private Transform _lure;
+
+        private Coroutine _attachCoroutine;
         
         /// <summary>
         /// 현재 진행중인 애니메이션 타입.
@@ -60,6 +62,11 @@ namespace LORNEREX
             // The coroutine reads _lure each frame and follows it if it moves. A null lure returns
             // the fish to schooling.
             this._lure = lure;
+            if (_attachCoroutine != null)
+            {
+                StopCoroutine(_attachCoroutine);
+                _attachCoroutine = null;
+            }
             
             if (lure == null)
             {
@@ -68,7 +75,7 @@ namespace LORNEREX
             }
 
             _schoolChild.enabled = false;
-            StartCoroutine(StartAttachToLure());
+            _attachCoroutine = StartCoroutine(StartAttachToLure());
         }
 
         /// <summary>
