@@ -194,9 +194,9 @@ namespace LORNEREX
 
             while (true)
             {
-				this._castingTime += 0.02f;
+				yield return null;
 
-				yield return new WaitForSeconds(0.02f);
+				this._castingTime += Time.deltaTime;
             }
         }
 
@@ -211,8 +211,8 @@ namespace LORNEREX
 			tbl_item lureRecord = this._playerVm.GetUseLureRecord();
 			castingBarVc.PlayPinAnimation(lureRecord.pinSpeed[this._castingBarStep]);
 
-			// The check time advances in 0.02 second steps, so the scored time has a resolution of
-			// 0.02 s.
+			// The check time advances by each frame's elapsed time, so the scored time follows the
+			// pin animation.
 			this._castingCheckTime = StartCoroutine(CastingCheckTime());
 
 			//캐스팅 바 1단계에서만 타임 아웃 시작
