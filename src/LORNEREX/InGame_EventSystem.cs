@@ -151,7 +151,7 @@ namespace LORNEREX
 
             var itemRate = 0f;
 
-            if (_playerVm.GetUseSponsorItemIndex(EVVONEX.BF_Enum.eSponsorType.TShirtFront) > 0)
+            if (_playerVm.GetUseSponsorItemIndex(EVVONEX.BF_Enum.eSponsorType.Boat) > 0)
             {
                 itemRate = _playerVm.GetUseSponsorRecord(EVVONEX.BF_Enum.eSponsorType.Boat).escapeRateDown;
             }
