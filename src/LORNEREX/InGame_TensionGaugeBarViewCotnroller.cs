@@ -291,7 +291,7 @@ namespace LORNEREX
                 // is at or below it and the current value is at or above it.
                 if (_tensionVm.PreviousTensionValue > breakPoint || _tensionVm.TensionValue < breakPoint)
                 {
-                    return;
+                    continue;
                 }
 
                 int bigChanceIncreaseValue = _breakPointValues[i].Item2;
