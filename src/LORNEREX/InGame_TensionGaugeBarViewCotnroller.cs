@@ -365,6 +365,7 @@ namespace LORNEREX
 
             _fightingVc.SetBigChanceScore(2);
 
+            StopCoroutine(_randomTensionTimeCoroutine);
             _bonusPointVc.Play();
         }
 

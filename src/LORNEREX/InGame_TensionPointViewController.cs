@@ -42,8 +42,8 @@ namespace LORNEREX
 
         public void AddFadeCompleteListener(UnityAction action)
         {
-            // The listener is attached to the fade tween's play callback.
-            _fadeTween.AddOnPlay(action);
+            // The listener is attached to the fade tween's complete callback.
+            _fadeTween.AddOnComplete(action);
         }
 
         public void SetPosition(float position, float normalPosition)
