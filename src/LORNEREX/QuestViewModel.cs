@@ -350,8 +350,9 @@ namespace LORNEREX{
 			QuestInfo repeatQuestData = stageInfoList[stageIndex].repeatQuestData;
 			repeatQuestData.questIndex = questIdx;
 			repeatQuestData.isQuestStart = true;
-			repeatQuestData.questCount = new List<int>{0};
-			repeatQuestData.isQuestReward = new List<bool>{false};
+			int slotCount = Mathf.Max(1, BF_Singleton<EVVONEX.BF_Table>.Instance.GetTblQuest(questIdx).fishIdList.Length);
+			repeatQuestData.questCount = new List<int>(new int[slotCount]);
+			repeatQuestData.isQuestReward = new List<bool>(new bool[slotCount]);
 		}
 		
 		/// <summary>
@@ -627,15 +628,16 @@ namespace LORNEREX{
 				}
 
 				// Advances to the next quest in the chain and resizes the progress lists to the
-				// length of fishCountsList. That length comes from tblQuest, looked up before the
-				// increment, so it describes the quest just finished, not the new one.
+				// length of fishCountsList. That length is looked up after the increment, so it
+				// describes the new quest.
 				scenarioMission.questIndex++;
 				scenarioMission.questCount.Clear();
 				scenarioMission.isQuestReward.Clear();
 				
 				Debug.Log(string.Format("{0} / {1}", finalMissionNumber, scenarioMission.questIndex)); 
 
-				for (int i = 0; i < tblQuest.fishCountsList.Length; i++){
+				var nextTblQuest = BF_Singleton<EVVONEX.BF_Table>.Instance.GetTblQuest(scenarioMission.questIndex);
+				for (int i = 0; i < nextTblQuest.fishCountsList.Length; i++){
 					scenarioMission.questCount.Add(0);
 					scenarioMission.isQuestReward.Add(false);
 				}
