@@ -111,6 +111,7 @@ namespace LORNEREX
         /// </summary>
         static void FinishTournament(this TournamentGroup group)
         {
+            var currentState = group.Tournament.State;
             // A last tournament that has challenges and is still unclaimed is not overwritten. Its
             // reward survives, and the tournament just ended is dropped.
             if(!group.IsRewardable())
@@ -126,7 +127,7 @@ namespace LORNEREX
             var nextIndex = group.Tournament.Index; // 첫번째 대회는 인덱스변화 없음
             // A tournament still Locked keeps its own index for the first real one. Every later
             // one steps forward by one.
-            if (group.Tournament.State != BF_Enum.eTournameState.Locked) // 어느정도 진행된 이후면
+            if (currentState != BF_Enum.eTournameState.Locked) // 어느정도 진행된 이후면
             {
                 // Example: WorldMapId 20000 and Index 20003 give 3 + 1 = 4, and the new Index is
                 // 20000 + 4 % 8 = 20004. Index 20007 wraps to 20000. This assumes world map ids
