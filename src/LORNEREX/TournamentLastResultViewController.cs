@@ -58,9 +58,12 @@ namespace SYSAFEN
             _title.text = _tournamentVm.GetLastTitle();
             _explain.text = _tournamentVm.GetLastExplain();
             _markIcon.texture = _tournamentVm.GetLastMarkIcon();
-            // GetMyItem() can return null when the nickname is not in the list, and reading .Rank
-            // then throws.
-            _rewardExplain.text = string.Format(BF_Singleton<BF_Localization>.Instance.GetTextStage("Stage_Tournament_Result_Rank_General"), GetMyItem().Rank);
+            // GetMyItem() can return null when the nickname is not in the list, and the rank text
+            // is then left empty.
+            var myItem = GetMyItem();
+            _rewardExplain.text = myItem != null
+                ? string.Format(BF_Singleton<BF_Localization>.Instance.GetTextStage("Stage_Tournament_Result_Rank_General"), myItem.Rank)
+                : string.Empty;
             _rankView.Show();
 
             if (_tournamentVm.IsRewardable())
