@@ -406,10 +406,10 @@ namespace SYSAFEN
             }
             else
             {
-                // Hours and Minutes are components of the TimeSpan, not totals. A fish 26 hours
-                // from full growth shows "2h 0m".
+                // Hours are the whole hours left and Minutes is the TimeSpan component. A fish 26
+                // hours from full growth shows "26h 0m".
                 time elapsedTime = _fishInfo.maxGlowTime - BF_Time.GetNowDateTime();
-                Labels["Fish_Growth_time_Text"].text = string.Format("{0}h {1}m", elapsedTime.Hours, elapsedTime.Minutes);
+                Labels["Fish_Growth_time_Text"].text = string.Format("{0}h {1}m", (int)elapsedTime.TotalHours, elapsedTime.Minutes);
             }
             var gold = GetNowFishGold(_fishInfo);
             Labels["Fish_price_Text"].text = BF_Util.GetThousandCommaText(gold);
