@@ -351,6 +351,7 @@ namespace SYSAFEN
             {
                 m_lureTrans.GetComponent<Animation>().Stop("SYSAFEN_Archive_Highlight_Lure");
                 BF_Singleton<BF_PoolManager>.Instance.DespawnLure(m_lureTrans);
+                m_lureTrans = null;
             }
 
             FishController fish = m_fishTrans.GetComponent<FishController>();
