@@ -92,6 +92,7 @@ namespace SYSAFEN
         public override void Hide()
         {
             base.Hide();
+            _playerViewController.Hide();
             // Releases the subscriptions registered in Show; without it every Show would add
             // another binding to the Go Fish button.
             this.Disposable();
