@@ -98,15 +98,15 @@ namespace SYSAFEN
 
             DisposableManager.Add(this, BF_Singleton_MonoBehaviour<UiNavigation>.Instance.CurrentGameUi.Select(x => x == BF_Enum.eGameUi.InGame_Ui).Subscribe(x =>
             {
-                // The player panel shows only on the InGame screen. Because it subscribes before
-                // the SetVisible calls below, its first value can be overridden by isBottom.
+                // The player panel shows only on the InGame screen. The SetVisible call below
+                // also checks the screen, so isBottom alone does not show it elsewhere.
                 _playerViewController.SetVisible(x);
             }));
 
             _topViewController.SetVisible(isTop);
             _sideMenuViewController.SetVisible(isSide);
             _bottomViewController.SetVisible(isBottom);
-            _playerViewController.SetVisible(isBottom);
+            _playerViewController.SetVisible(isBottom && BF_Singleton_MonoBehaviour<UiNavigation>.Instance.CurrentGameUi.Value == BF_Enum.eGameUi.InGame_Ui);
             _tipViewController.SetVisible(isBottom);
         }
 
