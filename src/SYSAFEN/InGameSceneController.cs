@@ -158,6 +158,7 @@ namespace SYSAFEN
             _map.localPosition = new Vector3(0, -46, 0);
             _spawnedList.Add(_map);
 
+            _fishShoal.ExitStage();
             _spawnedList.Remove(_fishShoal.transform);
             BF_PoolManager.Instance.Despawn(BF_PoolManager.ePoolMgrCategory.FishShoal, _fishShoal.transform);
             // Unregister before registering the new shoal so the container hands out the new
