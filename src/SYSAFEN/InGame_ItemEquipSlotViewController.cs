@@ -77,8 +77,8 @@ namespace SYSAFEN
 
         public override void Show()
         {
-            // All slots are reactivated first, because OnSubscribeItem hides capsule slots that
-            // have nothing worn and nothing would turn them back on otherwise.
+            // All slots are reactivated first; OnSubscribeItem then hides capsule slots that
+            // have nothing worn.
             _lureSlot.ItemObject.SetActive(true);
             _lureSlot.Icon.enabled = false;
             _lineSlot.ItemObject.SetActive(true);
@@ -195,6 +195,7 @@ namespace SYSAFEN
             // hidden and its icon re-enabled.
             if (_inventoryVm.GetItemExpCapsule(_inventoryVm.GetWearExpCapsule()) != null)
             {
+                _capsule3Slot.ItemObject.SetActive(true);
                 _capsule3Slot.Icon.enabled = false;
                 _capsule3Slot.ThumbnailImage.texture = Resources.Load($"Texture/UI/Item/Thumbnail/Capsule/SYSAFEN_item_capsule_thum{_inventoryVm.GetWearExpCapsule()}") as Texture2D;
                 _capsule3Slot.AmountText.text = string.Format("x{0}", _inventoryVm.GetItemExpCapsule(_inventoryVm.GetWearExpCapsule()).itemCount);
@@ -207,6 +208,7 @@ namespace SYSAFEN
 
             if (_inventoryVm.GetItemAttackCapsule(_inventoryVm.GetWearAttackCapsule()) != null)
             {
+                _capsule1Slot.ItemObject.SetActive(true);
                 _capsule1Slot.Icon.enabled = false;
                 _capsule1Slot.ThumbnailImage.texture = Resources.Load($"Texture/UI/Item/Thumbnail/Capsule/SYSAFEN_item_capsule_thum{_inventoryVm.GetWearAttackCapsule()}") as Texture2D;
                 _capsule1Slot.AmountText.text = string.Format("x{0}", _inventoryVm.GetItemAttackCapsule(_inventoryVm.GetWearAttackCapsule()).itemCount);
@@ -219,6 +221,7 @@ namespace SYSAFEN
 
             if (_inventoryVm.GetItemSpeedCapsule(_inventoryVm.GetWearSpeedCapsule()) != null)
             {
+                _capsule2Slot.ItemObject.SetActive(true);
                 _capsule2Slot.Icon.enabled = false;
                 _capsule2Slot.ThumbnailImage.texture = Resources.Load($"Texture/UI/Item/Thumbnail/Capsule/SYSAFEN_item_capsule_thum{_inventoryVm.GetWearSpeedCapsule()}") as Texture2D;
                 _capsule2Slot.AmountText.text = string.Format("x{0}", _inventoryVm.GetItemSpeedCapsule(_inventoryVm.GetWearSpeedCapsule()).itemCount);
