@@ -81,8 +81,8 @@ namespace SYSAFEN
             // The break points come back only when the last one finishes fading, so all three stay
             // hidden until then.
             _breakPointVcs[2].OnFadeOutFinished += OnAnimationCompletedLastBreakPoint;
-            // The listener goes through AddOnPlay, so it fires when the fade starts. That hides
-            // the bonus point and schedules the next one as soon as it is hit.
+            // The listener fires when the hit's fade completes; it hides the bonus point and
+            // schedules the next one.
             _bonusPointVc.AddFadeCompleteListener(OnAnimationCompletedBonusPoint);
             _tensionWarningCanvasGroup = _tensionWarningTween.GetComponent<CanvasGroup>();
             _tensionWarningScreenCanvasGroup = _tensionWarningScreenTween.GetComponent<CanvasGroup>();
@@ -288,6 +288,7 @@ namespace SYSAFEN
 
             BF_Sound.Instance.PlayEffect("FX_Alarm_1");
             _eventSystem.BigChanceEventVm.IncreaseScore(2);
+            StopCoroutine(_randomTensionTimeCoroutine);
             _bonusPointVc.Play();
         }
         /// <summary>

@@ -37,7 +37,7 @@ namespace SYSAFEN
         }
         public void AddFadeCompleteListener(UnityAction action)
         {
-            _fadeTween.AddOnPlay(action);
+            _fadeTween.AddOnComplete(action);
         }
         public void SetPosition(float position, float normalPosition)
         {
