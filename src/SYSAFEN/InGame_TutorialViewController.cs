@@ -303,9 +303,9 @@ namespace SYSAFEN
 						}
 						else
 						{
-							// Waits on the state written by FreeStyleTentionCheck, so this only
-							// ends while that loop is still running and sees TentionGetOff.
-							yield return new WaitUntil(() => _tentionState == TutorialTention.TentionGetOff);
+							// Waits on the state written by FreeStyleTentionCheck, so this ends
+							// when that loop sees TentionGetOff or when the loop finishes.
+							yield return new WaitUntil(() => _tentionState == TutorialTention.TentionGetOff || OnFreestyleCompleted);
 							yield return new WaitForSeconds(0.5f);
 							CloseDialog();
 							yield break;
@@ -320,7 +320,7 @@ namespace SYSAFEN
 						}
 						else
 						{
-							yield return new WaitUntil(() => _tentionState == TutorialTention.TentionGetOff);
+							yield return new WaitUntil(() => _tentionState == TutorialTention.TentionGetOff || OnFreestyleCompleted);
 							yield return new WaitForSeconds(0.5f);
 							CloseDialog();
 							yield break;
@@ -649,7 +649,7 @@ namespace SYSAFEN
 
 		public void SetFadeInBlindCanvas()
 		{
-			_blindCavas.DOFade(1, .15f);
+			_blindCavas.DOFade(1, .15f).SetUpdate(true);
 		}
 
 		public void SetFadeOutBlindCanvas()
