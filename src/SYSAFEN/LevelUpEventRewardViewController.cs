@@ -109,35 +109,41 @@ namespace SYSAFEN
                             // here.
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
-                        // The non-gold grants in this switch run before the eventType check. If
-                        // eventType is 1, the item is granted even when the network check fails or
-                        // the ad is never watched.
+                        // The non-gold grants in this switch also run here only when eventType is
+                        // 0. For eventType 1, RewardedVideo grants them after the ad.
                         case 3:
-                            _invenVm.AddItem(_itemIndex, _itemAmount, ItemLearningLocation.QuestReward);
+                            if (eventType == 0)
+                                _invenVm.AddItem(_itemIndex, _itemAmount, ItemLearningLocation.QuestReward);
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
                         case 5:
-                            _invenVm.AddItem(_itemIndex, _itemAmount, ItemLearningLocation.QuestReward);
+                            if (eventType == 0)
+                                _invenVm.AddItem(_itemIndex, _itemAmount, ItemLearningLocation.QuestReward);
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
                         case 8:
-                            _invenVm.AddSponsorItem(_itemIndex);
+                            if (eventType == 0)
+                                _invenVm.AddSponsorItem(_itemIndex);
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
                         case 11:
-                            _invenVm.AddSponsorItem(_itemIndex);
+                            if (eventType == 0)
+                                _invenVm.AddSponsorItem(_itemIndex);
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
                         case 12:
-                            _invenVm.AddSponsorItem(_itemIndex);
+                            if (eventType == 0)
+                                _invenVm.AddSponsorItem(_itemIndex);
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
                         case 15:
-                            _invenVm.AddSponsorItem(_itemIndex);
+                            if (eventType == 0)
+                                _invenVm.AddSponsorItem(_itemIndex);
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
                         case 18:
-                            _aquaVm.OpenAquarium(_itemIndex);
+                            if (eventType == 0)
+                                _aquaVm.OpenAquarium(_itemIndex);
                             _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
                             break;
                         default:
@@ -174,15 +180,38 @@ namespace SYSAFEN
 
         /// <summary>
         /// Ad completion callback. placementId and state are not checked, so any call grants
-        /// _itemAmount as gold regardless of the reward type.
+        /// the cached reward according to its type.
         /// </summary>
         public void RewardedVideo(string placementId, int state)
         {
-            _playerVm.AddGold(_itemAmount);
+            GrantAdReward();
             CreateRewardPaymentsPopup(_itemIndex, _itemAmount, _texture, _typeIndex);
             CompletedAndRewarded();
 
             PlatformService.Adbrix.AdbrixRetention("ADlevelup1");
+        }
+
+        private void GrantAdReward()
+        {
+            switch (_typeIndex)
+            {
+                case 0:
+                    _playerVm.AddGold(_itemAmount);
+                    break;
+                case 3:
+                case 5:
+                    _invenVm.AddItem(_itemIndex, _itemAmount, ItemLearningLocation.QuestReward);
+                    break;
+                case 8:
+                case 11:
+                case 12:
+                case 15:
+                    _invenVm.AddSponsorItem(_itemIndex);
+                    break;
+                case 18:
+                    _aquaVm.OpenAquarium(_itemIndex);
+                    break;
+            }
         }
 
         private void CompletedAndRewarded()
