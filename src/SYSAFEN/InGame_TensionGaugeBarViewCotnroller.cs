@@ -229,10 +229,10 @@ namespace SYSAFEN
                 if (!pointVc.IsVisible)
                     continue;
                 // A point scores when this frame's rise went from at or below it to at or above
-                // it. The first visible point that was not crossed ends the whole loop, so higher
-                // points are not checked that frame.
+                // it. A visible point that was not crossed is passed over, so higher points are
+                // still checked that frame.
                 if (_tensionVm.PreviousTensionValue > position || _tensionVm.TensionValue < position)
-                    return;
+                    continue;
 
                 var score = tuple.Item2;
                 BF_Sound.Instance.PlayEffect("FX_Alarm_1");
