@@ -227,16 +227,15 @@ namespace SYSAFEN
 		}
 
 		/// <summary>
-		/// Counts in 0.02 s ticks rather than real elapsed time; after 50 ticks _castingTime is
-		/// about 1.0, but frame timing can make the wait longer than the sum.
+		/// Counts the seconds since the pin started, adding each frame's elapsed time.
 		/// </summary>
 		private IEnumerator CastingCheckTime()
 		{
 			_castingTime = 0f;
 			while (true)
 			{
-				_castingTime += 0.02f;
-				yield return new WaitForSeconds(0.02f);
+				yield return null;
+				_castingTime += Time.deltaTime;
 			}
 		}
 
