@@ -149,7 +149,7 @@ namespace EVVONEX
             if (!isTournament && isBossAppear)
             {
                 // The last entry of fishListGeneral is treated as the boss.
-                fishIndex = tblStage.fishListGeneral[tblStage.fishListGeneral.Length - 1];
+                fishIndex = tblStage.fishListGeneral.Length - 1;
             }
             else
             {
@@ -172,21 +172,21 @@ namespace EVVONEX
                     //로우 등급 피쉬 퍼센트 설정
                     fishPercent[i + tblStage.fishListGeneral.Length] = (lowGradeFishTotalPercent / tblStage.fishListCommon.Length);
                 }
-                // The value returned is the slot position in fishPercent, so it is mapped back to
-                // the fish id stored in that slot.
-                int slot = BF_Util.ProbabilityRandom(fishPercent);
-                fishIndex = slot < tblStage.fishListGeneral.Length ? tblStage.fishListGeneral[slot] : tblStage.fishListCommon[slot - tblStage.fishListGeneral.Length];
+                fishIndex = BF_Util.ProbabilityRandom(fishPercent);
             }
+            // The slot position in fishPercent is returned; the fish id stored in that slot is
+            // what the checks below compare and look up.
+            int fishId = fishIndex < tblStage.fishListGeneral.Length ? tblStage.fishListGeneral[fishIndex] : tblStage.fishListCommon[fishIndex - tblStage.fishListGeneral.Length];
 
             //보스를 제외한 일반 물고기는
-            if(!isTournament && fishIndex != tblStage.fishListGeneral[tblStage.fishListGeneral.Length - 1])
+            if(!isTournament && fishId != tblStage.fishListGeneral[tblStage.fishListGeneral.Length - 1])
             {
-                BB_GlobalData.isLuckyFish = IsLuckyFish(fishIndex, playerVm);
+                BB_GlobalData.isLuckyFish = IsLuckyFish(fishId, playerVm);
                 // Special is rolled only when lucky fails, so one catch is never both;
                 // isSpecialFish is left unchanged from earlier when lucky succeeds.
                 if(!BB_GlobalData.isLuckyFish)
                 {
-                    BB_GlobalData.isSpecialFish = IsSpecialFish(fishIndex, playerVm);
+                    BB_GlobalData.isSpecialFish = IsSpecialFish(fishId, playerVm);
                 }
             }
 
