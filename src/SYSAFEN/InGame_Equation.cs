@@ -499,10 +499,10 @@ namespace SYSAFEN
 		// 레벨에 따른 무게 변경 비율
 		private static float GetWeightLevelRate()
 		{
-			var stageRecord = _player.StageRecord;
+			var stageRecord = _player.IsTournament ? BF_Table.Instance.GetTblStage(GetStageByTournament(_player.StageRecord.index, _player.Level)) : _player.StageRecord;
 
-			// Position of the fish level inside the stage range, 0 to 1; equal min and max divide
-			// by zero.
+			// Position of the fish level inside the range of the stage it was rolled in (in a
+			// tournament the world's stage for the player's level, as in GetFishLevel), 0 to 1.
 			var rate = (float)(_fish.Level - stageRecord.fishLevelMin) / (stageRecord.fishLevelMax - stageRecord.fishLevelMin);
 			// Then rolled between that position and 1.2 and truncated to two decimals.
 			rate = BF_Util.RandomRange(rate, 1.2f);
