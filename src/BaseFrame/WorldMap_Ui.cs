@@ -906,7 +906,7 @@ namespace BaseFrame
             // The back key closes the box. CloseRewardBox removes this registration itself.
             BF_Singleton_MonoBehaviour<UiNavigation>.Instance.RegisterBackEvent(CloseRewardBox);
             RectTransforms["Button_Retry"].gameObject.SetActive(false);
-
+            RectTransforms["Button_Ok"].gameObject.SetActive(false);
             RectTransforms["NoRetry"].gameObject.SetActive(false);
 
             BF_Singleton<BF_Sound>.Instance.PlayEffect("FX_Box_Open");
@@ -1156,6 +1156,8 @@ namespace BaseFrame
             sponsorList.Clear();
             getGold = 0;
             openCount = 0;
+            RectTransforms["Button_Retry"].gameObject.SetActive(false);
+            RectTransforms["Button_Ok"].gameObject.SetActive(false);
 
             RectTransforms["WorldMap_RewardPopup_Card1_Button"].gameObject.SetActive(true);
             RectTransforms["WorldMap_RewardPopup_Card1_back"].gameObject.SetActive(true);

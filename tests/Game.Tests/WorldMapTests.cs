@@ -117,6 +117,15 @@ namespace Game.Tests
             Assert.Null(Active("WorldMap_RewardPopup"));
             Assert.Null(Active("Button_WorldMap_Reward"));
             Assert.True(Player.Gold.Value >= gold);
+
+            // the next box opens with its cards face down and no OK to take it empty
+            for (int i = 0; i < 20; i++) Quests.AddWorldMapRewardCount(10000);
+            Click("_noButton");
+            Click("_bottomViewController/_backButton");
+            OpenMap();
+            Click("Button_WorldMap_Reward");
+            Assert.NotNull(Active("WorldMap_RewardPopup_Card1_Button"));
+            Assert.Null(Active("Button_Ok"));
             Assert.Empty(Engine.Errors);
         }
 
@@ -130,13 +139,16 @@ namespace Game.Tests
             Click("Button_WorldMap_Reward");
             for (int card = 1; card <= 3; card++) Click($"WorldMap_RewardPopup_Card{card}_Button");
 
-            // the first retry takes the gold and turns the cards back; the next one is priced in diamonds
+            // the first retry takes the gold and turns the cards back, hiding Retry and OK until they are drawn;
+            // the next one is priced in diamonds
             Click("Button_Retry");
             Assert.Equal(0, Player.Gold.Value);
             Assert.NotNull(Active("WorldMap_RewardPopup_Card1_Button"));
+            Assert.Null(Active("Button_Retry"));
+            Assert.Null(Active("Button_Ok"));
+            for (int card = 1; card <= 3; card++) Click($"WorldMap_RewardPopup_Card{card}_Button");
             Assert.Equal(box.retryPrice[1].ToString(), TextOf("Price_Text"));
             Assert.Equal("SYSAFEN_upmenu_dia_img02", Active("Price_icon").GetComponent<Image>().sprite.name);
-            for (int card = 1; card <= 3; card++) Click($"WorldMap_RewardPopup_Card{card}_Button");
 
             // the second wants diamonds the player lacks: a notice, the cards stay drawn
             Assert.True(Player.Diamond.Value < box.retryPrice[1]);
