@@ -164,6 +164,10 @@ namespace Game.Tests
             Host.Execute("wait 0.5");
             Assert.NotNull(Active("Main"));
             Assert.Null(Active("Detail_Blind"));
+            // the middle bar is back: a category still lists its slots
+            Click("Main_Face");
+            Host.Execute("wait 0.5");
+            Assert.NotNull(Active("Middle_Slot1"));
 
             Click("_userDetailViewBtn");
             Host.Execute("wait 0.5");

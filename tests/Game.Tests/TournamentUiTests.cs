@@ -45,6 +45,12 @@ namespace Game.Tests
             Host.Execute("wait 0.5");
             Assert.True(Active("Progress").GetComponent<TournamentProgressViewController>().IsVisible);
             Assert.False(Active("Preparing").GetComponent<TournamentPreparingViewController>().IsVisible);
+            // the first cup's last result holds no rank of the player's
+            Click("Progress/_lastResultButton");
+            Host.Execute("wait 0.5");
+            Assert.Empty(Engine.Errors);
+            Host.Execute("key Escape");
+            Host.Execute("wait 0.5");
 
             Click("Progress/_playButton");
             Host.Execute("wait 1");
