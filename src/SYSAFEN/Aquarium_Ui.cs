@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using time = System.TimeSpan;
 using Random = UnityEngine.Random;
 using UnityEngine;
 using UnityEngine.UI;
@@ -408,7 +407,7 @@ namespace SYSAFEN
             {
                 // Hours are the whole hours left and Minutes is the TimeSpan component. A fish 26
                 // hours from full growth shows "26h 0m".
-                time elapsedTime = _fishInfo.maxGlowTime - BF_Time.GetNowDateTime();
+                TimeSpan elapsedTime = _fishInfo.maxGlowTime - BF_Time.GetNowDateTime();
                 Labels["Fish_Growth_time_Text"].text = string.Format("{0}h {1}m", (int)elapsedTime.TotalHours, elapsedTime.Minutes);
             }
             var gold = GetNowFishGold(_fishInfo);
@@ -433,10 +432,10 @@ namespace SYSAFEN
         /// </summary>
         public float GetFishGrowthRate(FishInfo _fishInfo)
         {
-            time maxFishElapsedTime = (_fishInfo.maxGlowTime - _fishInfo.getTime);
+            TimeSpan maxFishElapsedTime = (_fishInfo.maxGlowTime - _fishInfo.getTime);
             int maxFishElaspedSec = (int)maxFishElapsedTime.TotalSeconds;
 
-            time fishElapsedTime = (BF_Time.GetNowDateTime() - _fishInfo.getTime);
+            TimeSpan fishElapsedTime = (BF_Time.GetNowDateTime() - _fishInfo.getTime);
             int fishElaspedSec = (int)fishElapsedTime.TotalSeconds;
 
             float fishElapsedRate = (float)fishElaspedSec / (float)maxFishElaspedSec;
