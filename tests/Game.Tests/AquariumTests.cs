@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The aquarium list (J29) and a tank (J30), reached from the side menu.</summary>
+    /// <summary>The aquarium list and a tank, reached from the side menu.</summary>
     public class AquariumTests : UiTest
     {
         static AquariumViewModel Aquariums => BF_App.Ioc.GetInstance<AquariumViewModel>();
@@ -31,7 +31,7 @@ namespace Game.Tests
 
         static string RowText(int tank, string label) => TextOf(Row(tank) + "/" + label);
 
-        // J29: a gold tank is bought from its row, then the player enters the free tank.
+        // a gold tank is bought from its row, then the player enters the free tank.
         [Fact]
         public void BuyATankWithGoldThenEnterTheFirstTank()
         {
@@ -98,7 +98,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J30: a kept fish is picked in the tank and sold for its grown value.
+        // a kept fish is picked in the tank and sold for its grown value.
         [Fact]
         public void SellTheSelectedFishForItsGrownValue()
         {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The fish archive (J28): per-stage lists, the catch-count and full-collection gold, world paging.</summary>
+    /// <summary>The fish archive: per-stage lists, the catch-count and full-collection gold, world paging.</summary>
     public class ArchiveTests : UiTest
     {
         static FishArchiveViewModel Archive => BF_App.Ioc.GetInstance<FishArchiveViewModel>();
@@ -21,7 +21,7 @@ namespace Game.Tests
 
         static string Slot(int stage, int fishId) => $"Archive_Content_{stage}/Archive_fish_slot{fishId}";
 
-        // J28: a fish caught twice offers its species gold in its slot; taking it moves to the next step.
+        // a fish caught twice offers its species gold in its slot; taking it moves to the next step.
         [Fact]
         public void SecondCatchOffersTheSpeciesGoldAndTakingItMovesToTheNextStep()
         {

@@ -8,13 +8,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The base-info overlay (J4), and the popups over the game: level up (J17) and the special-fish buff (J18).</summary>
+    /// <summary>The base-info overlay, and the popups over the game: level up and the special-fish buff.</summary>
     public class BaseInfoTests : UiTest
     {
         static InGameSceneController Scene => InGameSceneController.Ioc.GetInstance<InGameSceneController>();
         static StageViewModel Stages => BF_App.Ioc.GetInstance<StageViewModel>();
 
-        // J4: the bars follow the player, open their screens, and swap menu for back off the game screen.
+        // the bars follow the player, open their screens, and swap menu for back off the game screen.
         [Fact]
         public void BarsFollowThePlayerOpenTheirScreensAndSwapMenuForBack()
         {
@@ -73,7 +73,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J17: a level up to a stage's recommended level grants the level's reward and offers that stage.
+        // a level up to a stage's recommended level grants the level's reward and offers that stage.
         [Fact]
         public void LevelUpGrantsTheLevelsRewardsAndMovesToTheNewStage()
         {
@@ -167,7 +167,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J18: the special-fish popup rolls one buff; OK stamps it on the current stage.
+        // the special-fish popup rolls one buff; OK stamps it on the current stage.
         [Fact]
         public void SpecialFishPopupStampsTheBuffItShowsOnTheStage()
         {

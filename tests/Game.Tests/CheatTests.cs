@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The cheat key panel (J35) and the dev test screens (J37) in the host's "Dev" scene.</summary>
+    /// <summary>The cheat key panel and the dev test screens in the host's "Dev" scene.</summary>
     public class CheatTests : DevSceneTest
     {
         static PlayerViewModel Player => BF_App.Ioc.GetInstance<PlayerViewModel>();

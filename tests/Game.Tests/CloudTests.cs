@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Cloud save and load from the side menu (J5); the in-game platform login and account link (J6).</summary>
+    /// <summary>Cloud save and load from the side menu; the in-game platform login and account link.</summary>
     public class CloudTests : GameTest
     {
 
@@ -45,7 +45,7 @@ namespace Game.Tests
             BF_DataManager.Instance.SavePlayerLocalData();
         }
 
-        // J5: save to the cloud, spend, load back: the restart brings the saved gold back.
+        // save to the cloud, spend, load back: the restart brings the saved gold back.
         [Fact]
         public void CloudSaveThenLoadRestartsOnTheSavedGame()
         {
@@ -111,7 +111,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J6: a guest signs in from the side menu; the account has no save, so the play goes on under it.
+        // a guest signs in from the side menu; the account has no save, so the play goes on under it.
         [Fact]
         public void GuestSignsInAndKeepsThePlayWhenTheAccountHasNoSave()
         {

@@ -28,7 +28,7 @@ namespace Game.Tests
             host.Execute("wait 1");
         }
 
-        /// <summary>The tutorial done, with the player on level 2, so one catch's exp cannot bring a level-up popup (J17) into the result.</summary>
+        /// <summary>The tutorial done, with the player on level 2, so one catch's exp cannot bring a level-up popup into the result.</summary>
         public static void SkipTutorial(Host host)
         {
             BF_App.Ioc.GetInstance<PlayerViewModel>().AddExp(BF_Table.Instance.GetTblUser(1).exp_total + 1);
@@ -93,7 +93,7 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>The fishing itself (J11–J16): ready, cast and bite, fight, landing, the catch's result, the lost fish.</summary>
+    /// <summary>The fishing itself: ready, cast and bite, fight, landing, the catch's result, the lost fish.</summary>
     public class FishingTests : UiTest
     {
         const int Stage = 11000;
@@ -109,7 +109,7 @@ namespace Game.Tests
         static InventoryViewModel Inventory => BF_App.Ioc.GetInstance<InventoryViewModel>();
         static FishShoalController Shoal => InGameSceneController.Ioc.GetInstance<FishShoalController>();
 
-        // J11: Ready shows the hub with the stage's repeat quest; the reel button hides the hub and casts.
+        // Ready shows the hub with the stage's repeat quest; the reel button hides the hub and casts.
         [Fact]
         public void ReadyShowsTheHubAndTheRepeatQuestAndTheReelButtonCasts()
         {
@@ -138,7 +138,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J11: with the line or the lure used up, the reel tap opens the tackle box on that page instead of casting.
+        // with the line or the lure used up, the reel tap opens the tackle box on that page instead of casting.
         [Fact]
         public void WithNoLineOrLureLeftTheReelTapOpensTheTackleBoxOnThatPage()
         {
@@ -174,7 +174,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J12: a tap a bar scores the lure action; the bite hooks the picked fish of the shoal and uses up one lure and one line.
+        // a tap a bar scores the lure action; the bite hooks the picked fish of the shoal and uses up one lure and one line.
         [Fact]
         public void CastingScoresEachBarAndTheBiteHooksTheShoalsFishAndUsesUpLureAndLine()
         {
@@ -215,7 +215,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J13: the reel held down too long: the tension stays at the top and the line breaks.
+        // the reel held down too long: the tension stays at the top and the line breaks.
         [Fact]
         public void HoldingTheReelTooLongBreaksTheLine()
         {
@@ -234,7 +234,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J13/J14: reeling by the gauge wears the fish down and brings it in; the landing lifts it to the player.
+        // reeling by the gauge wears the fish down and brings it in; the landing lifts it to the player.
         [Fact]
         public void ReelingByTheGaugeWearsTheFishDownAndTheLandingLiftsItToThePlayer()
         {
@@ -252,7 +252,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J13: a fish landed while the big chance's ball is in the zone ends the trigger with the fight.
+        // a fish landed while the big chance's ball is in the zone ends the trigger with the fight.
         [Fact]
         public void AFishLandedDuringTheBigChanceEndsItsTriggerWithTheFight()
         {
@@ -272,7 +272,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J15: selling pays the shown gold and exp, counts the sale and advances the stage quest that names the fish.
+        // selling pays the shown gold and exp, counts the sale and advances the stage quest that names the fish.
         [Fact]
         public void SellingPaysTheShownGoldAndExpAndAdvancesTheQuestThatNamesTheFish()
         {
@@ -343,7 +343,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J15: a lucky fish's result offers its box once: the tap pays one reward and the box is gone.
+        // a lucky fish's result offers its box once: the tap pays one reward and the box is gone.
         [Fact]
         public void ALuckyFishsBoxPaysOneRewardAndIsGone()
         {
@@ -362,7 +362,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J16: a slack line loses the fish; offline the retry costs the fish's retry price in gold and casts it again.
+        // a slack line loses the fish; offline the retry costs the fish's retry price in gold and casts it again.
         [Fact]
         public void OfflineRetryCostsGoldAndCastsTheSameFishAgain()
         {

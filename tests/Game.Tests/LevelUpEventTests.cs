@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The level-up event (J31), opened from the quest tank's row in the aquarium list.</summary>
+    /// <summary>The level-up event, opened from the quest tank's row in the aquarium list.</summary>
     public class LevelUpEventTests : UiTest
     {
         static AquariumViewModel Aquariums => BF_App.Ioc.GetInstance<AquariumViewModel>();
@@ -23,7 +23,7 @@ namespace Game.Tests
             Assert.NotNull(Active("Reward5_1"));
         }
 
-        // J31: at level 5 the level-5 gold reward is claimed once, and its key is kept.
+        // at level 5 the level-5 gold reward is claimed once, and its key is kept.
         [Fact]
         public void ALevel5RewardIsClaimedAndItsKeyIsStored()
         {

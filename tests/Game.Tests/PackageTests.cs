@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Packages (J25): the hot-package popup the management screen opens for cash sponsors; store billing pays them.</summary>
+    /// <summary>Packages: the hot-package popup the management screen opens for cash sponsors; store billing pays them.</summary>
     public class PackageTests : UiTest
     {
         static InventoryViewModel Inventory => BF_App.Ioc.GetInstance<InventoryViewModel>();
@@ -29,7 +29,7 @@ namespace Game.Tests
             Assert.True(IsOn("Tab_SponPack"));
         }
 
-        // J25: a paid sponsor pack gives its sponsors and diamonds once, then shows sold out.
+        // a paid sponsor pack gives its sponsors and diamonds once, then shows sold out.
         [Fact]
         public void PaidSponsorPackGivesItsItemsOnceAndIsSoldOut()
         {

@@ -25,7 +25,7 @@ namespace Game.Tests
         protected static bool Interactable(string nameOrPath) => Active(nameOrPath).GetComponent<Button>().interactable;
     }
 
-    /// <summary>The platform sample screens J38–J46 over the service stand-ins.</summary>
+    /// <summary>The platform sample screens over the service stand-ins.</summary>
     public class PlatformExampleTests : DevSceneTest
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The in-game quest panel of the Ready phase and the slide-down banner of finished quests (J20).</summary>
+    /// <summary>The in-game quest panel of the Ready phase and the slide-down banner of finished quests.</summary>
     public class QuestUiTests : UiTest
     {
         const int Stage = 11000;
@@ -19,7 +19,7 @@ namespace Game.Tests
             for (int i = 0; i < times; i++) Quests.AddProgressByFish(Stage, fishId, 1f, 30f);
         }
 
-        // J20: a finished scenario mission is paid from its detail (gold, exp and items) and the slot moves to the next step.
+        // a finished scenario mission is paid from its detail (gold, exp and items) and the slot moves to the next step.
         [Fact]
         public void FinishedScenarioMissionIsPaidFromTheQuestPanel()
         {
@@ -56,7 +56,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J20: a repeat mission pays gold and exp from the quest panel, the next one from the stage screen.
+        // a repeat mission pays gold and exp from the quest panel, the next one from the stage screen.
         [Fact]
         public void RepeatMissionPaysGoldAndExpThenTheNextOneStarts()
         {

@@ -14,12 +14,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The settings screen (J32): the sound switch and the customer-support reward check.</summary>
+    /// <summary>The settings screen: the sound switch and the customer-support reward check.</summary>
     public class SettingTests : UiTest
     {
         static BF_Sound Sound => BF_Sound.Instance;
 
-        // J32: the sound switch silences the game, and it starts silent next time.
+        // the sound switch silences the game, and it starts silent next time.
         [Fact]
         public void TheSoundSwitchTurnsSoundOffAndItStaysOff()
         {
@@ -45,7 +45,7 @@ namespace Game.Tests
 
         static Color ColorOf(string name) => Active(name).GetComponent<Text>().color;
 
-        // J32: the length unit switches between cm and yd; the screen opens with its unit labels and the language arrow closed.
+        // the length unit switches between cm and yd; the screen opens with its unit labels and the language arrow closed.
         [Fact]
         public void TheLengthUnitSwitchesBetweenCmAndYd()
         {
@@ -96,7 +96,7 @@ namespace Game.Tests
             return port;
         }
 
-        // J32: the reward server's answer is the diamonds the player gets.
+        // the reward server's answer is the diamonds the player gets.
         [Fact]
         public void TheSupportRewardCheckAddsTheDiamondsTheServerAnswers()
         {

@@ -5,10 +5,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The item info slide-in (J34) and the input blocker.</summary>
+    /// <summary>The item info slide-in and the input blocker.</summary>
     public class SlidePopupTests : UiTest
     {
-        // J34: a sponsor's info button slides in its name and effect, which slides out again.
+        // a sponsor's info button slides in its name and effect, which slides out again.
         [Fact]
         public void ASponsorsInfoButtonSlidesInItsNameAndEffect()
         {
@@ -27,7 +27,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J34: an item in a reward list slides in its stats; a tap while it shows changes nothing.
+        // an item in a reward list slides in its stats; a tap while it shows changes nothing.
         [Fact]
         public void AnItemsInfoShowsItsStatsAndATapWhileItShowsIsIgnored()
         {

@@ -5,12 +5,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Sponsor gear: bought on the sponsorship screen (J26), worn on the management screen (J27).</summary>
+    /// <summary>Sponsor gear: bought on the sponsorship screen, worn on the management screen.</summary>
     public class SponsorTests : UiTest
     {
         static InventoryViewModel Inventory => BF_App.Ioc.GetInstance<InventoryViewModel>();
 
-        // J26: a gold sponsor of the cap list is bought for its extra price and owned from then on.
+        // a gold sponsor of the cap list is bought for its extra price and owned from then on.
         [Fact]
         public void GoldCapSponsorIsBoughtFromTheCapList()
         {
@@ -78,7 +78,7 @@ namespace Game.Tests
 
         static float AbilityAlpha => Active("Middle_Ability_Text").GetComponent<UnityEngine.CanvasGroup>().alpha;
 
-        // J27: an owned cap is worn from the face category, and a second tap takes it off.
+        // an owned cap is worn from the face category, and a second tap takes it off.
         [Fact]
         public void OwnedCapIsWornAndTakenOffOnTheManagementScreen()
         {
@@ -131,7 +131,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J27: a badge from the save is listed, picked and worn; its attack counts in my info.
+        // a badge from the save is listed, picked and worn; its attack counts in my info.
         [Fact]
         public void OwnedBadgeIsPickedAndWornOnTheManagementScreen()
         {
@@ -150,7 +150,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J27: the user detail opens over the categories; its close button and Back close it again.
+        // the user detail opens over the categories; its close button and Back close it again.
         [Fact]
         public void UserDetailClosesWithItsButtonAndWithBack()
         {

@@ -97,7 +97,7 @@ namespace Game.Tests
             AssertNoStageErrors();
         }
 
-        // J10: the stage screen's buttons: the repeat reward, the scenario list, a slot's detail and its reward.
+        // the stage screen's buttons: the repeat reward, the scenario list, a slot's detail and its reward.
         [Fact]
         public void StageRewardsAreTakenFromTheListDetailAndTheRepeatButton()
         {

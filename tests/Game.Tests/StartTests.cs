@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The start: title, data load and login (J1), the InGame scene (J2), the Aquarium scene (J3).</summary>
+    /// <summary>The start: title, data load and login, the InGame scene, the Aquarium scene.</summary>
     public class StartTests : GameTest
     {
 
@@ -43,7 +43,7 @@ namespace Game.Tests
             BF_DataManager.Instance.SavePlayerLocalData();
         }
 
-        // J1: the title shows the version, fills the bar, signs the player in on a new save and enters InGame.
+        // the title shows the version, fills the bar, signs the player in on a new save and enters InGame.
         [Fact]
         public void FirstStartShowsVersionFillsBarAndEntersInGameOnNewSave()
         {
@@ -150,7 +150,7 @@ namespace Game.Tests
             Assert.Equal("Alice", Save.PlayerGroup.nickName);
         }
 
-        // J2: the InGame scene spawns the world, registers the scene services and pushes InGame_Ui.
+        // the InGame scene spawns the world, registers the scene services and pushes InGame_Ui.
         [Fact]
         public void InGameSceneSpawnsTheWorldAndPushesInGameUi()
         {
@@ -214,7 +214,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J3: the Aquarium scene pushes Aquarium_Ui for the tank picked in the aquarium list.
+        // the Aquarium scene pushes Aquarium_Ui for the tank picked in the aquarium list.
         [Fact]
         public void AquariumSceneShowsThePickedTankAndOpensItsSlotList()
         {

@@ -5,12 +5,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The tackle box (J22) and its ad shop (J23).</summary>
+    /// <summary>The tackle box and its ad shop.</summary>
     public class TackleBoxTests : UiTest
     {
         static InventoryViewModel Inventory => BF_App.Ioc.GetInstance<InventoryViewModel>();
 
-        // J22: the rod is upgraded to the next one for its gold price, and the rod in hand changes.
+        // the rod is upgraded to the next one for its gold price, and the rod in hand changes.
         [Fact]
         public void RodUpgradeTakesTheNextRodsPriceAndPutsItInHand()
         {
@@ -32,7 +32,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J23: the ad shop opens from its button; a watched video gives the slot's reward and uses one of its views.
+        // the ad shop opens from its button; a watched video gives the slot's reward and uses one of its views.
         [Fact]
         public void AdShopVideoGivesTheRewardAndCountsTheViewDown()
         {
@@ -97,7 +97,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J22: two packs of a gold lure cost twice its price and put ten lures in the box.
+        // two packs of a gold lure cost twice its price and put ten lures in the box.
         [Fact]
         public void LuresBoughtForGoldThroughTheCountPopupGoToTheBox()
         {
@@ -166,7 +166,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J22: an owned attack capsule is equipped from its cell and shows in the equipped slot.
+        // an owned attack capsule is equipped from its cell and shows in the equipped slot.
         [Fact]
         public void AnOwnedCapsuleIsEquippedFromItsCell()
         {

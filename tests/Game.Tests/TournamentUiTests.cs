@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The world tournament screens (J21): from the world map's tournament mark to the cup in the game and back.</summary>
+    /// <summary>The world tournament screens: from the world map's tournament mark to the cup in the game and back.</summary>
     public class TournamentUiTests : UiTest
     {
         static TournamentViewModel Cup => BF_App.Ioc.GetInstance<TournamentViewModel>();
@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.Equal(BF_Enum.eGameUi.Tournament_Ui, Nav.GetCurrentGameUi());
         }
 
-        // J21: the preparing page turns into the running cup by itself; Play enters the cup's water.
+        // the preparing page turns into the running cup by itself; Play enters the cup's water.
         [Fact]
         public void PreparingCupStartsOnTheClockAndPlayEntersIt()
         {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The first-play tutorial (J19): a new save plays it in the InGame scene until the plain game takes over.</summary>
+    /// <summary>The first-play tutorial: a new save plays it in the InGame scene until the plain game takes over.</summary>
     public class TutorialTests : UiTest
     {
         static bool DialogUp => Angler.Touchable("Tutorial_Ui001/_skipButton") && Active("Tutorial_Ui001/_skipButton").GetComponent<Button>().IsInteractable();
@@ -33,7 +33,7 @@ namespace Game.Tests
             Host.Execute("wait 0.05");
         }
 
-        // J19: dialogs, cast, fight and landing of the fixed fish; the end is saved and the next start plays the plain game.
+        // dialogs, cast, fight and landing of the fixed fish; the end is saved and the next start plays the plain game.
         [Fact]
         public void ANewPlayerPlaysTheTutorialThroughAndTheNextStartOpensThePlainGame()
         {

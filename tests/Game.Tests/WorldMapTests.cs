@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The world map (J7) with its reward box (J8) and fishing licence (J9), opened from the bottom bar.</summary>
+    /// <summary>The world map with its reward box and fishing licence, opened from the bottom bar.</summary>
     public class WorldMapTests : UiTest
     {
         static QuestViewModel Quests => BF_App.Ioc.GetInstance<QuestViewModel>();
@@ -20,7 +20,7 @@ namespace Game.Tests
             Assert.Equal(BF_Enum.eGameUi.WorldMap_Ui, Nav.GetCurrentGameUi());
         }
 
-        // J7: the map shows the open and locked stages of the world, pages through worlds and opens a stage.
+        // the map shows the open and locked stages of the world, pages through worlds and opens a stage.
         [Fact]
         public void MapShowsTheWorldsStagesPagesAndOpensTheStageScreen()
         {
@@ -51,7 +51,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J10: an open stage picked on the map is entered with Play.
+        // an open stage picked on the map is entered with Play.
         [Fact]
         public void OpenStagePickedOnTheMapIsPlayed()
         {
@@ -94,7 +94,7 @@ namespace Game.Tests
             Assert.Empty(Engine.Errors);
         }
 
-        // J8: ten fish in the world open the first box; three cards are drawn and OK grants them once.
+        // ten fish in the world open the first box; three cards are drawn and OK grants them once.
         [Fact]
         public void TenFishOpenTheRewardBoxWhoseCardsAreGrantedOnOk()
         {
@@ -163,7 +163,7 @@ namespace Game.Tests
             Assert.Equal(3, Notice.Detail.Split('\n').Length);
         }
 
-        // J9: the first world's licence quest done, its reward gives badge 1 and the quest's gold.
+        // the first world's licence quest done, its reward gives badge 1 and the quest's gold.
         [Fact]
         public void FinishedLicenceGivesItsBadgeAndGoldOnce()
         {
