@@ -97,59 +97,12 @@ namespace SYSAFEN
                     BF_PopupManager.Instance.OpenSlideRewardItemInfo(_itemIndex, (RewardItemType)_typeIndex);
                     break;
                 case LevelUpEventViewModel.RewardStateType.CompletedAndNotRewarded:
-                    switch (_typeIndex)
-                    {
-                        case 0:
-                            // When eventType is 1, gold is not added here. RewardedVideo adds it
-                            // after the ad. Type 0 with eventType 0 grants gold immediately.
-                            if (eventType == 0)
-                                _playerVm.AddGold(_itemAmount);
-                            // The texture is loaded in every branch, including default, because
-                            // the reward popup needs it whether or not the type grants anything
-                            // here.
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        // The non-gold grants in this switch also run here only when eventType is
-                        // 0. For eventType 1, RewardedVideo grants them after the ad.
-                        case 3:
-                            if (eventType == 0)
-                                _invenVm.AddItem(_itemIndex, _itemAmount, ItemLearningLocation.QuestReward);
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        case 5:
-                            if (eventType == 0)
-                                _invenVm.AddItem(_itemIndex, _itemAmount, ItemLearningLocation.QuestReward);
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        case 8:
-                            if (eventType == 0)
-                                _invenVm.AddSponsorItem(_itemIndex);
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        case 11:
-                            if (eventType == 0)
-                                _invenVm.AddSponsorItem(_itemIndex);
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        case 12:
-                            if (eventType == 0)
-                                _invenVm.AddSponsorItem(_itemIndex);
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        case 15:
-                            if (eventType == 0)
-                                _invenVm.AddSponsorItem(_itemIndex);
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        case 18:
-                            if (eventType == 0)
-                                _aquaVm.OpenAquarium(_itemIndex);
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                        default:
-                            _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
-                            break;
-                    }
+                    // Only eventType 0 is granted on the click; for eventType 1 RewardedVideo grants
+                    // it after the ad. The texture is loaded for every type, because the reward
+                    // popup needs it whether or not anything is granted here.
+                    if (eventType == 0)
+                        GrantReward();
+                    _texture = ResourcesHelper.LoadRewardThumbnailTexture(_typeIndex, _itemIndex);
 
                     // For ad-gated rewards the popup, the greyed-out state and the key
                     // invalidation all wait for RewardedVideo. Without a network connection the
@@ -184,14 +137,15 @@ namespace SYSAFEN
         /// </summary>
         public void RewardedVideo(string placementId, int state)
         {
-            GrantAdReward();
+            GrantReward();
             CreateRewardPaymentsPopup(_itemIndex, _itemAmount, _texture, _typeIndex);
             CompletedAndRewarded();
 
             PlatformService.Adbrix.AdbrixRetention("ADlevelup1");
         }
 
-        private void GrantAdReward()
+        /// <summary>Grants the cached reward by its type: gold, an item, a sponsor item or an aquarium.</summary>
+        private void GrantReward()
         {
             switch (_typeIndex)
             {
