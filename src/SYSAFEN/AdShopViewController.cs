@@ -136,6 +136,7 @@ namespace SYSAFEN
                     sec -= coolTime;
                     _invenVm.SetAdRewardCnt(index, _invenVm.GetAdRewardCnt(index) + 1);
                 }
+                _adList[index].btn.interactable = true;
 
                 // The leftover seconds are added to now, so the stored time is when the next view
                 // is due, not when the last was used.

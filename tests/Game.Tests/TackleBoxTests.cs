@@ -94,6 +94,7 @@ namespace Game.Tests
             adShop.Show();
             Host.Execute("wait 0.3");
             Assert.Equal("1/3", TextOf("AdShop_Count1"));
+            Assert.True(Active("AdShop_Item1").GetComponent<UnityEngine.UI.Button>().interactable);
             Assert.Empty(Engine.Errors);
         }
 
