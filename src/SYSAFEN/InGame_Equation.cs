@@ -499,7 +499,7 @@ namespace SYSAFEN
 		// 레벨에 따른 무게 변경 비율
 		private static float GetWeightLevelRate()
 		{
-			var stageRecord = _player.IsTournament ? BF_Table.Instance.GetTblStage(GetStageByTournament(_player.StageRecord.index, _player.Level)) : _player.StageRecord;
+			var stageRecord = GetFishStageRecord();
 
 			// Position of the fish level inside the range of the stage it was rolled in (in a
 			// tournament the world's stage for the player's level, as in GetFishLevel), 0 to 1.
@@ -1016,6 +1016,13 @@ namespace SYSAFEN
 			return distanceValue;
 		}
 
+		// The stage the fish was rolled in: in a tournament the world's stage for the player's
+		// level (GetFishLevel), not the world row, whose level range is 0-0.
+		private static tbl_stage GetFishStageRecord()
+		{
+			return _player.IsTournament ? BF_Table.Instance.GetTblStage(GetStageByTournament(_player.StageRecord.index, _player.Level)) : _player.StageRecord;
+		}
+
 		// 물고기 획득 한 경험치
 		public static int GetExpByCatchedFish(float extraRate = 0f)
 		{
@@ -1023,7 +1030,7 @@ namespace SYSAFEN
 			var fishStatRecord = _fish.StatusRecord;
 			var valueOfByLv = 1f;		//고렙 상태 볼 때 보상배율. 주의!
 			
-			if (_player.StageRecord.fishLevelMax < _player.Level) {
+			if (GetFishStageRecord().fishLevelMax < _player.Level) {
 				// Only players above the stage's top fish level get reduced rewards, lowered per
 				// level of gap and clamped to the table range.
 				valueOfByLv = fishRecord.expLvValueMax - (_player.Level - _fish.Level) * fishRecord.expFishLvWeight;
@@ -1049,7 +1056,7 @@ namespace SYSAFEN
 			var fishStatRecord = _fish.StatusRecord;
 			var valueOfByLv = 1f;		//고렙 상태 볼 때 보상배율. 주의!
 
-			if (_player.StageRecord.fishLevelMax < _player.Level) {
+			if (GetFishStageRecord().fishLevelMax < _player.Level) {
 				valueOfByLv = fishRecord.goldLvValueMax - (_player.Level - _fish.Level) * fishRecord.goldFishLvWeight;
 				valueOfByLv = Mathf.Clamp(valueOfByLv, fishRecord.goldLvValueMin, fishRecord.goldLvValueMax);
 			}

@@ -66,15 +66,25 @@ namespace Game.Tests
         public void TournamentCastsPickFromTheWorldListsWithoutBossTries()
         {
             var world = BF_Table.Instance.GetTblStage(10000);
+            BF_App.Ioc.GetInstance<PlayerViewModel>().Level.Value = 10;
             var picks = Cast(10000, true, 500);
 
             AssertPicksFromLists(world, picks);
             Assert.All(picks, x => Assert.False(x.IsTryBoss));
             Assert.True(picks.Select(x => x.FishId).Distinct().Count() > 3);
-            // the fish level comes from the world's stage the player's level reaches (level 1: the first)
-            var first = BF_Table.Instance.GetTblStage(11000);
-            Assert.InRange(m_fish.Level, first.fishLevelMin, first.fishLevelMax);
+            // the fish level comes from the world's stage the player's level reaches (level 10: the second)
+            var second = BF_Table.Instance.GetTblStage(12000);
+            Assert.InRange(m_fish.Level, second.fishLevelMin, second.fishLevelMax);
             Assert.Equal(0, BF_App.Ioc.GetInstance<StageViewModel>().GetNoBossCount(10000));
+
+            // a fish in that stage's range pays as it does there, without the cut for an over-level player
+            m_fish.SetAttribute(null);
+            InGame_Equation.SetFish(m_fish.FishId, second.fishLevelMin);
+            int exp = InGame_Equation.GetExpByCatchedFish(), gold = InGame_Equation.GetGoldByCatchedFish(0f, 0f);
+            InGame_Equation.SetPlayer(BF_App.Ioc.GetInstance<PlayerViewModel>(), BF_App.Ioc.GetInstance<PlayStateViewModel>(),
+                12000, false, BF_App.Ioc.GetInstance<InventoryViewModel>());
+            Assert.Equal(exp, InGame_Equation.GetExpByCatchedFish());
+            Assert.Equal(gold, InGame_Equation.GetGoldByCatchedFish(0f, 0f));
         }
     }
 }
