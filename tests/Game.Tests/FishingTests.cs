@@ -241,6 +241,12 @@ namespace Game.Tests
             Angler.Cast(Host);
             // the fish starts half way out on the line
             Assert.Equal(Angler.Fight.FightingLineRange * FightingViewModel.START_DISTANCE_RATE, BB_GlobalData.fishUiDistance);
+            // a big-chance gain fills its bar at once, and the trailing bar catches up after its one-second hold
+            InGameSceneController.Ioc.GetInstance<InGame_EventSystem>().BigChanceEventVm.IncreaseScore(10);
+            Host.Execute("wait 1.6");
+            float gauge1 = Active("_bigChanceBarGauge1").GetComponent<Image>().fillAmount;
+            Assert.True(gauge1 > 0f);
+            Assert.Equal(gauge1, Active("_bigChanceBarGauge2").GetComponent<Image>().fillAmount);
 
             Angler.Reel(Host);
             Assert.True(Angler.WaitFor(Host, InGameState.Success, 10));
