@@ -1343,10 +1343,10 @@ namespace BaseFrame
             }
             if (tblBadge.lineLength != 0)
             {
-                // The line length is shown as stored in the table, with the current unit's name as
-                // the suffix and no conversion.
+                // The line length (in m in the table) is converted to the current unit as in
+                // InitMyInfo.
                 _badgeDetailText.text = BF_Singleton<BF_Localization>.Instance.GetTextCommon("Common_Title_Line_Length_M") +
-                                        " + " + tblBadge.lineLength + BB_GlobalData.curUnitLength.ToString();
+                                        " + " + BF_Util.RoundToSecond(BF_Util.LenghCommonUnitConverter(tblBadge.lineLength, BB_GlobalData.curUnitLength)) + BB_GlobalData.curUnitLength.ToString();
             }
             
             // Picking the equipped badge keeps the button disabled with alpha 130/255; any other

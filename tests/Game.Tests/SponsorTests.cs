@@ -136,6 +136,7 @@ namespace Game.Tests
         public void OwnedBadgeIsPickedAndWornOnTheManagementScreen()
         {
             Inventory.AddItemBadge(2, 1);
+            Inventory.AddItemBadge(4, 1);
             Click("_managementButton");
             Assert.Equal("1", TextOf("Lv_Text"));
             int attack = int.Parse(TextOf("Atk_Text"));
@@ -147,6 +148,10 @@ namespace Game.Tests
             // tbl_badge 2: attack +10
             Assert.Equal(attack + 10, int.Parse(TextOf("Atk_Text")));
             Assert.False(Active("Badge_Use").GetComponent<UnityEngine.UI.Button>().interactable);
+
+            // tbl_badge 4: line + 10 m, shown in the chosen unit as my info's line is
+            Click("Badge_Content/BadgeItem(Clone)#2");
+            Assert.Equal(BF_Localization.Instance.GetTextCommon("Common_Title_Line_Length_M") + " + 1000.00cm", TextOf("_badgeDetailText"));
             Assert.Empty(Engine.Errors);
         }
 
