@@ -137,13 +137,14 @@ namespace SYSAFEN
         public void SetAttribute(BF_Enum.eCastingDecision[] castingDecisions)
         {
             InGame_Equation.SetFish(FishId, Level);
+            var info = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(FishId);
             Weight = InGame_Equation.GetFishWeight(castingDecisions ?? new BF_Enum.eCastingDecision[0]);
-            grade = InGame_Equation.GetFishGradeType(Weight);
+            // Graded on the catch against the species' table weight, the factor the grade thresholds are set on.
+            grade = InGame_Equation.GetFishGradeType(Weight / info.weight);
             Length = InGame_Equation.GetFishLength();
             _baseHp = Mathf.Max(1, InGame_Equation.GetFishHp());
             Hp = _baseHp;
 
-            var info = BF_Singleton<BF_Table>.Instance.GetTblFishInfo(FishId);
             Dex = BF_Singleton<BF_Table>.Instance.GetTblFishStatus(info.statusType + Level).desxterity;
 
             bool big = InGame_Equation.saveWeight >= BIG_FISH_WEIGHT_RATE;

@@ -43,10 +43,12 @@ namespace Game.Tests
             IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls.Clear();
             bool held = false, noText = false;
             int fish = 0;
+            var grade = FishGradeType.D;
             for (int i = 0; i < 2000 && !InGame_TutorialFsm.IsCompleted(); i++)
             {
                 Play(ref held);
                 if (fish == 0 && Angler.In(InGameState.Fighting)) fish = Angler.Fish.FishId;
+                if (Angler.In(InGameState.Success)) grade = Angler.Fish.grade;
                 // every step has its text; the tutorial's result never offers the reward video
                 lock (UnityEngine.Debug.Lines) { noText |= UnityEngine.Debug.Lines.Exists(l => l.StartsWith("Warning: [Tutorial] :")); UnityEngine.Debug.Lines.Clear(); }
                 Assert.Null(Active("_adRewardBtn"));
@@ -63,6 +65,8 @@ namespace Game.Tests
             // the fixed fish: the tutorial's own fish 1, a row of the fish table
             Assert.Equal(1, fish);
             Assert.Equal(1, BF_Table.Instance.GetTblFishInfo(fish).index);
+            // its fixed weight factor, 3 times the table weight, grades SS whatever the species' size
+            Assert.Equal(FishGradeType.SS, grade);
             Assert.Contains("firstTimeExperience TutoLanding", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
             Assert.Contains("firstTimeExperience TutoEnd", IgaworksUnityAOS.IgaworksUnityPluginAOS.Calls);
             // the completion popup points at the quests: its button opens the quest panel
