@@ -110,11 +110,10 @@ namespace SYSAFEN
             }
             else
             {
-                // The slow fill starts when the trailing bar is behind the new value and no fill is
-                // running; a running fill keeps chasing the new value.
+                // A rise always leaves the trailing bar behind, so the slow fill starts unless one
+                // is running; a running fill keeps chasing the new value.
                 _bigChanceBarGauge1.fillAmount = value;
-                var bigChanceBarGauge2IsNotYet = System.Math.Abs(_bigChanceBarGauge2.fillAmount - _bigChanceBarGauge1.fillAmount) > Mathf.Epsilon;
-                if (bigChanceBarGauge2IsNotYet && _bigChanceSlowGaugeCoroutine == null)
+                if (_bigChanceSlowGaugeCoroutine == null)
                 {
                     StopSlowFillGauge();
                     _bigChanceSlowGaugeCoroutine = StartCoroutine(CoSlowFillGauge());
