@@ -12,7 +12,7 @@ namespace BaseFrame
         /// <summary>
         /// 회원센터 서버URL
         /// </summary>
-        public const string VELROVO_SUPPORT_URL = "http://reward-server.example:33364/GameData/GameReward.aspx";
+        public const string VELROVO_SUPPORT_URL = "https://reward-server.example:33364/GameData/GameReward.aspx";
 
         /// <summary>
         /// 회원센터 POST FIELD UUID
