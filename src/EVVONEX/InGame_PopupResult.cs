@@ -60,7 +60,11 @@ namespace EVVONEX
                 // exp.
                 originLevel = BF_DataManager.Instance.playerData.GetLevel();
                 originExp = BF_DataManager.Instance.playerData.GetExp();
-                maxExp = 0f;
+                // The bar counts the exp within the level against what the level needs; above
+                // level 1 the stored exp is a running total, so the previous level's total is taken off.
+                maxExp = BF_Singleton<BF_Table>.Instance.GetTblUser(originLevel).exp;
+                if (originLevel > 1)
+                    originExp -= BF_Singleton<BF_Table>.Instance.GetTblUser(originLevel - 1).exp_total;
                 aniExp = 0;
                 SetLevel();
                 SetExp();
@@ -119,12 +123,13 @@ namespace EVVONEX
         void AddExp(int _add = 1)
         {
             originExp++;
-            // Reaching maxExp raises the level and restarts the count at 0.
+            // Reaching maxExp raises the level and restarts the count at 0 against the next level's need.
             if (maxExp <= originExp)
             {
                 originLevel++;
                 SetLevel();
                 originExp = 0;
+                maxExp = BF_Singleton<BF_Table>.Instance.GetTblUser(originLevel).exp;
             }
 
             SetExp();
