@@ -57,14 +57,14 @@ public class InGame_CastingBarViewController : ViewController
     {
         tweenAnimation.isFrom = false;
         tweenAnimation.endValueFloat = 1f;
-        tweenAnimation.DOKill();
-        tweenAnimation.CreateTween();
-        tweenAnimation.DORestart(false);
-
+        // Set before the tween is built, which is when its completion callback is wired.
         if (hasOnComplete)
         {
             tweenAnimation.hasOnComplete = true;
         }
+        tweenAnimation.DOKill();
+        tweenAnimation.CreateTween();
+        tweenAnimation.DORestart(false);
     }
 
     public override void Show()
