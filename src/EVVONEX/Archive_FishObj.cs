@@ -31,11 +31,8 @@ namespace EVVONEX
             m_isHave = _ishave;
             m_stageIndex = _stageIndex;
             
-            // A null info leaves any FishInfo set by an earlier call in place.
-            if(_info != null)
-            {
-              m_fishInfo = _info;
-            }
+            // A null info clears any FishInfo set by an earlier call.
+            m_fishInfo = _info;
         }
         //=================================================   
         public void Button_SelectFishObj()

@@ -29,11 +29,8 @@ public class Archive_FishObj : MonoBehaviour
         m_fishIndex = _index;
         m_isHave = _ishave;
         m_stageIndex = _stageIndex;
-        // A null _info keeps the previous m_fishInfo, so a reused entry can still carry an earlier
-        // fish's data.
-        if(null != _info){
-            m_fishInfo = _info;
-        }
+        // An uncaught fish passes null, which clears an earlier fish's data from a reused entry.
+        m_fishInfo = _info;
     }
 
     public void Button_SelectFishObj(){
